@@ -1,0 +1,13 @@
+using UnityEngine;
+
+using DG.Tweening;
+/// <summary>
+/// Base type for road path pieces; it adds no behaviour.
+/// </summary>
+public class PathModel : MonoBehaviour
+{
+    public PathModel()
+    {
+
+    }
+}

@@ -73,7 +73,7 @@ public class AchivementConfig : MonoBehaviour {
 			for(int i = 0; i < count; i++)
 			{
 				//Set comepleted achivement
-				if(data.listAchivementDetail[i].state == SaveGame.enumQuestState.Uncompleted || data.listAchivementDetail[i].state == SaveGame.enumQuestState.PreCompete)
+				if(data.listAchivementDetail[i].state == SaveGame.enumQuestState.Doing || data.listAchivementDetail[i].state == SaveGame.enumQuestState.PreCompete)
 				{
 					GameDesign.FileSkyDance_Challenges.Sheetachievements.PropertyDetail designData = GameDesign.Instance._FileSkyDance_Challenges._Sheetachievements._propertyDetail[i];
 					AchivementConfig.enumTypeAchivement type = GetTypeAchivement(designData.quest_ios_type);
@@ -86,10 +86,10 @@ public class AchivementConfig : MonoBehaviour {
 						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.achivementSecondPlay*3600f);
 						break;
 					case enumTypeAchivement.score_01:
-						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.highScore);
+						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,(float)data.highScore);
 						break;
 					case enumTypeAchivement.score_02:
-						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.achivementScorePointOnAir);
+						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,(float)data.achivementScorePointOnAir);
 						break;
 					case enumTypeAchivement.jump_01:
 						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.achivementCountPerfectJump);
@@ -98,7 +98,7 @@ public class AchivementConfig : MonoBehaviour {
 						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.achivementCountPerfectLanding);
 						break;
 					case enumTypeAchivement.coin_01:
-						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.achivementCoinCollect);
+						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,(float)data.achivementCoinCollect);
 						break;
 					case enumTypeAchivement.trophy_01:
 						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.achivementTrophyTake);

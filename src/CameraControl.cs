@@ -130,7 +130,7 @@ public class CameraControl : MonoBehaviour
     /// </summary>
     public void SetCameraStateDie()
     {
-        if (_mainChar.LastTypeDie == MainCharacter.enumTypeDie.FallingDie || _mainChar.LastTypeDie == MainCharacter.enumTypeDie.HitObstacleWhenRun || _mainChar.LastTypeDie == MainCharacter.enumTypeDie.HitObstacleWhenShortJump)
+        if (_mainChar.LastTypeDie == MainCharacter.enumTypeDie.HitObstacleWhenLongJump || _mainChar.LastTypeDie == MainCharacter.enumTypeDie.HitObstacleWhenRun || _mainChar.LastTypeDie == MainCharacter.enumTypeDie.HitObstacleWhenShortJump)
         {
             _effectDieState = 1;
         }
@@ -435,7 +435,7 @@ public class CameraControl : MonoBehaviour
             _varEffectDie.speedMove = 5f;
             _mainChar._currentCharacterModel.gameObject.SetActive(false);
         }
-        else if (_mainChar.LastTypeDie == MainCharacter.enumTypeDie.FallingDie || _mainChar.LastTypeDie == MainCharacter.enumTypeDie.MissThePlatform)
+        else if (_mainChar.LastTypeDie == MainCharacter.enumTypeDie.HitObstacleWhenLongJump || _mainChar.LastTypeDie == MainCharacter.enumTypeDie.MissThePlatform)
         {
             // Rotates to 90 degrees on x, which points the camera straight down during the climb.
             LeanTween.rotateX(gameObject, 90, 0.5f).setEase(LeanTweenType.linear);

@@ -1,5 +1,4 @@
 using LitJson;
-using PathologicalGames;
 using Obrenex.Unity;
 using System.Collections;
 using System.Collections.Generic;
@@ -112,7 +111,7 @@ public class EffectHudQuestComplete : MonoBehaviour
     {
         // While the quest state is q_NoAction nothing plays, but queued entries keep state 1 and
         // show on a later check.
-        if(SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.DailyQuest.enumQuestState.q_NoAction)
+        if(SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumQuestState.Doing)
         {
             return;
         }

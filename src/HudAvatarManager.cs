@@ -1,4 +1,3 @@
-using Obrenex.Unity.UI;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -44,7 +43,7 @@ public class HudAvatarManager : MonoBehaviour
             // The badge is hidden first, so c_NoAction, or any status not in the switch, leaves it
             // off.
             listAvatar[i].status.gameObject.SetActive(false);
-            if(SaveGame._this.dataSaveDetail.listCharacterShop[i].status != SaveGame.CharacterShop.enumCharacterStatus.c_NoAction)
+            if(SaveGame._this.dataSaveDetail.listCharacterShop[i].status != SaveGame.CharacterShop.enumCharacterStatus.c_None)
             {
                 listAvatar[i].status.gameObject.SetActive(true);
 
@@ -61,7 +60,7 @@ public class HudAvatarManager : MonoBehaviour
                         break;
                 }
             }
-            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterState.c_NotUnlocked)
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
 			{
 			
                 listAvatar[i].ButtonAvatar.image.sprite =  SetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatarGray);
@@ -84,7 +83,7 @@ public class HudAvatarManager : MonoBehaviour
         for (int i = 0; i < SaveGame._this.dataSaveDetail.listCharacterShop.Count;i++ )
         {
             listAvatar[i].status.gameObject.SetActive(false);
-            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].status != SaveGame.CharacterShop.enumCharacterStatus.c_NoAction)
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].status != SaveGame.CharacterShop.enumCharacterStatus.c_None)
             {
                 listAvatar[i].status.gameObject.SetActive(true);
 
@@ -145,7 +144,7 @@ public class HudAvatarManager : MonoBehaviour
                 listAvatar[i].ButtonRect.localScale = new Vector3(.75f, .75f, 1f);
                 listAvatar[i].layout.preferredWidth = 50f;
             }
-            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterState.c_NotUnlocked)
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
 
                 listAvatar[i].ButtonAvatar.image.sprite = SetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatarGray);

@@ -339,7 +339,7 @@ public class HudCharacterManager : MonoBehaviour
         listCharacter[index].characterBody.sprite = listCharacter[index].ListSkin[skin];
         listCharacter[index].characterBody.SetNativeSize();
         
-        if (SaveGame._this.dataSaveDetail.listCharacterShop[index].state == SaveGame.CharacterShop.enumCharacterShopState.locked)
+        if (SaveGame._this.dataSaveDetail.listCharacterShop[index].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
         {
             HudAvatarManager._this.listAvatar[index].ButtonAvatar.image.sprite = HudAvatarManager._this.SetSpriteAvatar(index, skin,HudAvatarManager._this.SpriteAvatarGray);
         }
@@ -398,7 +398,7 @@ public class HudCharacterManager : MonoBehaviour
         bool touch = false;
         for (int i = 0; i < SaveGame._this.dataSaveDetail.listCharacterShop.Count; i++)
         {
-            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.locked)
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
                 GameDesign.FileDesign.SheetCharacter.PropertyDetail detailProperty = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[i];
                 if((detailProperty.coinBuy < 0) && SaveGame._this.dataSaveDetail.listCharacterShop[i].currentTrophy >= detailProperty.trophyBuy)
@@ -424,7 +424,7 @@ public class HudCharacterManager : MonoBehaviour
             ButtonBuy.image.sprite = spritePlay;
             ButtonBuy.image.SetNativeSize();
         }
-        else if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[skin].state == SaveGame.SkinCharacter.enumSkinState.locked) // Nv chua dc mua
+        else if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[skin].state == SaveGame.SkinCharacter.enumSkinState.isLock) // Nv chua dc mua
         {
             // A negative coin price means trophy-only, so only the trophy progress is shown and
             // the button is hidden.
@@ -467,7 +467,7 @@ public class HudCharacterManager : MonoBehaviour
 
         // A skin of a locked character needs the character first, so the unlock panel replaces all
         // buy actions.
-        if (SaveGame._this.dataSaveDetail.listCharacterShop[index].state == SaveGame.CharacterShop.enumCharacterShopState.locked && skin != 0)
+        if (SaveGame._this.dataSaveDetail.listCharacterShop[index].state == SaveGame.CharacterShop.enumCharacterShopState.notBough && skin != 0)
         {
             PanelUnlock.SetActive(true);
             NameUnlock.text = mPropertyDetail.name.ToString();

@@ -861,7 +861,7 @@ public class HudManager : MonoBehaviour
                     if (!SaveGame._this.dataSaveDetail.isHasStarterPack)
                         SaveGame._this.dataSaveDetail.currentCoin += GameDesign.Instance._FileDesign._SheetIAP._propertyDetail[i].value;
                     SaveGame._this.dataSaveDetail.isHasStarterPack = true;
-                    if (SaveGame._this.dataSaveDetail.listCharacterShop[10].state == SaveGame.CharacterShop.enumCharacterShopState.lock_)
+                    if (SaveGame._this.dataSaveDetail.listCharacterShop[10].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
                     {
                         SaveGame._this.dataSaveDetail.listCharacterShop[10].state = SaveGame.CharacterShop.enumCharacterShopState.bough;
                         SaveGame._this.dataSaveDetail.listCharacterShop[10].ListSkin[0].state = SaveGame.SkinCharacter.enumSkinState.unLock;
@@ -1152,7 +1152,7 @@ public class HudManager : MonoBehaviour
                 SaveGame._this.SetCharacterChoosing(index, skin);
                 OnButtonCharactersBack();
             }
-            else if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[skin].state == SaveGame.SkinCharacter.enumSkinState.lock_ && SaveGame._this.dataSaveDetail.currentCoin >= HudCharacterManager._this.coinBuy)
+            else if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[skin].state == SaveGame.SkinCharacter.enumSkinState.isLock && SaveGame._this.dataSaveDetail.currentCoin >= HudCharacterManager._this.coinBuy)
             {
                 DialogBuyCharacterIndexBuying = index;
                 SkinBuyCharacter = skin;
@@ -2306,7 +2306,7 @@ public class HudManager : MonoBehaviour
         bool checkCoin = false;
         for (int i = 0; i < SaveGame._this.dataSaveDetail.listCharacterShop.Count; i++)
         {
-            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.lock_)
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
 
                 GameDesign.FileDesign.SheetCharacter.PropertyDetail detail = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[i];
@@ -2336,7 +2336,7 @@ public class HudManager : MonoBehaviour
         }
         for (int i = 0; i < SaveGame._this.dataSaveDetail.listCharacterShop.Count; i++)
         {
-            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].status != SaveGame.CharacterShop.enumCharacterStatus.noNew)
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].status != SaveGame.CharacterShop.enumCharacterStatus.c_None)
             {
                 return true;
             }
@@ -2594,7 +2594,7 @@ public class HudManager : MonoBehaviour
         for (int i = 0; i < GameDesign.Instance._FileDesign._SheetCharacter.totalData; i++)
         {
             GameDesign.FileDesign.SheetCharacter.PropertyDetail data = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[i];
-            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].state == (int)SaveGame.CharacterShop.enumCharacterShopState.lock_)
+            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].state == (int)SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
                 listCharSort[total].index = i;
                 listCharSort[total].skin = 0;
@@ -2608,7 +2608,7 @@ public class HudManager : MonoBehaviour
                     switch (j)
                     {
                         case 1:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.lock_)
+                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2618,7 +2618,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 2:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.lock_)
+                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2628,7 +2628,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 3:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.lock_)
+                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2638,7 +2638,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 4:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.lock_)
+                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2648,7 +2648,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 5:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.lock_)
+                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2743,7 +2743,7 @@ public class HudManager : MonoBehaviour
         for (int i = 0; i < SaveGame._this.dataSaveDetail.listCharacterShop.Count; i++)
         {
             GameDesign.FileDesign.SheetCharacter.PropertyDetail data = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[i];
-            if (data.coinBuy < 0 && SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.lock_)
+            if (data.coinBuy < 0 && SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
                 listCharSort[total] = i;
                 total++;
@@ -2853,7 +2853,7 @@ public class HudManager : MonoBehaviour
             {
                 SaveGame._this.dataSaveDetail.currentCoin += _rewardValue;
             }
-            else if (SaveGame._this.dataSaveDetail.listCharacterShop[indexChar].state == SaveGame.CharacterShop.enumCharacterShopState.lock_)
+            else if (SaveGame._this.dataSaveDetail.listCharacterShop[indexChar].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
                 SaveGame._this.dataSaveDetail.listCharacterShop[indexChar].state = SaveGame.CharacterShop.enumCharacterShopState.bough;
                 SaveGame._this.dataSaveDetail.listCharacterShop[indexChar].status = SaveGame.CharacterShop.enumCharacterStatus.c_New;
@@ -2862,7 +2862,7 @@ public class HudManager : MonoBehaviour
             }
             else
             {
-                if (SaveGame._this.dataSaveDetail.listCharacterShop[indexChar].ListSkin[indexSkin].state == SaveGame.SkinCharacter.enumSkinState.lock_)
+                if (SaveGame._this.dataSaveDetail.listCharacterShop[indexChar].ListSkin[indexSkin].state == SaveGame.SkinCharacter.enumSkinState.isLock)
                 {
                     SaveGame._this.dataSaveDetail.listCharacterShop[indexChar].ListSkin[indexSkin].state = SaveGame.SkinCharacter.enumSkinState.unLock;
                 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleJSON;
 
 /// <summary>
 /// One shop entry; typeShop selects which header group of fields is used and how DesignIndex is

@@ -124,7 +124,7 @@ public class HudShopManager : MonoBehaviour {
                 bool isAllComplete = true;
 
                 for (int i = 0; i < data.questState.Length; i++) {
-                    if (data.questState[i] == SaveGame.enumQuestState.UnComplete) {
+                    if (data.questState[i] == SaveGame.enumQuestState.Doing) {
                         isAllComplete = false;
 
                         break;
@@ -225,7 +225,7 @@ public class HudShopManager : MonoBehaviour {
                         }
                     }
 
-                    else if (data.questState[listShopItem[i].DesignIndex - 1] == SaveGame.enumQuestState.UnComplete) {
+                    else if (data.questState[listShopItem[i].DesignIndex - 1] == SaveGame.enumQuestState.Doing) {
                         listShopItem[i].gameObject.SetActive(true);
 
                         // Same row formula as OnClicked; both must stay in sync or the text and

@@ -76,7 +76,7 @@ public class HudSkinManager : MonoBehaviour {
                 }
 
                 // Change State of avatar
-                if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.Lock) {
+                if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.isLock) {
                     listSkin[i].Avatar.sprite = HudAvatarManager._this.SetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatarGray);
                     listSkin[i].Trock.color = Color.white;
                 }
@@ -99,7 +99,7 @@ public class HudSkinManager : MonoBehaviour {
         // Assumes listSkin was built by SpamSkin for this same index, else skin states and buttons
         // are mismatched.
         for (int i = 0; i < listSkin.Count; i++) {
-            if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.Lock) {
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.isLock) {
                 listSkin[i].Avatar.sprite = HudAvatarManager._this.SetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatarGray);
                 listSkin[i].Trock.color = Color.black;
             }

@@ -889,7 +889,7 @@ public class MainCharacter : MonoBehaviour
         SaveGame.DataSaveDetail dataSaveDetail = SaveGame._this.dataSaveDetail;
         for (int i = 0; i < dataSaveDetail.listAchivementDetail.Count; i++)
         {
-            if (dataSaveDetail.listAchivementDetail[i].state == SaveGame.AchivementDetailSave.enumAchivementState.Doing)
+            if (dataSaveDetail.listAchivementDetail[i].state == SaveGame.enumQuestState.Doing)
             {
                 float percent = GetAchivementPercentComplete(i);
 
@@ -1841,7 +1841,7 @@ public class MainCharacter : MonoBehaviour
 
         if (HudManager._this.IsCompleteHudQuest())
         {
-            if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState != SaveGame.enumDailyQuestState.NotStart && !HudManager._this.IsEffectDoing)
+            if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState != SaveGame.enumQuestState.Doing && !HudManager._this.IsEffectDoing)
             {
                 CheckHasQuestCompleteInstance();
                 CheckHasAchivementCompleteInstance();
@@ -2937,7 +2937,7 @@ public class MainCharacter : MonoBehaviour
 
         if (dailyQuest.DoingDailyQuest)
         {
-            if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumDailyQuestState.NotStart)
+            if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumQuestState.Doing)
             {
                 // The remaining distance is clamped at 0 so the text never shows a negative value.
                 double requestDisctance = dailyQuest.GetCurrentMaxDistance() - _currentDistance;

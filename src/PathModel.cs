@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DG.Tweening;
 /// <summary>
 /// Base type for road path pieces; it adds no behaviour.
 /// </summary>

@@ -146,7 +146,7 @@ public class QuestHudManager : MonoBehaviour {
 			
 			// Resets any alpha left at zero by a half-played completion effect.
 			listQuestHud[i].iconComplete.color = Color.white;
-			if (saveGame.questState[i] == SaveGame.enumQuestState.NotComplete){
+			if (saveGame.questState[i] == SaveGame.enumQuestState.Doing){
 				listQuestHud[i].iconComplete.gameObject.SetActive(false);
 				listQuestHud[i].text.color = notCompelteText;
 				float percentComplete = GetPercentComplete(typeQuest, record.value);
@@ -292,7 +292,7 @@ public class QuestHudManager : MonoBehaviour {
 			stringBuilder.Append(listQuestStatus[i].Text);
 			
 			listQuestHud[i].iconComplete.color = Color.white;
-			if (listQuestStatus[i].state == SaveGame.enumQuestState.NotComplete){
+			if (listQuestStatus[i].state == SaveGame.enumQuestState.Doing){
 				listQuestHud[i].iconComplete.gameObject.SetActive(false);
 				listQuestHud[i].text.color = notCompelteText;
 				float percentComplete = listQuestStatus[i].PercentComplete;
@@ -329,7 +329,7 @@ public class QuestHudManager : MonoBehaviour {
 				// PreCompete and Complete both count as done; any NotComplete entry stops the
 				// roll-over.
 				for (int i = 0; i < listQuestStatus.Length; i++){
-					if (listQuestStatus[i].state == SaveGame.enumQuestState.NotComplete){
+					if (listQuestStatus[i].state == SaveGame.enumQuestState.Doing){
 						isComplately = false;
 					}
 				}

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DG.Tweening;
 
 /// <summary>
 /// A pooled road segment; Init sets it up again each time it is placed.

@@ -3,7 +3,7 @@ using UnityEngine;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
-using GameDesign;
+using static GameDesign;
 
 public class SaveGame : MonoBehaviour
 {
@@ -804,6 +804,7 @@ public class SaveGame : MonoBehaviour
         LocalIsNew = 3,
         NotDataInServer = 4,
         HasDataInServer = 5,
+        SynOk = 6,
     }
     public enum enumQuestState
     {

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Obrenex.Util;
-using Obrenex.AnimationAndEf;
-using GameDesign;
-using DG.Tweening;
-using Obrenex.Extensions;
+using static GameDesign;
 
 
 public class SegmentConfig : MonoBehaviour

@@ -204,7 +204,7 @@ public class TrophyManager : MonoBehaviour {
     /// </summary>
     private void CheckAndPlayEffectTrophyHud() {
 
-        if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState == DailyQuest.enumDailyQuestState.none)
+        if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumQuestState.Doing)
             return;
 
         if (TrophyHudEffectCoroutine == null) {

@@ -81,9 +81,9 @@ public class AchivementConfig : MonoBehaviour {
 					switch(type)
 					{
 					case enumTypeAchivement.time_01:
-						// The played-seconds stat is multiplied by 3600 before it is compared with
-						// the design value.
-						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,data.achivementSecondPlay*3600f);
+						// The design value is in hours and the played-seconds stat in seconds, so the
+						// design value is multiplied by 3600.
+						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value*3600f,data.achivementSecondPlay);
 						break;
 					case enumTypeAchivement.score_01:
 						percentComplete = Mathf.InverseLerp(0f,designData.quest_ios_value,(float)data.highScore);

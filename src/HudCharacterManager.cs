@@ -404,6 +404,8 @@ public class HudCharacterManager : MonoBehaviour
                 if((detailProperty.coinBuy < 0) && SaveGame._this.dataSaveDetail.listCharacterShop[i].currentTrophy >= detailProperty.trophyBuy)
                 {
                     SaveGame._this.dataSaveDetail.listCharacterShop[i].state = SaveGame.CharacterShop.enumCharacterShopState.bough;
+                    SaveGame._this.dataSaveDetail.listCharacterShop[i].status = SaveGame.CharacterShop.enumCharacterStatus.c_New;
+                    SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[0].state = SaveGame.SkinCharacter.enumSkinState.unLock;
                     touch = true;
                 }
             }

@@ -137,7 +137,7 @@ public class HudDailyReward : MonoBehaviour
                     StopCoroutine(TimeUpdateCountDown);
                 }
 
-                StartCoroutine(UpdateTimeCountDown(i));
+                TimeUpdateCountDown = StartCoroutine(UpdateTimeCountDown(i));
             }
             else
             {

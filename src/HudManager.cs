@@ -2170,7 +2170,8 @@ public class HudManager : MonoBehaviour
         TouchControl._this.SetTouchControlCanTouch(true);
         if (MainCharacter._this.IsPlayingGame())
         {
-            LastTimeScalePrepare = LastTimeScaleBackKey;
+            if (LastTimeScaleBackKey != 0)
+                LastTimeScalePrepare = LastTimeScaleBackKey;
             SetReadyEffectStart();
         }
         else
@@ -2588,7 +2589,7 @@ public class HudManager : MonoBehaviour
     private void GetCharReward()
     {
 
-        listChar[] listCharSort = new listChar[GameDesign.Instance._FileDesign._SheetCharacter.totalData];
+        listChar[] listCharSort = new listChar[GameDesign.Instance._FileDesign._SheetCharacter.totalData * 5];
         int total = 0;
         float totalPorcent = 0;
         for (int i = 0; i < GameDesign.Instance._FileDesign._SheetCharacter.totalData; i++)
@@ -2622,7 +2623,7 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent01;
+                                totalPorcent += data.percent02;
                                 listCharSort[total].persent = (int)(totalPorcent * 1000);
                                 total++;
                             }
@@ -2632,7 +2633,7 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent01;
+                                totalPorcent += data.percent03;
                                 listCharSort[total].persent = (int)(totalPorcent * 1000);
                                 total++;
                             }
@@ -2642,7 +2643,7 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent01;
+                                totalPorcent += data.percent04;
                                 listCharSort[total].persent = (int)(totalPorcent * 1000);
                                 total++;
                             }
@@ -2652,7 +2653,7 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent01;
+                                totalPorcent += data.percent05;
                                 listCharSort[total].persent = (int)(totalPorcent * 1000);
                                 total++;
                             }

@@ -104,7 +104,7 @@ public class HudShopManager : MonoBehaviour {
                 HudManager._this.OnButtonTreasureStart();
             }
 
-            else if (data.currentCoin >= item.CoinSkipQuest) {
+            else if (item.DesignIndex != 0 && data.currentCoin >= item.CoinSkipQuest) {
                 // Analytic
                 var designQuest = GameDesign.Instance._FileSkyDance_Challenges._Sheetquest_design._propertyDetail[data.currentQuestGroup * 3 + item.DesignIndex - 1];
 

@@ -732,7 +732,7 @@ public class MainCharacter : MonoBehaviour
                 break;
 
             case QuestHudManager.enumTypeQuest.hit_sandfall_3:
-                outResult = Mathf.InverseLerp(0f, 1f, _varQuestCheck._varQuestHitSandFall.totalHitOnAirInGame);
+                outResult = Mathf.InverseLerp(0f, 1f, _varQuestCheck._varQuestHitSandFall.totalHitOnAirInOneRun);
                 break;
 
             case QuestHudManager.enumTypeQuest.hit_sandfall_4:

@@ -342,6 +342,8 @@ public class QuestHudManager : MonoBehaviour {
 				}else{
 					HudManager._this.StartCoroutine(ActiveWhenEffectComplete(timeDelayPlayEffect ));
 				}
+			}else{
+				HudManager._this.StartCoroutine(ActiveWhenEffectComplete(timeDelayPlayEffect ));
 			}
 		}
 	}

@@ -352,7 +352,7 @@ public class SaveGame : MonoBehaviour
     public void AddTrophyStock(int index)
     {
         dataSaveDetail.listCharacterShop[index].currentTrophy++;
-        if (dataSaveDetail.listCharacterShop[index].currentTrophy >= Instance._FileDesign._SheetCharacter._propertyDetail[index].trophyBuy)
+        if (dataSaveDetail.listCharacterShop[index].state == CharacterShop.enumCharacterShopState.notBough && dataSaveDetail.listCharacterShop[index].currentTrophy >= Instance._FileDesign._SheetCharacter._propertyDetail[index].trophyBuy)
         {
             dataSaveDetail.listCharacterShop[index].state = CharacterShop.enumCharacterShopState.bough;
             dataSaveDetail.listCharacterShop[index].status = CharacterShop.enumCharacterStatus.c_New;

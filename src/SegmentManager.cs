@@ -126,7 +126,10 @@ public class SegmentManager : MonoBehaviour
         // A null piece means the current segment is used up, so the next one is started.
         if (_newRoadSpawn == null)
         {
-            _currentIndexSegment++;
+            if (!IsSpawnTutorial)
+            {
+                _currentIndexSegment++;
+            }
 
             if (_currentIndexSegment >= _listSegment.Count)
             {

@@ -123,7 +123,7 @@ public class TouchControl : MonoBehaviour
 
         if(!IsCanTouch)
         {
-            if(LastFingerLeftId != -1)
+            if(LastFingerLeftId != DefaultTouchId)
             {
                 MainCharacter._this.TouchLeftEnd();
                 LastFingerLeftId = DefaultTouchId;
@@ -135,7 +135,7 @@ public class TouchControl : MonoBehaviour
                 }
             }
 
-            if (LastFingerRightId != -1)
+            if (LastFingerRightId != DefaultTouchId)
             {
                 MainCharacter._this.TouchRightEnd();
                 LastFingerRightId = DefaultTouchId;
@@ -222,7 +222,7 @@ public class TouchControl : MonoBehaviour
             LastFingerRightId = DefaultTouchId;
             MainCharacter._this.JumpEnd();
 
-            if (LastFingerRightId == DefaultTouchId)
+            if (LastFingerLeftId == DefaultTouchId)
             {
                 _touchState = 0;
             }

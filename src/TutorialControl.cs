@@ -565,8 +565,7 @@ public class TutorialControl : MonoBehaviour {
 	}
 	public bool CanJumpEnd()
 	{
-		// Unlike the begin checks, intro mode is not tested here.
-		if(IsInTutorialState())
+		if(IsInTutorialState() && !HudManager._this.IsIntroMode)
 		{
 			if(SubState == 1)
 			{

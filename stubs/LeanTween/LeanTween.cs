@@ -160,14 +160,22 @@ public static class LeanTween
                 Remove(d);
                 continue;
             }
-            bool done = d.Step(d.useEstimatedTime ? unscaledDeltaTime : scaledDeltaTime);
-            if (done)
+            try
             {
-                Remove(d);
-                if (d.onComplete != null)
+                if (d.Step(d.useEstimatedTime ? unscaledDeltaTime : scaledDeltaTime))
                 {
-                    d.onComplete();
+                    Remove(d);
+                    if (d.onComplete != null)
+                    {
+                        d.onComplete();
+                    }
                 }
+            }
+            catch (Exception e)
+            {
+                // An exception in a tween's update or callback is logged, as Unity does, and the frame goes on.
+                Remove(d);
+                UnityEngine.Debug.LogException(e);
             }
         }
     }

@@ -39,6 +39,12 @@ public static class EngineHost
         return go;
     }
 
+    /// <summary>Every GameObject there is, scene objects and assets alike.</summary>
+    public static IEnumerable<GameObject> AllObjects()
+    {
+        return Engine.AllObjects();
+    }
+
     public static void RegisterResource(string path, Object asset)
     {
         Resources.Registered[path] = asset;

@@ -637,7 +637,9 @@ namespace UnityEngine
 
         public static void LogException(Exception e)
         {
-            Printer("exception: " + e);
+            string trace = e.StackTrace ?? "";
+            int end = trace.IndexOf('\n');
+            Printer("exception: " + e.GetType().Name + ": " + e.Message + " " + (end < 0 ? trace : trace.Substring(0, end)).Trim());
         }
 
         public static void LogFormat(string format, params object[] args)

@@ -624,6 +624,7 @@ namespace UnityEngine
                 Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy._gameObject = go;
                 go._components.Add(copy);
+                Engine.ComponentAdded(copy);
                 map[c] = copy;
             }
             foreach (Transform child in st._children)

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine.iOS;
 
 namespace Obrenex.Unity
 {
@@ -13,18 +14,23 @@ namespace Obrenex.Unity
 
         public void EnableLocalNotification()
         {
-
+            NotificationServices.RegisterForNotifications(NotificationType.Alert | NotificationType.Sound);
         }
 
         public void ClearAllScheduleLocalNotification()
         {
-
+            NotificationServices.CancelAllLocalNotifications();
+            NotificationServices.ClearLocalNotifications();
         }
 
 
         public void AddNotification(string body, TimeSpan timeSpan)
         {
-
+            LocalNotification notification = new LocalNotification();
+            notification.fireDate = DateTime.Now.Add(timeSpan);
+            notification.alertBody = body;
+            notification.soundName = LocalNotification.defaultSoundName;
+            NotificationServices.ScheduleLocalNotification(notification);
         }
     }
 }

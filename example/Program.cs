@@ -182,9 +182,13 @@ public static class Program
                 continue;
             }
             CanvasGroup g = go.GetComponent<CanvasGroup>();
-            if (g != null && g.alpha > 0.01f && (go.transform.parent == null || go.transform.parent.GetComponent<CanvasGroup>() == null))
+            if (g != null && g.alpha > 0.01f && Scene.IsSwitchedPanel(go.name))
             {
-                panels.Append(panels.Length == 0 ? "" : ", ").Append(go.name);
+                string parts = ShownChildren(go.transform);
+                if (parts != null)
+                {
+                    panels.Append(panels.Length == 0 ? "" : ", ").Append(go.name).Append(parts);
+                }
             }
             Text t = go.GetComponent<Text>();
             if (t != null && t.enabled && t.text.Length > 0 && t.color.a > 0.01f)
@@ -193,6 +197,31 @@ public static class Program
             }
         }
         return "panels: " + panels + "\n" + texts;
+    }
+
+    /// <summary>For a panel that shows one of its parts at a time (the intro captions), the
+    /// parts that are shown.</summary>
+    static string ShownChildren(Transform panel)
+    {
+        List<string> shown = new List<string>();
+        bool anyHidden = false;
+        foreach (Transform child in panel)
+        {
+            CanvasGroup g = child.GetComponent<CanvasGroup>();
+            if (g == null)
+            {
+                continue;
+            }
+            if (child.gameObject.activeSelf && g.alpha > 0.01f)
+            {
+                shown.Add(child.name);
+            }
+            else
+            {
+                anyHidden = true;
+            }
+        }
+        return anyHidden && shown.Count > 0 ? " [" + string.Join(", ", shown) + "]" : anyHidden ? null : "";
     }
 
     static float Alpha(Transform t)

@@ -177,10 +177,15 @@ public static class Scene
             MoveInto(c, hud.CharacterHud);
         }
         MoveInto(Get<HudShopManager>(), hud.ShopHud);
-        MoveInto(Get<HudDailyReward>(), hud.PanelDailyReward);
     }
 
     static HashSet<string> _switchedOn;
+
+    /// <summary>True for the panels that the code shows and hides (and the main menu).</summary>
+    public static bool IsSwitchedPanel(string name)
+    {
+        return _switchedOn.Contains(name) || name == "MainMenuHud";
+    }
 
     /// <summary>Names of the scene references that the game's code itself switches on: the scene
     /// keeps those hidden until the code shows them, all but the main menu, shown at load.</summary>
@@ -431,7 +436,7 @@ public static class Scene
             foreach (Transform p in items)
             {
                 string stem = p.name.EndsWith("Hud") ? p.name.Substring(0, p.name.Length - 3) : p.name;
-                if (p != t && stem.Length >= 5 && stem.Length > bestLength && t.name.StartsWith(stem) && t.name != p.name
+                if (p != t && stem.Length >= 4 && stem.Length > bestLength && t.name.StartsWith(stem) && t.name != p.name
                     && !(p.name.StartsWith(t.name)))
                 {
                     best = p;

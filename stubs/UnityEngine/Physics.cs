@@ -549,19 +549,30 @@ namespace UnityEngine
                 else push.z = a.center.z >= b.center.z ? 1e-6f : -1e-6f;
                 return true;
             }
-            if (dy <= dx && dy <= dz)
+            // The shortest move that takes a out of b: on each axis, out through the nearer face.
+            float px = Out(a.min.x, a.max.x, b.min.x, b.max.x);
+            float py = Out(a.min.y, a.max.y, b.min.y, b.max.y);
+            float pz = Out(a.min.z, a.max.z, b.min.z, b.max.z);
+            if (Math.Abs(py) <= Math.Abs(px) && Math.Abs(py) <= Math.Abs(pz))
             {
-                push = new Vector3(0, a.center.y >= b.center.y ? dy : -dy, 0);
+                push = new Vector3(0, py, 0);
             }
-            else if (dx <= dz)
+            else if (Math.Abs(px) <= Math.Abs(pz))
             {
-                push = new Vector3(a.center.x >= b.center.x ? dx : -dx, 0, 0);
+                push = new Vector3(px, 0, 0);
             }
             else
             {
-                push = new Vector3(0, 0, a.center.z >= b.center.z ? dz : -dz);
+                push = new Vector3(0, 0, pz);
             }
             return true;
+        }
+
+        static float Out(float aMin, float aMax, float bMin, float bMax)
+        {
+            float up = bMax - aMin;
+            float down = aMax - bMin;
+            return up <= down ? up : -down;
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)

@@ -200,7 +200,7 @@ public static class Program
     }
 
     /// <summary>For a panel that shows one of its parts at a time (the intro captions), the
-    /// parts that are shown.</summary>
+    /// parts that are shown; null for an empty container with every part hidden.</summary>
     static string ShownChildren(Transform panel)
     {
         List<string> shown = new List<string>();
@@ -221,7 +221,11 @@ public static class Program
                 anyHidden = true;
             }
         }
-        return anyHidden && shown.Count > 0 ? " [" + string.Join(", ", shown) + "]" : anyHidden ? null : "";
+        if (anyHidden && shown.Count == 0 && panel.GetComponent<Graphic>() == null)
+        {
+            return null;
+        }
+        return anyHidden && shown.Count > 0 ? " [" + string.Join(", ", shown) + "]" : "";
     }
 
     static float Alpha(Transform t)

@@ -420,8 +420,8 @@ public static class Scene
         return found;
     }
 
-    /// <summary>Puts each HUD placeholder under the panel whose name it starts with (the part
-    /// before "Hud"), as the scene's hierarchy would hold it, so a hidden panel hides its content.</summary>
+    /// <summary>Puts each HUD placeholder under the "…Hud" panel whose name it starts with (the
+    /// part before "Hud"), as the scene's hierarchy would hold it, so a hidden panel hides its content.</summary>
     static void NestPanels(Transform hud)
     {
         List<Transform> items = new List<Transform>();
@@ -435,7 +435,11 @@ public static class Scene
             int bestLength = 0;
             foreach (Transform p in items)
             {
-                string stem = p.name.EndsWith("Hud") ? p.name.Substring(0, p.name.Length - 3) : p.name;
+                if (!p.name.EndsWith("Hud"))
+                {
+                    continue;
+                }
+                string stem = p.name.Substring(0, p.name.Length - 3);
                 if (p != t && stem.Length >= 4 && stem.Length > bestLength && t.name.StartsWith(stem) && t.name != p.name
                     && !(p.name.StartsWith(t.name)))
                 {

@@ -30,26 +30,21 @@ public static class Scene
         return (T)_managers[typeof(T)];
     }
 
-    /// <summary>The repository folder: the one that holds Assets/GamePlay/Resources.</summary>
-    public static string RepositoryRoot()
+    /// <summary>The nearest folder, from the working folder up (else from the program's), that
+    /// holds the given path: the project folder, as Unity reads Assets from it.</summary>
+    public static string FolderWith(params string[] path)
     {
-        string dir = Directory.GetCurrentDirectory();
-        for (string d = dir; d != null; d = Path.GetDirectoryName(d))
+        foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
         {
-            if (Directory.Exists(Path.Combine(d, "Assets", "GamePlay", "Resources")))
+            for (string d = start; d != null; d = Path.GetDirectoryName(d))
             {
-                return d;
+                if (Directory.Exists(Path.Combine(d, Path.Combine(path))))
+                {
+                    return d;
+                }
             }
         }
-        string baseDir = AppContext.BaseDirectory;
-        for (string d = baseDir; d != null; d = Path.GetDirectoryName(d))
-        {
-            if (Directory.Exists(Path.Combine(d, "Assets", "GamePlay", "Resources")))
-            {
-                return d;
-            }
-        }
-        return dir;
+        return Directory.GetCurrentDirectory();
     }
 
     /// <summary>Builds the scene, wakes it and runs its first frame.</summary>
@@ -57,7 +52,7 @@ public static class Scene
     {
         Directory.CreateDirectory(dataPath);
         EngineHost.NewScene(dataPath, seed);
-        EngineHost.ResourcesRoot = Path.Combine(RepositoryRoot(), "Assets", "GamePlay", "Resources");
+        EngineHost.ResourcesRoot = Path.Combine(FolderWith("Assets", "GamePlay", "Resources"), "Assets", "GamePlay", "Resources");
         _managers.Clear();
         _roots.Clear();
         _switchedOn = SwitchedOnByCode();
@@ -195,7 +190,7 @@ public static class Scene
         System.Text.RegularExpressions.Regex on = new System.Text.RegularExpressions.Regex(@"(\w+)(\.gameObject)?\.SetActive\s*\(\s*true\s*\)|ConfigHudAppear\((\w+)");
         System.Text.RegularExpressions.Regex alias = new System.Text.RegularExpressions.Regex(@"(\w+)\s*=\s*HudManager\._this\.(\w+)\s*;");
         List<string[]> aliases = new List<string[]>();
-        foreach (string file in Directory.GetFiles(Path.Combine(RepositoryRoot(), "src"), "*.cs", SearchOption.AllDirectories))
+        foreach (string file in Directory.GetFiles(Path.Combine(FolderWith("src", "Tile"), "src"), "*.cs", SearchOption.AllDirectories))
         {
             string text = File.ReadAllText(file);
             foreach (System.Text.RegularExpressions.Match m in on.Matches(text))

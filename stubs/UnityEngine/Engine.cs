@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly HashSet<Component> _started = new HashSet<Component>();
         static List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> _pendingDestroy = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> _methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static float _fixedAccumulator;
         static float _scaledTotal;
         internal static bool InFixedStep;
@@ -66,8 +66,12 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + "." + name;
-            if (_methods.TryGetValue(key, out MethodInfo m))
+            if (!_methods.TryGetValue(type, out Dictionary<string, MethodInfo> byName))
+            {
+                byName = new Dictionary<string, MethodInfo>();
+                _methods[type] = byName;
+            }
+            if (byName.TryGetValue(name, out MethodInfo m))
             {
                 return m;
             }
@@ -86,7 +90,7 @@ namespace UnityEngine
                     break;
                 }
             }
-            _methods[key] = m;
+            byName[name] = m;
             return m;
         }
 

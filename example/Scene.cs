@@ -254,6 +254,9 @@ public static class Scene
         _roots.Add(go);
         QuestHudManager q = go.AddComponent<QuestHudManager>();
         q.listQuestHud = new QuestHud[0];
+        // The row text colours the scene sets: white for a done quest, light grey for one to do.
+        q.completeText = Color.white;
+        q.notCompelteText = new Color(0.8f, 0.8f, 0.8f, 1f);
         for (int i = 0; i < 3; i++)
         {
             UiObject("QuestHud" + (i + 1), go.transform).AddComponent<QuestHud>();

@@ -128,6 +128,8 @@ public static class Scene
         Get<HudCharacterManager>().HorizontalScrollSnap = Get<HudCharacterManager>().gameObject.AddComponent<HorizontalScrollSnap>();
         Get<SoundBackGroundManager>().gameObject.AddComponent<AudioSource>();
 
+        ShopItems(Get<HudShopManager>());
+
         HudManager hud = Get<HudManager>();
         hud.TopHudRectTransform = (RectTransform)Get<TopHud>().transform;
         hud.QuestHudManagerChallenge = QuestRows("QuestHudManagerChallenge");
@@ -259,6 +261,44 @@ public static class Scene
             UiObject("QuestHud" + (i + 1), go.transform).AddComponent<QuestHud>();
         }
         return q;
+    }
+
+    /// <summary>The shop's entries, as the scene lays them out: the six IAP products, the
+    /// treasure chest and three skip-quest items, and restore purchases; each is its own Button
+    /// whose OnClick hands the item to the shop.</summary>
+    static void ShopItems(HudShopManager shop)
+    {
+        List<KeyValuePair<string, HudShopItem.enumTypeShop>> kinds = new List<KeyValuePair<string, HudShopItem.enumTypeShop>>();
+        for (int i = 0; i < 6; i++)
+        {
+            kinds.Add(new KeyValuePair<string, HudShopItem.enumTypeShop>("ShopIAP" + i, HudShopItem.enumTypeShop.IAP));
+        }
+        kinds.Add(new KeyValuePair<string, HudShopItem.enumTypeShop>("ShopChest", HudShopItem.enumTypeShop.SingleUse));
+        for (int i = 1; i <= 3; i++)
+        {
+            kinds.Add(new KeyValuePair<string, HudShopItem.enumTypeShop>("ShopSkipQuest" + i, HudShopItem.enumTypeShop.SingleUse));
+        }
+        kinds.Add(new KeyValuePair<string, HudShopItem.enumTypeShop>("ShopRestore", HudShopItem.enumTypeShop.Other));
+        int index = 0;
+        foreach (KeyValuePair<string, HudShopItem.enumTypeShop> kind in kinds)
+        {
+            GameObject go = UiObject(kind.Key, shop.transform);
+            HudShopItem item = go.AddComponent<HudShopItem>();
+            item.typeShop = kind.Value;
+            item.DesignIndex = kind.Value == HudShopItem.enumTypeShop.IAP ? index++ : kind.Key == "ShopChest" || kind.Value == HudShopItem.enumTypeShop.Other ? 0 : kind.Key[kind.Key.Length - 1] - '0';
+            go.AddComponent<Image>();
+            item.ButtonBuy = go.AddComponent<Button>();
+            item.ButtonBuy.image = go.GetComponent<Image>();
+            item.ButtonBuy.onClick.AddListener(() => shop.OnClicked(item));
+            // Its labels are its own children, so a hidden item hides them.
+            foreach (FieldInfo f in typeof(HudShopItem).GetFields())
+            {
+                if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
+                {
+                    f.SetValue(item, UiObject(f.Name, go.transform).AddComponent(f.FieldType));
+                }
+            }
+        }
     }
 
     static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>

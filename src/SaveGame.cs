@@ -541,9 +541,15 @@ public class SaveGame : MonoBehaviour
         {
             dataSaveDetail.listCharacterShop[i].state = CharacterShop.enumCharacterShopState.notBough;
             dataSaveDetail.listCharacterShop[i].currentTrophy = 0;
+            dataSaveDetail.listCharacterShop[i].indexSkin = 0;
+            for (int j = 0; j < dataSaveDetail.listCharacterShop[i].ListSkin.Count; j++)
+            {
+                dataSaveDetail.listCharacterShop[i].ListSkin[j].state = SkinCharacter.enumSkinState.isLock;
+            }
         }
 
         dataSaveDetail.listCharacterShop[0].state = CharacterShop.enumCharacterShopState.chossing;
+        dataSaveDetail.listCharacterShop[0].ListSkin[0].state = SkinCharacter.enumSkinState.chossing;
 
         dataSaveDetail.currentQuestGroup = 0;
         for (int i = 0; i < dataSaveDetail.questState.Length; i++)

@@ -1,6 +1,7 @@
 // Starts the game through the scene that example/ builds and plays script lines, as the start does.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,11 @@ public static class Play
     public static void Load(string dir, AutoPlayAction.enumDesignMode mode = AutoPlayAction.enumDesignMode.ModeNormal)
     {
         Debug.Printer = s => { };
+        // As in a new process: no design tables held yet (a second load of the same tables reads
+        // a closed stream), and the store not yet initialised (else it answers the last scene's listener).
+        typeof(GameDesign).GetField("_this", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(Obrenex.Unity.IAPPurchasing).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(Obrenex.Unity.IAPPurchasing).GetField("m_StoreExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Scene.Load(dir, 1, mode);
     }
 

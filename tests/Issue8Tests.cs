@@ -137,7 +137,7 @@ public class Issue8Tests
         Assert.Equal(1000, Data.currentCoin);
         Assert.Equal(1, SaveGame._this.GetCharacterShopChoosingIndex());
         Assert.StartsWith("Man_2_Skin_1", MainCharacter._this._currentCharacterModel.name);
-        // Sandy costs 2,500: the buy button opens no dialog.
+        // Blaze costs 2,500: the buy button opens no dialog.
         string output = Play.Run("click OnButtonCharactersClicked", "wait 2", "click SetTargetPage 3", "wait 3", "click OnclickButtonBuy", "wait 2", "show");
         Assert.DoesNotContain("DialogBuyCharacterHud", output);
         // Back to the owned Rookie: chosen, swapped in and saved.

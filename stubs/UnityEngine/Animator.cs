@@ -43,11 +43,6 @@ namespace UnityEngine
         public List<AnimationClip> clips = new List<AnimationClip>();
         public List<AnimatorTransition> transitions = new List<AnimatorTransition>();
         public string defaultState;
-
-        public AnimationClip[] animationClips
-        {
-            get { return clips.ToArray(); }
-        }
     }
 
     public class Animator : Behaviour
@@ -55,26 +50,14 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public AnimatorCullingMode cullingMode;
-        public bool applyRootMotion;
         string _state;
         float _time;
         readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         readonly HashSet<string> _triggers = new HashSet<string>();
-        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-
-        public string CurrentState
-        {
-            get { return _state ?? (runtimeAnimatorController == null ? null : runtimeAnimatorController.defaultState); }
-        }
 
         public void Play(string stateName)
         {
             Play(stateName, -1, 0f);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, 0f);
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
@@ -84,45 +67,14 @@ namespace UnityEngine
             _time = clip == null ? 0 : normalizedTime * clip.length;
         }
 
-        public void CrossFade(string stateName, float duration)
-        {
-            Play(stateName);
-        }
-
         public void SetBool(string name, bool value)
         {
             _bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            return _bools.TryGetValue(name, out bool v) && v;
-        }
-
         public void SetTrigger(string name)
         {
             _triggers.Add(name);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            _triggers.Remove(name);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            _floats[name] = value;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            _floats[name] = value;
-        }
-
-        public void Rebind()
-        {
-            _state = null;
-            _time = 0;
         }
 
         AnimationClip Clip(string state)
@@ -227,29 +179,6 @@ namespace UnityEngine
             if (t == typeof(string)) return e.stringParameter;
             if (t == typeof(AnimationEvent)) return e;
             return arg;
-        }
-    }
-
-    public class Animation : Behaviour
-    {
-        public AnimationClip clip;
-        public bool isPlaying;
-
-        public bool Play()
-        {
-            isPlaying = true;
-            return true;
-        }
-
-        public bool Play(string name)
-        {
-            isPlaying = true;
-            return true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
     }
 }

@@ -416,17 +416,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in _coroutines)
-            {
-                if (co.Owner == owner && co.Stack.Count > 0 && co.Stack.ToArray()[co.Stack.Count - 1] == routine)
-                {
-                    co.Done = true;
-                }
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in _coroutines)
@@ -436,12 +425,6 @@ namespace UnityEngine
                     co.Done = true;
                 }
             }
-        }
-
-        internal static IEnumerator InvokeLater(MonoBehaviour owner, string name, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Call(owner, name);
         }
 
         static bool Ready(Coroutine co, bool endOfFrame)
@@ -592,16 +575,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static int frameCount;
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
         internal static void Reset()
         {
             time = deltaTime = unscaledDeltaTime = unscaledTime = fixedTime = realtimeSinceStartup = 0;
@@ -656,10 +629,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 

@@ -7,40 +7,13 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
-    }
-
     public class Material : Object
     {
         public Color color = Color.white;
-        public Shader shader;
-        public Texture mainTexture;
         readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
         public Material()
         {
-        }
-
-        public Material(Material source)
-        {
-            color = source.color;
-            shader = source.shader;
-            foreach (KeyValuePair<string, object> kv in source._values)
-            {
-                _values[kv.Key] = kv.Value;
-            }
-        }
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
         }
 
         public void SetColor(string name, Color value)
@@ -52,11 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public Color GetColor(string name)
-        {
-            return _values.TryGetValue(name, out object v) ? (Color)v : (name == "_Color" ? color : Color.white);
-        }
-
         public void SetFloat(string name, float value)
         {
             _values[name] = value;
@@ -65,16 +33,6 @@ namespace UnityEngine
         public float GetFloat(string name)
         {
             return _values.TryGetValue(name, out object v) ? (float)v : 0f;
-        }
-
-        public void SetTexture(string name, Texture value)
-        {
-            _values[name] = value;
-        }
-
-        public bool HasProperty(string name)
-        {
-            return true;
         }
     }
 
@@ -107,7 +65,6 @@ namespace UnityEngine
     {
         [SerializeField] bool _enabled = true;
         [SerializeField] Material _material;
-        public bool receiveShadows = true;
 
         public bool enabled
         {
@@ -127,29 +84,6 @@ namespace UnityEngine
             }
             set { _material = value; }
         }
-
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { _material = value; }
-        }
-
-        public Material[] materials
-        {
-            get { return new Material[] { material }; }
-            set { _material = value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return materials; }
-            set { materials = value; }
-        }
-
-        public bool isVisible
-        {
-            get { return _enabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -158,48 +92,26 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh;
     }
 
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh;
     }
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
-    }
-
-    public class LineRenderer : Renderer
-    {
-        public int positionCount;
     }
 
     public class Projector : Behaviour
     {
-        public Material material;
-    }
-
-    public enum LightType
-    {
-        Spot, Directional, Point, Area
-    }
-
-    public enum LightShadows
-    {
-        None, Hard, Soft
     }
 
     public class Light : Behaviour
     {
         public Color color = Color.white;
         public float intensity = 1f;
-        public LightType type = LightType.Directional;
-        public LightShadows shadows;
-        public float shadowStrength = 1f;
     }
 
     public class Skybox : Behaviour
@@ -210,11 +122,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float farClipPlane = 1000f;
-        public float nearClipPlane = 0.3f;
         public float fieldOfView = 60f;
         public float orthographicSize = 5f;
         public bool orthographic;
-        public Color backgroundColor = Color.black;
         public float aspect = 9f / 16f;
 
         public static Camera main
@@ -232,16 +142,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth
-        {
-            get { return Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return Screen.height; }
-        }
-
         /// <summary>Perspective projection of a world point: x and y in 0..1 across the view, z the
         /// distance in front of the camera.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -254,34 +154,11 @@ namespace UnityEngine
             float h = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * Mathf.Max(p.z, 1e-4f);
             return new Vector3(0.5f + p.x / (2 * h * aspect), 0.5f + p.y / (2 * h), p.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            float h = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * v.z;
-            return transform.TransformPoint(new Vector3((v.x - 0.5f) * 2 * h * aspect, (v.y - 0.5f) * 2 * h, v.z));
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            return ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
-        }
     }
 
     public class AudioClip : Object
     {
         public float length = 1f;
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
     }
 
     public class AudioSource : Behaviour
@@ -294,7 +171,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public float time;
         bool _playing;
-        public AudioClip lastOneShot;
 
         public bool isPlaying
         {
@@ -307,34 +183,9 @@ namespace UnityEngine
             time = 0;
         }
 
-        public void Play(ulong delay)
-        {
-            Play();
-        }
-
-        public void PlayOneShot(AudioClip oneShot)
-        {
-            lastOneShot = oneShot;
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-            lastOneShot = oneShot;
-        }
-
         public void Stop()
         {
             _playing = false;
-        }
-
-        public void Pause()
-        {
-            _playing = false;
-        }
-
-        public void UnPause()
-        {
-            _playing = clip != null;
         }
 
         void Update()
@@ -355,17 +206,6 @@ namespace UnityEngine
         public float duration = 1f;
         public bool loop;
         public float time;
-        bool _playing;
-
-        public bool isPlaying
-        {
-            get { return _playing && gameObject.activeInHierarchy; }
-        }
-
-        public bool isStopped
-        {
-            get { return !_playing; }
-        }
 
         public void Play()
         {
@@ -374,17 +214,12 @@ namespace UnityEngine
 
         public void Play(bool withChildren)
         {
-            _playing = true;
             time = 0;
             if (withChildren)
             {
                 foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
                 {
-                    if (p != this)
-                    {
-                        p._playing = true;
-                        p.time = 0;
-                    }
+                    p.time = 0;
                 }
             }
         }
@@ -396,23 +231,6 @@ namespace UnityEngine
 
         public void Stop(bool withChildren)
         {
-            _playing = false;
-            if (withChildren)
-            {
-                foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
-                {
-                    p._playing = false;
-                }
-            }
-        }
-
-        public void Pause()
-        {
-            _playing = false;
-        }
-
-        public void Clear()
-        {
         }
 
         public void Simulate(float t)
@@ -423,11 +241,6 @@ namespace UnityEngine
         public void Simulate(float t, bool withChildren)
         {
             time = t;
-            _playing = false;
-        }
-
-        public void Emit(int count)
-        {
         }
     }
 
@@ -443,11 +256,6 @@ namespace UnityEngine
         public byte[] bytes
         {
             get { return _bytes; }
-        }
-
-        public string text
-        {
-            get { return System.Text.Encoding.UTF8.GetString(_bytes); }
         }
     }
 
@@ -541,21 +349,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static void UnloadAsset(Object asset)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation();
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone = true;
-        public float progress = 1f;
     }
 
     public enum RuntimePlatform
@@ -563,33 +356,13 @@ namespace UnityEngine
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16
     }
 
-    public enum SystemLanguage
-    {
-        English = 10, Unknown = 42
-    }
-
     public static class Application
     {
         public static string persistentDataPath = ".";
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static string bundleIdentifier = "com.example.skyrunner";
-        public static string version = "1.0";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static bool isMobilePlatform = true;
-        public static bool isEditor;
         public static readonly List<string> OpenedUrls = new List<string>();
-
-        public static string identifier
-        {
-            get { return bundleIdentifier; }
-        }
-
-        public static string dataPath
-        {
-            get { return Directory.GetCurrentDirectory(); }
-        }
 
         public static void OpenURL(string url)
         {
@@ -617,19 +390,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            if (!Quiet)
-            {
-                Printer("warning: " + message);
-            }
-        }
-
         public static void LogError(object message)
         {
             Printer("error: " + message);
@@ -642,55 +402,9 @@ namespace UnityEngine
             Printer("exception: " + e.GetType().Name + ": " + e.Message + " " + (end < 0 ? trace : trace.Substring(0, end)).Trim());
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void Break()
         {
             Printer("debug break");
-        }
-
-        public static void DrawLine(Vector3 a, Vector3 b)
-        {
-        }
-
-        public static void DrawLine(Vector3 a, Vector3 b, Color c)
-        {
-        }
-
-        public static void DrawRay(Vector3 a, Vector3 b, Color c)
-        {
-        }
-
-        public static void DrawRay(Vector3 a, Vector3 b)
-        {
-        }
-    }
-
-    public static class Gizmos
-    {
-        public static Color color;
-
-        public static void DrawLine(Vector3 a, Vector3 b)
-        {
-        }
-
-        public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawWireSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
         }
     }
 
@@ -703,9 +417,7 @@ namespace UnityEngine
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public enum KeyCode
@@ -719,19 +431,11 @@ namespace UnityEngine
     {
         internal static readonly List<Touch> Touches = new List<Touch>();
         internal static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> KeysHeld = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
         public static bool touchSupported = true;
-        public static bool multiTouchEnabled = true;
 
         public static Touch[] touches
         {
             get { return Touches.ToArray(); }
-        }
-
-        public static int touchCount
-        {
-            get { return Touches.Count; }
         }
 
         public static Touch GetTouch(int index)
@@ -743,50 +447,12 @@ namespace UnityEngine
         {
             return KeysDown.Contains(key);
         }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return KeysHeld.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return KeysUp.Contains(key);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return false;
-        }
-
-        public static Vector3 mousePosition
-        {
-            get { return Vector3.zero; }
-        }
     }
 
     public static class Screen
     {
         public static int width = 720;
         public static int height = 1280;
-        public static int sleepTimeout;
-        public static float dpi = 320;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class QualitySettings
@@ -800,11 +466,6 @@ namespace UnityEngine
             return _level;
         }
 
-        public static void SetQualityLevel(int index)
-        {
-            SetQualityLevel(index, true);
-        }
-
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             _level = Math.Max(0, Math.Min(index, names.Length - 1));
@@ -816,10 +477,8 @@ namespace UnityEngine
         public static int graphicsShaderLevel = 50;
         public static int graphicsMemorySize = 2048;
         public static int processorCount = 8;
-        public static int systemMemorySize = 4096;
         public static string deviceModel = "Stand-in phone";
         public static string operatingSystem = "Android OS 14";
-        public static string deviceUniqueIdentifier = "stand-in-device";
     }
 
     public static class RenderSettings
@@ -827,44 +486,8 @@ namespace UnityEngine
         public static Color ambientSkyColor;
         public static Color ambientEquatorColor;
         public static Color ambientGroundColor;
-        public static Color ambientLight;
         public static Color fogColor;
-        public static bool fog;
         public static Material skybox = new Material();
-    }
-
-    public static class PlayerPrefs
-    {
-        static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return _values.TryGetValue(key, out object v) ? (int)v : defaultValue;
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            _values[key] = value;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return _values.TryGetValue(key, out object v) ? (string)v : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            _values[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return _values.ContainsKey(key);
-        }
-
-        public static void Save()
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

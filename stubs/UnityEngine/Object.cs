@@ -81,28 +81,9 @@ namespace UnityEngine
             Engine.Destroy(obj, 0);
         }
 
-        public static void Destroy(Object obj, float delay)
-        {
-            Engine.Destroy(obj, delay);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object obj)
-        {
-        }
-
         public static Object Instantiate(Object original)
         {
             return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -110,49 +91,14 @@ namespace UnityEngine
             return Cloner.Clone(original, null, true, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Component c in Engine.AllComponents())
-            {
-                if (c is T t && c.gameObject.activeInHierarchy)
-                {
-                    return t;
-                }
-            }
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in Engine.AllComponents())
-            {
-                if (c is T t && c.gameObject.activeInHierarchy)
-                {
-                    list.Add(t);
-                }
-            }
-            return list.ToArray();
         }
     }
 
@@ -164,10 +110,6 @@ namespace UnityEngine
         Transform _transform;
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, new Type[0])
         {
@@ -226,8 +168,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-
-        public bool isStatic { get; set; }
 
         public bool CompareTag(string tagName)
         {
@@ -291,30 +231,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in _components)
-            {
-                if (type.IsInstanceOfType(c) && c.IsAlive)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-            {
-                if (c.GetType().Name == type && c.IsAlive)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -343,71 +259,9 @@ namespace UnityEngine
             return _transform.GetComponentsInChildren<T>(false);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return _transform.GetComponentsInChildren<T>(includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return _transform.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return _transform.GetComponentsInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            Engine.SendToObject(this, methodName, null);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            Engine.SendToObject(this, methodName, new object[] { value });
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.AllObjects())
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.AllObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.AllObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
         }
     }
 
@@ -441,34 +295,14 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return transform.GetComponentInChildren<T>(false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return transform.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return transform.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return transform.GetComponentsInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()
@@ -479,16 +313,6 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>()
         {
             return transform.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return transform.GetComponentsInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            Engine.SendToObject(_gameObject, methodName, null);
         }
     }
 
@@ -530,26 +354,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             Engine.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopAllCoroutines(this);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Engine.StartCoroutine(this, Engine.InvokeLater(this, methodName, time));
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 

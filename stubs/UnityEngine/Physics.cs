@@ -11,59 +11,21 @@ namespace UnityEngine
         Force, Acceleration, Impulse, VelocityChange
     }
 
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
-    }
-
-    public enum CollisionDetectionMode
-    {
-        Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative
-    }
-
-    public enum RigidbodyInterpolation
-    {
-        None, Interpolate, Extrapolate
-    }
-
     public class Rigidbody : Component
     {
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public bool detectCollisions = true;
-        public RigidbodyConstraints constraints;
-        public CollisionDetectionMode collisionDetectionMode;
-        public RigidbodyInterpolation interpolation;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         internal Vector3 _force;
         internal bool _hasMove;
         internal Vector3 _movePosition;
 
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
-
         public void AddForce(Vector3 force)
         {
             AddForce(force, ForceMode.Force);
-        }
-
-        public void AddForce(float x, float y, float z)
-        {
-            AddForce(new Vector3(x, y, z), ForceMode.Force);
         }
 
         public void AddForce(Vector3 force, ForceMode mode)
@@ -85,33 +47,10 @@ namespace UnityEngine
             }
         }
 
-        public void AddRelativeForce(Vector3 force)
-        {
-            AddForce(transform.TransformDirection(force), ForceMode.Force);
-        }
-
-        public void AddTorque(Vector3 torque)
-        {
-        }
-
         public void MovePosition(Vector3 position)
         {
             _hasMove = true;
             _movePosition = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            transform.rotation = rot;
-        }
-
-        public void Sleep()
-        {
-            velocity = Vector3.zero;
-        }
-
-        public void WakeUp()
-        {
         }
     }
 
@@ -119,8 +58,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         [SerializeField] internal bool _enabled = true;
-        public PhysicMaterial material;
-        public PhysicMaterial sharedMaterial;
 
         public bool enabled
         {
@@ -188,30 +125,8 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 size = new Vector3(radius * 2, radius * 2, radius * 2);
-                if (direction == 0) size.x = height;
-                else if (direction == 1) size.y = height;
-                else size.z = height;
-                return WorldBox(center, size);
-            }
-        }
-    }
-
     public class MeshCollider : Collider
     {
-        public bool convex;
-        public Mesh sharedMesh;
         public Vector3 meshSize = Vector3.one;
 
         public override Bounds bounds
@@ -220,66 +135,14 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicMaterial : Object
-    {
-        public float bounciness;
-        public float dynamicFriction;
-        public float staticFriction;
-    }
-
     public class Collision
     {
         internal Collider _collider;
         internal Vector3 _normal;
-        internal Vector3 _relativeVelocity;
-
-        public Collider collider
-        {
-            get { return _collider; }
-        }
 
         public GameObject gameObject
         {
             get { return _collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return _collider.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return _collider.attachedRigidbody; }
-        }
-
-        public Vector3 relativeVelocity
-        {
-            get { return _relativeVelocity; }
-        }
-
-        public ContactPoint[] contacts
-        {
-            get { return new ContactPoint[] { new ContactPoint(_collider.bounds.ClosestPoint(_collider.transform.position), _normal, _collider) }; }
-        }
-    }
-
-    public struct ContactPoint
-    {
-        public Vector3 point;
-        public Vector3 normal;
-        Collider _other;
-
-        internal ContactPoint(Vector3 point, Vector3 normal, Collider other)
-        {
-            this.point = point;
-            this.normal = normal;
-            _other = other;
-        }
-
-        public Collider otherCollider
-        {
-            get { return _other; }
         }
     }
 
@@ -294,16 +157,6 @@ namespace UnityEngine
         {
             get { return _collider; }
         }
-
-        public Transform transform
-        {
-            get { return _collider == null ? null : _collider.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return _collider == null ? null : _collider.attachedRigidbody; }
-        }
     }
 
     public struct Ray
@@ -315,11 +168,6 @@ namespace UnityEngine
         {
             this.origin = origin;
             this.direction = direction.normalized;
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + direction * distance;
         }
     }
 
@@ -597,42 +445,6 @@ namespace UnityEngine
                 }
             }
             return hits.ToArray();
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance);
-            hitInfo = new RaycastHit();
-            bool found = false;
-            foreach (RaycastHit h in hits)
-            {
-                if (!found || h.distance < hitInfo.distance)
-                {
-                    hitInfo = h;
-                    found = true;
-                }
-            }
-            return found;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
-        }
-
-        public static void IgnoreCollision(Collider a, Collider b)
-        {
         }
     }
 }

@@ -6,11 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World, Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 _localPosition = Vector3.zero;
@@ -112,11 +107,6 @@ namespace UnityEngine
             return b == 0 ? a : a / b;
         }
 
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? 0 : _parent._children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (_parent != null)
@@ -126,26 +116,9 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         public void SetAsFirstSibling()
         {
             SetSiblingIndex(0);
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-            {
-                if (ReferenceEquals(t, other))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         public Transform Find(string path)
@@ -169,11 +142,6 @@ namespace UnityEngine
                 current = found;
             }
             return current;
-        }
-
-        public Transform FindChild(string path)
-        {
-            return Find(path);
         }
 
         public Vector3 localPosition
@@ -253,11 +221,6 @@ namespace UnityEngine
             return position + rotation * new Vector3(point.x * s.x, point.y * s.y, point.z * s.z);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 s = lossyScale;
@@ -275,20 +238,9 @@ namespace UnityEngine
             return Quaternion.Inverse(rotation) * direction;
         }
 
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            Vector3 s = lossyScale;
-            return rotation * new Vector3(vector.x * s.x, vector.y * s.y, vector.z * s.z);
-        }
-
         public void LookAt(Transform target)
         {
             LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -302,77 +254,6 @@ namespace UnityEngine
             if (dir.sqrMagnitude > 1e-12f)
             {
                 rotation = Quaternion.LookRotation(dir, worldUp);
-            }
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                _localRotation = _localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-            {
-                _localRotation = _localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in new List<Transform>(_children))
-            {
-                c.SetParent(null, true);
             }
         }
 
@@ -466,12 +347,6 @@ namespace UnityEngine
             set { _localPosition = new Vector3(value.x, value.y, _localPosition.z); }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return _localPosition; }
-            set { _localPosition = value; }
-        }
-
         public Vector2 sizeDelta
         {
             get { return _sizeDelta; }
@@ -483,23 +358,6 @@ namespace UnityEngine
             get { return new Rect(-_sizeDelta.x * pivot.x, -_sizeDelta.y * pivot.y, _sizeDelta.x, _sizeDelta.y); }
         }
 
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal)
-            {
-                _sizeDelta.x = size;
-            }
-            else
-            {
-                _sizeDelta.y = size;
-            }
-        }
-
-        public enum Axis
-        {
-            Horizontal, Vertical
-        }
-
         public void GetWorldCorners(Vector3[] corners)
         {
             Rect r = rect;
@@ -507,15 +365,6 @@ namespace UnityEngine
             corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
             corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
             corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0);
         }
     }
 }

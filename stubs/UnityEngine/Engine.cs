@@ -567,6 +567,13 @@ namespace UnityEngine
             Time.time = _scaledTotal;
             Time.deltaTime = scaled;
             Broadcast("Update");
+            foreach (Component c in _components.ToArray())
+            {
+                if (c is AudioSource a && c.IsAlive)
+                {
+                    a.Step();
+                }
+            }
             RunCoroutines(false);
             Broadcast("LateUpdate");
             Animator.StepAll(scaled);

@@ -337,7 +337,8 @@ namespace UnityEngine
             _playing = clip != null;
         }
 
-        void Update()
+        // Run by the frame loop after Update: a clip that is not looped stops at its end.
+        internal void Step()
         {
             if (_playing && !loop && clip != null)
             {

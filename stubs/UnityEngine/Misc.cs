@@ -188,7 +188,8 @@ namespace UnityEngine
             _playing = false;
         }
 
-        void Update()
+        // Run by the frame loop after Update: a clip that is not looped stops at its end.
+        internal void Step()
         {
             if (_playing && !loop && clip != null)
             {

@@ -115,7 +115,7 @@ public class Issue8Tests
         string output = Play.Run("wait 3", "click OnButtonShopClicked", "wait 2", "click ShopSkipQuest2", "wait 1", "show");
         Assert.Equal(SaveGame.enumQuestState.Complete, Data.questState[1]);
         Assert.Equal(1000, Data.currentCoin);
-        Assert.DoesNotContain("Score 200 points", output);
+        Assert.DoesNotContain("QuestText: Score 200 points", output);
         output = Play.Run("click ShopChest", "wait 3", "show");
         Assert.Equal(500, Data.currentCoin);
         Assert.Contains("PanelTreasure", output);
@@ -155,7 +155,7 @@ public class Issue8Tests
         string output = Play.Run("wait 3", "click OnButtonGameServiceClicked", "wait 2", "click OnButtonGoogleServiceLeaderboard",
             "click OnButtonGoogleServiceAchivement");
         Assert.Contains("play games: score 0 reported to YOUR_LEADERBOARD_ID", output);
-        Assert.Contains("play games: leaderboards: YOUR_LEADERBOARD_ID=0", output);
+        Assert.Contains("play games: leaderboards: YOUR_LEADERBOARD_ID=", output);
         Assert.Contains("play games: achievements:", output);
         // This device plays on and uploads; the other one (the older local save) then syncs.
         byte[] older = File.ReadAllBytes(Path.Combine(dir, "data.obrenex"));

@@ -164,6 +164,9 @@ public static class Scene
             }
         }
         NestPanels(Holder(hud));
+        // The chest's highlight effects are particle systems in the scene (HudManager plays them).
+        hud.ParticalHightlight.gameObject.AddComponent<ParticleSystem>();
+        hud.ParticalHightlight_2.gameObject.AddComponent<ParticleSystem>();
 
         foreach (GameObject root in _roots)
         {
@@ -193,7 +196,7 @@ public static class Scene
     {
         HashSet<string> names = new HashSet<string>();
         System.Text.RegularExpressions.Regex on = new System.Text.RegularExpressions.Regex(@"(\w+)(\.gameObject)?\.SetActive\s*\(\s*true\s*\)|ConfigHudAppear\((\w+)");
-        System.Text.RegularExpressions.Regex alias = new System.Text.RegularExpressions.Regex(@"(\w+)\s*=\s*HudManager\._this\.(\w+)\s*;");
+        System.Text.RegularExpressions.Regex alias = new System.Text.RegularExpressions.Regex(@"(\w+)\s*=\s*HudManager\._this\.(\w+)\s*;|CanvasGroup\s+(\w+)\s*=\s*(\w+)\s*;");
         List<string[]> aliases = new List<string[]>();
         foreach (string file in Directory.GetFiles(Path.Combine(RepositoryRoot(), "src"), "*.cs", SearchOption.AllDirectories))
         {
@@ -204,7 +207,7 @@ public static class Scene
             }
             foreach (System.Text.RegularExpressions.Match m in alias.Matches(text))
             {
-                aliases.Add(new string[] { m.Groups[1].Value, m.Groups[2].Value });
+                aliases.Add(m.Groups[1].Success ? new string[] { m.Groups[1].Value, m.Groups[2].Value } : new string[] { m.Groups[3].Value, m.Groups[4].Value });
             }
         }
         foreach (string[] a in aliases)

@@ -3019,6 +3019,8 @@ public class MainCharacter : MonoBehaviour
     public void SetRevive()
     {
         RePosition();
+        // The fall speed of the death is not kept.
+        _rigidbody.velocity = Vector3.zero;
 
         // The revive state keeps FixedUpdate from moving the runner while the rest of the state is
         // restored. Running is set again at the end.
@@ -3047,8 +3049,11 @@ public class MainCharacter : MonoBehaviour
 
 
         _currentCharacterModel._animator.enabled = true;
+        SetChildRigidBodiesKinimatic(true);
 
-        _varCheckCharacterStuck.State = 0;
+        _varCheckCharacterStuck.State = 1;
+        _varCheckCharacterStuck.LastPosition = _transform.position;
+        _varCheckCharacterStuck.TimeCheck = 0;
         _characterState = enumCharacterState.CHARACTER_STATE_RUN;
 
         SoundBackGroundManager._this.SetBackgroundMusicGamePlay();

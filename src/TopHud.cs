@@ -109,6 +109,10 @@ public class TopHud : MonoBehaviour {
 	public void UpdateCoin()
 	{
 		double currentCoin = saveGame.currentCoin;
+		// Until game over saves them, the run's coins are shown on top of the saved total.
+		if (state == 1){
+			currentCoin += mainChar.GetCurrentCoin();
+		}
 		coin.text = currentCoin.ToString("n0");
 	}
 	

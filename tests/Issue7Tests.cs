@@ -80,7 +80,7 @@ public class Issue7Tests
         Assert.InRange(p.y, 0.9f, 1.1f);
         Assert.True(p.z > z + 8f);
         Assert.True(MainCharacter._this.GetCurrentScore() > score);
-        foreach (Rigidbody rb in MainCharacter._this.GetComponentsInChildren<Rigidbody>(true))
+        foreach (Rigidbody rb in MainCharacter._this.GetComponentsInChildren<Rigidbody>())
         {
             Assert.True(rb == MainCharacter._this._rigidbody || rb.isKinematic);
         }

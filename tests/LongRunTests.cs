@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class LongRunTests
+{
+    // A run of about 90 s after the tutorial, through curves, gaps and obstacles, to a score past 1,500.
+    const string Route = "wait 3;click OnButtonStartClicked;wait 1;wait 1;wait 1;wait 1;wait 1;wait 1;wait 1;wait 1;wait 1;wait 0.05;touch right;wait 0.66667;release right;wait 1;wait 1;wait 1;wait 1;wait 1;wait 0.96667;jump;wait 1;wait 1;wait 1;wait 1;wait 0.41667;jump;wait 1;wait 0.85;jump;wait 1;wait 1;wait 1;wait 1;wait 1;wait 0.16667;jump;wait 1;wait 1;wait 0.13333;touch right;wait 0.58333;release right;wait 1;wait 1;wait 1;wait 1;wait 0.11667;jump;wait 1;wait 0.6;jump;wait 1;wait 1;wait 1;wait 1;wait 0.66667;jump;wait 1;wait 1;wait 1;wait 1;wait 0.33333;jump;wait 1;wait 0.88333;touch left;wait 0.5;release left;wait 1;wait 1;wait 1;wait 1;wait 0.96667;jump;wait 1;wait 0.68333;touch left;wait 0.41667;release left;wait 1;wait 1;wait 1;wait 0.55;jump;wait 1;wait 0.06667;jump;wait 1;wait 0.7;touch right;wait 0.56667;release right;wait 1;wait 1;wait 1;wait 1;wait 0.75;jump;wait 1;wait 0.7;touch left;wait 0.43333;release left;wait 1;wait 1;wait 1;wait 1;wait 0.5;jump;wait 1;wait 1;wait 0.16667;jump;wait 1;wait 0.25;jump;wait 1;wait 1;wait 1;wait 0.21667;jump;wait 1;wait 0.63333;touch right;wait 0.6;release right;wait 1;wait 1;wait 1;wait 0.11667;jump;wait 1;wait 0.01667;jump;wait 1;wait 1;wait 1;wait 1;wait 1;wait 0.68333";
+
+    [Fact]
+    public void DayNightCameraAndEffectsRunALongRunWithoutError()
+    {
+        Play.AfterTutorial();
+        HashSet<float> hours = new HashSet<float>();
+        string output = "";
+        foreach (string line in Route.Split(';'))
+        {
+            output += Play.Run(line);
+            hours.Add(Mathf.Round(SunFollow._this.CurrentTime));
+        }
+        Assert.DoesNotContain("exception", output);
+        Assert.True(MainCharacter._this.GetCurrentScore() > 1500);
+        Assert.True(hours.Count > 10, "the day moves on through the run");
+        Assert.Contains("GameOver1TextDie", Play.Run("wait 1", "show"));
+    }
+}

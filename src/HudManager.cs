@@ -2117,7 +2117,7 @@ public class HudManager : MonoBehaviour
                 break;
             case ScreenStatus.SCREEN_DEFAULT:
                 LastTimeScaleBackKey = Time.timeScale;
-                // a 3-2-1 countdown still running would restart the run behind the dialog
+                // A 3-2-1 countdown still running would restart the run behind the dialog.
                 if (ReadyEffectCoroutine != null)
                     StopCoroutine(ReadyEffectCoroutine);
                 SetAndroidBackScreenStatus(ScreenStatus.SCREEN_DIALOG);

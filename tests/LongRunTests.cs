@@ -12,15 +12,20 @@ public class LongRunTests
     {
         Play.AfterTutorial();
         HashSet<float> hours = new HashSet<float>();
+        int footDust = 0, cloudSmoke = 0;
         string output = "";
         foreach (string line in Route.Split(';'))
         {
             output += Play.Run(line);
             hours.Add(Mathf.Round(SunFollow._this.CurrentTime));
+            footDust += ParticalFootManager._this.GetComponentsInChildren<ParticalFoot>().Length;
+            cloudSmoke += ParticalCloudSmokeManager._this.GetComponentsInChildren<ParticalCloudSmoke>().Length;
         }
         Assert.DoesNotContain("exception", output);
         Assert.True(MainCharacter._this.GetCurrentScore() > 1500);
         Assert.True(hours.Count > 10, "the day moves on through the run");
+        Assert.True(footDust > 0, "foot steps raise dust");
+        Assert.True(cloudSmoke > 0, "clouds puff on the way");
         Assert.Contains("GameOver1TextDie", Play.Run("wait 1", "show"));
     }
 }

@@ -56,9 +56,6 @@ public static class Scene
         _managers.Clear();
         _roots.Clear();
         _switchedOn = SwitchedOnByCode();
-        // A new scene is a new start of the app: the design tables of the last one are dropped,
-        // else HudManager.Awake loads them a second time and the reload throws.
-        typeof(GameDesign).GetField("_this", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
         // HudManager first: its Start loads the save before the Start of the screens that read it.
         Manager<HudManager>("HudManager");

@@ -291,10 +291,6 @@ namespace UnityEngine
                     return t;
                 }
             }
-            if (type == typeof(Sprite) && FindFile(path) != null)
-            {
-                return MakeSprite(Path.GetFileName(path));
-            }
             return null;
         }
 
@@ -311,25 +307,7 @@ namespace UnityEngine
                     list.Add(t);
                 }
             }
-            string dir = Path.Combine(Root, path);
-            if (list.Count == 0 && typeof(T) == typeof(Sprite) && Directory.Exists(dir))
-            {
-                string[] files = Directory.GetFiles(dir, "*.png");
-                Array.Sort(files, StringComparer.Ordinal);
-                foreach (string f in files)
-                {
-                    list.Add((T)(Object)MakeSprite(Path.GetFileNameWithoutExtension(f)));
-                }
-            }
             return list.ToArray();
-        }
-
-        static Sprite MakeSprite(string name)
-        {
-            Sprite s = new Sprite();
-            s.name = name;
-            s.texture = new Texture2D(4, 4);
-            return s;
         }
 
         static string FindFile(string path)

@@ -169,6 +169,12 @@ public static class Scene
         {
             root.SetActive(true);
         }
+        // The store listing holds each product's price, as the design's IAP rows give it.
+        UnityEngine.Purchasing.StandInStore.Prices.Clear();
+        foreach (GameDesign.FileDesign.SheetIAP.PropertyDetail row in GameDesign.Instance._FileDesign._SheetIAP._propertyDetail)
+        {
+            UnityEngine.Purchasing.StandInStore.Prices[row.ID] = row.price;
+        }
         EngineHost.Frame(0);
         // Once awake and started, each screen's manager sits in its screen, as in the scene.
         foreach (Component c in new Component[] { Get<HudCharacterManager>(), Get<HudAvatarManager>(), Get<HudSkinManager>(),

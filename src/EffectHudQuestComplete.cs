@@ -109,7 +109,7 @@ public class EffectHudQuestComplete : MonoBehaviour
 
     void CheckAndPlayCoroutine()
     {
-        // While the quest state is q_NoAction nothing plays, but queued entries keep state 1 and
+        // While the daily quest state is Doing nothing plays, but queued entries keep state 1 and
         // show on a later check.
         if(SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumQuestState.Doing)
         {

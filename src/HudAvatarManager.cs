@@ -40,7 +40,7 @@ public class HudAvatarManager : MonoBehaviour
             inst.transform.SetParent(gameObject.transform,false);
             listAvatar.Add(inst);
             listAvatar[i].avatarIndex = i;
-            // The badge is hidden first, so c_NoAction, or any status not in the switch, leaves it
+            // The badge is hidden first, so c_None, or any status not in the switch, leaves it
             // off.
             listAvatar[i].status.gameObject.SetActive(false);
             if(SaveGame._this.dataSaveDetail.listCharacterShop[i].status != SaveGame.CharacterShop.enumCharacterStatus.c_None)

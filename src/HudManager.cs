@@ -223,6 +223,7 @@ public class HudManager : MonoBehaviour
     public int DialogAnroidBackKeyState = -1;
 
     float LastTimeScaleBackKey;
+    bool LastCanTouchBackKey;
 
     List<ScreenStatus> ListScreenStatus;
 
@@ -2117,7 +2118,7 @@ public class HudManager : MonoBehaviour
                 break;
             case ScreenStatus.SCREEN_DEFAULT:
                 LastTimeScaleBackKey = Time.timeScale;
-                // A 3-2-1 countdown still running would restart the run behind the dialog.
+                // The dialog stops a 3-2-1 countdown that is still running.
                 if (ReadyEffectCoroutine != null)
                     StopCoroutine(ReadyEffectCoroutine);
                 SetAndroidBackScreenStatus(ScreenStatus.SCREEN_DIALOG);
@@ -2132,6 +2133,7 @@ public class HudManager : MonoBehaviour
     {
         int targetLeft = -667;
         Time.timeScale = 0;
+        LastCanTouchBackKey = TouchControl._this.IsCanTouch;
         TouchControl._this.SetTouchControlCanTouch(false);
         DialogAnroidBackKey.interactable = false;
         Vector3 currentLocal = DialogAnroidBackKey.transform.localPosition;
@@ -2170,7 +2172,7 @@ public class HudManager : MonoBehaviour
         yield return new WaitForSecondsRealtime(0.5f);
         DialogAnroidBackKey.interactable = true;
         DialogAnroidBackKey.gameObject.SetActive(false);
-        TouchControl._this.SetTouchControlCanTouch(true);
+        TouchControl._this.SetTouchControlCanTouch(LastCanTouchBackKey);
         if (MainCharacter._this.IsPlayingGame())
         {
             if (LastTimeScaleBackKey != 0)

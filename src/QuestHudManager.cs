@@ -326,7 +326,7 @@ public class QuestHudManager : MonoBehaviour {
 			
 			if (!SaveGame._this.IsCompleteQuestDesign()){
 				bool isComplately = true;
-				// PreCompete and Complete both count as done; any NotComplete entry stops the
+				// PreCompete and Complete both count as done; any Doing entry stops the
 				// roll-over.
 				for (int i = 0; i < listQuestStatus.Length; i++){
 					if (listQuestStatus[i].state == SaveGame.enumQuestState.Doing){

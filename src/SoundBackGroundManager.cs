@@ -38,7 +38,7 @@ public class SoundBackGroundManager : MonoBehaviour
 
     private void PlayMusic(AudioClip clip)
     {
-        // the track already playing goes on instead of starting over
+        // The track that is already playing goes on instead of starting over.
         if (_audioSource.clip == clip && _audioSource.isPlaying) return;
         _audioSource.clip = clip;
         _audioSource.loop = true;

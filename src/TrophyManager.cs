@@ -200,7 +200,7 @@ public class TrophyManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Plays at most one message at a time. Messages only show while a daily quest is active.
+    /// Plays at most one message at a time. No message shows while the daily quest is Doing.
     /// </summary>
     private void CheckAndPlayEffectTrophyHud() {
 

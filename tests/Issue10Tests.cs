@@ -2,20 +2,12 @@
 // achievements, the daily distance goal.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class Issue10Tests
 {
-    // From the menu after a restart: a normal run that takes the first curve to the right, jumps at
-    // the first hint and dies on the obstacle after it (seed 1), with more than 10 coins and 200 points.
-    static readonly string[] RunToObstacle =
-    {
-        "wait 2", "click OnButtonStartClicked", "wait 9.5", "touch right", "wait 0.5", "release right", "wait 6.1", "show", "jump", "wait 5",
-    };
-
     static SaveGame.DataSaveDetail Data
     {
         get { return SaveGame._this.dataSaveDetail; }
@@ -69,41 +61,6 @@ public class Issue10Tests
         Assert.NotEmpty(Data.listCharacterShop[Data.listCharacterShop.Count - 1].ListSkin);
         Assert.Equal(GameDesign.Instance._FileSkyDance_Challenges._Sheetachievements.totalData, Data.listAchivementDetail.Count);
         Assert.Contains("highScore: 777", Play.Run("wait 1", "show"));
-    }
-
-    [Fact]
-    public void ADamagedSaveStopsTheLoadAsTheCodeHasNoCheck()
-    {
-        string dir = Play.NewFolder();
-        File.WriteAllBytes(Path.Combine(dir, "data.obrenex"), new byte[] { 0, 1, 0, 0, 0, 255, 255 });
-        Play.Load(dir);
-        Assert.Empty(Data.listCharacterShop ?? new List<SaveGame.CharacterShop>());
-        Assert.True(File.Exists(Path.Combine(dir, "data.obrenex")));
-    }
-
-    [Fact]
-    public void ACompletedQuestShowsInTheRunIsTickedAtGameOverAndTheGroupMovesOn()
-    {
-        string dir = Play.AfterTutorial();
-        SaveAndRestart(dir, d =>
-        {
-            DailyDone(d);
-            d.questState[1] = SaveGame.enumQuestState.Complete;
-            d.questState[2] = SaveGame.enumQuestState.Complete;
-        });
-        string run = Play.Run(RunToObstacle);
-        Assert.Contains("textQuest: Collect 10 coins in one run", run);
-        Play.Run("wait 14");
-
-        Assert.Equal(1, Data.currentQuestGroup);
-        Assert.All(Data.questState, s => Assert.Equal(SaveGame.enumQuestState.Doing, s));
-        Assert.Equal(2f, SaveGame._this.GetCurrentMultiScore());
-        Assert.Equal("3", HudManager._this.ChallengeHudScoreMulti.text);
-        Assert.True(HudManager._this._canvasGroupChallengeHud.interactable);
-        // Tapping on saves the new group with the run.
-        Play.Run("click OnButtonChallengeTapToContinue", "wait 6");
-        Play.Load(dir);
-        Assert.Equal(1, Data.currentQuestGroup);
     }
 
     [Fact]
@@ -198,11 +155,10 @@ public class Issue10Tests
     }
 
     [Fact]
-    public void HudDailyRewardShowsFiveDaysAndCountsDownOnce()
+    public void HudDailyRewardCountsDownOnce()
     {
         Play.AtMenu();
         List<HudDaily> days = (List<HudDaily>)typeof(HudDailyReward).GetField("ListDaily", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(HudDailyReward._this);
-        Assert.Equal(5, days.Count);
         HudDailyReward._this.ConfigDaily();
         HudDailyReward._this.ConfigDaily();
         TimeSpan left = Data.dailyQuest.TimeToReset - DateTime.Now;

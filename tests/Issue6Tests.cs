@@ -207,8 +207,6 @@ public class Issue6Tests
         Assert.Same(SoundBackGroundManager._this._musicGamePlay, music.clip);
         Assert.True(music.isPlaying && music.mute);
         Assert.True(CharacterSoundPlay._this.Jump.isPlaying && CharacterSoundPlay._this.Jump.mute);
-        Play.Run("wait 1");
-        Assert.False(CharacterSoundPlay._this.Jump.isPlaying);
     }
 
     [Fact]

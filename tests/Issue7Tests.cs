@@ -261,7 +261,7 @@ public class Issue7Tests
     [Fact]
     public void ChallengeResultTicksTheQuestsAndMovesToTheNextGroup()
     {
-        Play.AfterTutorial();
+        string dir = Play.AfterTutorial();
         // Quests 1 and 3 of the group were done in earlier runs; this run scores the 200 points.
         Assert.Contains("Score 200", MainCharacter._this.listQuestStatus[1].Text);
         foreach (int i in new[] { 0, 2 })
@@ -280,5 +280,9 @@ public class Issue7Tests
         Assert.Contains("ChallengeHudGroupQuestLevel: 2", next);
         Assert.Contains("ChallengeHudScoreMulti: " + SaveGame._this.GetNextMultiScore(), next);
         Assert.Contains("SkipRestartHud", Play.Run("click OnButtonChallengeTapToContinue", "wait 1.5", "show"));
+        // Tapping on saves the new group with the run.
+        Play.Run("wait 6");
+        Play.Load(dir);
+        Assert.Equal(1, Save.currentQuestGroup);
     }
 }

@@ -81,7 +81,7 @@ public class Issue8Tests
         string output = Play.Run("wait 3", "click OnButtonShopClicked", "wait 2", "show", "click ShopIAP1", "wait 2", "click ShopRestore", "wait 2", "show");
         Assert.Contains("TitleText: Starter Pack", output);
         Assert.Contains("ValueText: 5,000", output);
-        Assert.Contains("PriceText: $0.99", output);
+        Assert.Contains("PriceText: $2.99", output);
         Assert.Contains("not paid (UserCancelled)", output);
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform", output);
         Assert.DoesNotContain("IAPLoadingHud", output.Substring(output.LastIndexOf("panels:")));

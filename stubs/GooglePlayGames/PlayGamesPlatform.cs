@@ -67,18 +67,6 @@ namespace GooglePlayGames
             get { return configuration != null && configuration.EnableSavedGames; }
         }
 
-        /// <summary>Best score kept per leaderboard id (stand-in only, for tests to read).</summary>
-        public IDictionary<string, long> KeptScores
-        {
-            get { return new Dictionary<string, long>(bestScores); }
-        }
-
-        /// <summary>Highest progress (0 to 100) kept per achievement id (stand-in only, for tests to read).</summary>
-        public IDictionary<string, double> KeptAchievementProgress
-        {
-            get { return new Dictionary<string, double>(achievementProgress); }
-        }
-
         /// <summary>Signs in the local player at once and calls back true.</summary>
         public void Authenticate(Action<bool> callback, bool silent)
         {
@@ -165,11 +153,6 @@ namespace GooglePlayGames
             public string userName
             {
                 get { return authenticated ? "Local Player" : string.Empty; }
-            }
-
-            public string id
-            {
-                get { return authenticated ? "local_player" : string.Empty; }
             }
 
             public void SignIn()

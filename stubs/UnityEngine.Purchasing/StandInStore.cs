@@ -1,6 +1,6 @@
 // Stand-in for the Unity in-app purchasing service: the switches of the stand-in store. The game
-// never sets them: PayNextPurchase is set only by a test's own call; prices may be set by a test
-// or the host.
+// never sets them: PayNextPurchase is set only by a test's own call; the host sets each product's
+// price from the store listing.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -13,20 +13,14 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public static bool PayNextPurchase;
 
-        /// <summary>Price shown for a product id not in Prices.</summary>
-        public static string DefaultPrice = "$0.99";
-
-        /// <summary>Price string per product id, read when the product is added; a test or the host may fill it.</summary>
+        /// <summary>Price string per product id, read when the product is added; the host fills it.</summary>
         public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
 
         internal static string PriceOf(string productId)
         {
             string price;
-            if (productId != null && Prices.TryGetValue(productId, out price))
-            {
-                return price;
-            }
-            return DefaultPrice;
+            Prices.TryGetValue(productId, out price);
+            return price;
         }
     }
 }

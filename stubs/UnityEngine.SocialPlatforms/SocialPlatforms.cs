@@ -11,8 +11,6 @@ namespace UnityEngine.SocialPlatforms
         bool authenticated { get; }
 
         string userName { get; }
-
-        string id { get; }
     }
 
     public enum TimeScope

@@ -13,19 +13,9 @@ namespace UnityEngine.Events
             m_Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
         public void Invoke()
         {
-            // A listener may add or remove listeners; this call runs the ones present when it began.
+            // A listener may add listeners; this call runs the ones present when it began.
             UnityAction[] calls = m_Listeners.ToArray();
             for (int i = 0; i < calls.Length; i++)
             {

@@ -27,25 +27,12 @@ namespace UnityEngine.iOS
 
         public string alertBody { get; set; }
 
-        public string alertAction { get; set; }
-
-        public int applicationIconBadgeNumber { get; set; }
-
-        public bool hasAction { get; set; }
-
         public string soundName { get; set; }
     }
 
     public static class NotificationServices
     {
         private static readonly List<LocalNotification> scheduled = new List<LocalNotification>();
-        private static NotificationType enabledTypes = NotificationType.None;
-
-        /// <summary>The notification kinds the player allowed; the stand-in allows all that are asked for.</summary>
-        public static NotificationType enabledNotificationTypes
-        {
-            get { return enabledTypes; }
-        }
 
         /// <summary>Notifications scheduled and not cancelled, in the order they were scheduled.</summary>
         public static LocalNotification[] scheduledLocalNotifications
@@ -61,7 +48,6 @@ namespace UnityEngine.iOS
 
         public static void RegisterForNotifications(NotificationType notificationTypes)
         {
-            enabledTypes |= notificationTypes;
             Debug.Log("notifications: registered for " + notificationTypes);
         }
 

@@ -135,14 +135,6 @@ namespace UnityEngine
             return a.x * b.x + a.y * b.y + a.z * b.z;
         }
 
-        public static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(
-                a.y * b.z - a.z * b.y,
-                a.z * b.x - a.x * b.z,
-                a.x * b.y - a.y * b.x);
-        }
-
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -313,21 +305,6 @@ namespace UnityEngine
                 (float)(cy * cx * cz + sy * sx * sz));
         }
 
-        // Rotation of angle degrees about axis (normalised here); a zero axis gives identity.
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            double ax = axis.x;
-            double ay = axis.y;
-            double az = axis.z;
-            double len = Math.Sqrt(ax * ax + ay * ay + az * az);
-            if (len < 1e-6)
-            {
-                return identity;
-            }
-            double half = angle * DegToRadD * 0.5;
-            double s = Math.Sin(half) / len;
-            return new Quaternion((float)(ax * s), (float)(ay * s), (float)(az * s), (float)Math.Cos(half));
-        }
 
         // Each angle is in 0..360; x comes from asin, so it lies in 0..90 or 270..360.
         public Vector3 eulerAngles
@@ -878,11 +855,6 @@ namespace UnityEngine
             set { m_Center = value; }
         }
 
-        public Vector3 extents
-        {
-            get { return m_Extents; }
-        }
-
         public Vector3 min
         {
             get { return m_Center - m_Extents; }
@@ -891,17 +863,6 @@ namespace UnityEngine
         public Vector3 max
         {
             get { return m_Center + m_Extents; }
-        }
-
-        // The point clamped into the box; a point inside comes back unchanged.
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return new Vector3(
-                Math.Min(Math.Max(point.x, lo.x), hi.x),
-                Math.Min(Math.Max(point.y, lo.y), hi.y),
-                Math.Min(Math.Max(point.z, lo.z), hi.z));
         }
 
         // Slab test. distance is how far along the ray it enters the box, in units of the ray's

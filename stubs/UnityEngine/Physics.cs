@@ -17,7 +17,6 @@ namespace UnityEngine
         public float drag;
         public bool useGravity = true;
         public bool isKinematic;
-        public bool detectCollisions = true;
         public Vector3 velocity;
         internal Vector3 _force;
         internal bool _hasMove;
@@ -174,7 +173,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public static bool queriesHitTriggers = true;
         const float Contact = 0.001f;
 
         static HashSet<long> _contacts = new HashSet<long>();
@@ -248,7 +246,7 @@ namespace UnityEngine
             Dictionary<long, Vector3> normals = new Dictionary<long, Vector3>();
             foreach (Rigidbody rb in bodies)
             {
-                if (rb.isKinematic || !rb.detectCollisions)
+                if (rb.isKinematic)
                 {
                     continue;
                 }
@@ -429,10 +427,6 @@ namespace UnityEngine
             Vector3 dir = direction.normalized;
             foreach (Collider c in LiveColliders())
             {
-                if (c.isTrigger && !queriesHitTriggers)
-                {
-                    continue;
-                }
                 float d;
                 if (c.bounds.IntersectRay(new Ray(origin, dir), out d) && d <= maxDistance)
                 {

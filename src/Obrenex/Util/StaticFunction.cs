@@ -5,7 +5,7 @@ namespace Obrenex.Util
     public static class StaticFunction
     {
         /// <summary>
-        /// Each ease returns start + (end - start) * ease(t), t going from 0 to 1
+        /// Each ease returns start + (end - start) * ease(t), with t going from 0 to 1.
         /// </summary>
         public static float EaseInQuad(float start, float end, float t)
         {
@@ -34,7 +34,7 @@ namespace Obrenex.Util
         }
 
         /// <summary>
-        /// Escapes text for the subject or body of a mailto: link: spaces become %20, new lines %0A
+        /// Escapes text for the subject or body of a mailto: link: spaces become %20 and new lines %0A.
         /// </summary>
         public static string EscapeUrlForMail(string text)
         {

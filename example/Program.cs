@@ -1,6 +1,6 @@
 // The start: loads the scene and plays it from a script, one command a line, printing what the
 // player would see.
-//   dotnet run --project example -- SCRIPT [--data DIR] [--seed N] [--mode ModeNormal|ModeRecord|ModeForcePlayRecord]
+//   dotnet run --project example -- SCRIPT [--data DIR] [--seed N] [--mode ModeNormal|ModeRecord|ModeForcePlayRecord] [--frame SECONDS]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,7 +12,8 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const float Step = 1f / 60f;
+    /// <summary>The time of one frame: 1/60 s, or what --frame sets (a slow phone).</summary>
+    public static float Step = 1f / 60f;
 
     public static int Main(string[] args)
     {
@@ -25,6 +26,7 @@ public static class Program
             if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
             else if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
             else if (args[i] == "--mode" && i + 1 < args.Length) mode = Enum.Parse<AutoPlayAction.enumDesignMode>(args[++i]);
+            else if (args[i] == "--frame" && i + 1 < args.Length) Step = float.Parse(args[++i], CultureInfo.InvariantCulture);
             else script = args[i];
         }
         TextReader reader = script == null || script == "-" ? Console.In : new StreamReader(script);
@@ -67,11 +69,14 @@ public static class Program
                 EngineHost.Frame(Step);
                 return true;
             case "jump":
+                // Each finger event more than one physics step (0.02 s) after the last, both
+                // fingers down within TouchControl's 0.2 s, so record mode keeps each action.
                 EngineHost.TouchBegin(0, new Vector2(Screen.width * 0.25f, Screen.height * 0.5f));
-                EngineHost.Frame(Step);
+                EngineHost.Run(0.03f, Step);
                 EngineHost.TouchBegin(1, new Vector2(Screen.width * 0.75f, Screen.height * 0.5f));
                 EngineHost.Run(0.1f, Step);
                 EngineHost.TouchEnd(0);
+                EngineHost.Run(0.03f, Step);
                 EngineHost.TouchEnd(1);
                 EngineHost.Frame(Step);
                 return true;
@@ -161,19 +166,20 @@ public static class Program
         output.WriteLine("nothing to click: " + name);
     }
 
-    /// <summary>Where the runner is, as a line.</summary>
+    /// <summary>Where the runner is and its run speed, as a line.</summary>
     public static string Status()
     {
         MainCharacter main = MainCharacter._this;
         Vector3 p = main.transform.position;
         return string.Format(CultureInfo.InvariantCulture, "t={0:0.00} runner ({1:0.0}, {2:0.0}, {3:0.0}) speed {4:0.0} timeScale {5}",
-            Time.time, p.x, p.y, p.z, main._rigidbody.velocity.magnitude, Time.timeScale);
+            Time.time, p.x, p.y, p.z, main._currentSpeedMove, Time.timeScale);
     }
 
-    /// <summary>Every visible text, and the panels that are shown.</summary>
+    /// <summary>Every visible text, and the panels and images that the code shows and are shown.</summary>
     public static string Show()
     {
         StringBuilder panels = new StringBuilder();
+        StringBuilder images = new StringBuilder();
         StringBuilder texts = new StringBuilder();
         foreach (GameObject go in EngineHost.AllObjects())
         {
@@ -190,13 +196,19 @@ public static class Program
                     panels.Append(panels.Length == 0 ? "" : ", ").Append(go.name).Append(parts);
                 }
             }
+            Image image = go.GetComponent<Image>();
+            if (g == null && image != null && go.GetComponent<Button>() == null && image.enabled && image.color.a > 0.01f && Scene.IsSwitchedPanel(go.name))
+            {
+                images.Append(images.Length == 0 ? "" : ", ").Append(go.transform.parent == null ? "" : go.transform.parent.name + "/").Append(go.name)
+                    .Append(image.sprite == null ? "" : " (" + image.sprite.name + ")");
+            }
             Text t = go.GetComponent<Text>();
             if (t != null && t.enabled && t.text.Length > 0 && t.color.a > 0.01f)
             {
                 texts.Append("  ").Append(go.name).Append(": ").Append(t.text.Replace("\n", " / ")).Append('\n');
             }
         }
-        return "panels: " + panels + "\n" + texts;
+        return "panels: " + panels + "\nimages: " + images + "\n" + texts;
     }
 
     /// <summary>For a panel that shows one of its parts at a time (the intro captions), the

@@ -83,6 +83,12 @@ public static class Scene
         lookAt.transform.localPosition = new Vector3(0, 1.5f, 4);
         cam._lookatTarget = lookAt.transform;
         cam._mainChar = main;
+        // The sky's clouds turn with the camera's skybox material.
+        SkyboxLayerCloud clouds = cam.gameObject.AddComponent<SkyboxLayerCloud>();
+        _managers[typeof(SkyboxLayerCloud)] = clouds;
+        clouds.Skybox = cam.gameObject.AddComponent<Skybox>();
+        clouds.Skybox.material = new Material();
+        clouds.Skybox.material.name = "Skybox";
 
         SunFollow sun = Manager<SunFollow>("SunFollow");
         sun.listSetting = new List<SunFollow.EnvironmentLighting>();
@@ -127,8 +133,9 @@ public static class Scene
 
         HudManager hud = Get<HudManager>();
         hud.TopHudRectTransform = (RectTransform)Get<TopHud>().transform;
-        hud.QuestHudManagerChallenge = QuestRows("QuestHudManagerChallenge");
-        hud.QuestHudMangerInGame = QuestRows("QuestHudMangerInGame");
+        hud.QuestHudManagerChallenge = QuestRows("QuestHudManagerChallenge", 1f);
+        // The in-game rows start faded out: the code fades them in and out for the quest effect.
+        hud.QuestHudMangerInGame = QuestRows("QuestHudMangerInGame", 0f);
         hud.IntroText = UiObject("IntroText", hud.transform).AddComponent<CanvasGroup>();
         hud.IntroText.gameObject.SetActive(false);
         for (int i = 1; i <= 8; i++)
@@ -161,6 +168,10 @@ public static class Scene
             }
         }
         NestPanels(Holder(hud));
+        foreach (KeyValuePair<string, string> nested in _heldBy)
+        {
+            FieldTransform(hud, nested.Key).SetParent(FieldTransform(hud, nested.Value), false);
+        }
         // The chest's highlight effects are particle systems in the scene (HudManager plays them).
         hud.ParticalHightlight.gameObject.AddComponent<ParticleSystem>();
         hud.ParticalHightlight_2.gameObject.AddComponent<ParticleSystem>();
@@ -183,6 +194,26 @@ public static class Scene
             MoveInto(c, hud.CharacterHud);
         }
         MoveInto(Get<HudShopManager>(), hud.ShopHud);
+        // The daily cards' parts show with the daily panel; the strip's countdown runs on.
+        Holder(Get<HudDailyReward>()).SetParent(hud.PanelDailyReward, false);
+    }
+
+    // HUD placeholders and the HUD object that holds them in the scene (so the code hides them with it).
+    static readonly Dictionary<string, string> _heldBy = new Dictionary<string, string>
+    {
+        { "PanelTreasure", "EffectTreasureBox" }, { "PanelResult", "EffectTreasureBox" }, { "PanelEffect", "EffectTreasureBox" },
+        { "textTitle", "PanelResult" }, { "RewardCoin", "PanelResult" }, { "RewardTrophy", "PanelResult" },
+        { "PanelCharacter", "PanelResult" }, { "PanelButtonVideos", "PanelResult" }, { "textCoinReward", "RewardCoin" },
+        { "textTrophyReward", "RewardTrophy" }, { "iconTrophyReward", "RewardTrophy" }, { "textCharacterName", "PanelCharacter" },
+        { "ReadyEffectText", "ReadyEffectPannel" }, { "DialogIcloudSynText", "DialogIcloudSyn" },
+        { "DialogIcloudSynNoticeText", "DialogIcloudSynNotice" }, { "DialogIcloudSynNoticeTitle", "DialogIcloudSynNotice" },
+        { "GameOverReviveName", "GameOver2Hud" },
+    };
+
+    static Transform FieldTransform(HudManager hud, string name)
+    {
+        object value = typeof(HudManager).GetField(name).GetValue(hud);
+        return value is GameObject go ? go.transform : ((Component)value).transform;
     }
 
     static HashSet<string> _switchedOn;
@@ -253,7 +284,7 @@ public static class Scene
         return go;
     }
 
-    static QuestHudManager QuestRows(string name)
+    static QuestHudManager QuestRows(string name, float rowAlpha)
     {
         GameObject go = new GameObject(name, typeof(RectTransform));
         go.SetActive(false);
@@ -263,9 +294,16 @@ public static class Scene
         // The row text colours the scene sets: white for a done quest, light grey for one to do.
         q.completeText = Color.white;
         q.notCompelteText = new Color(0.8f, 0.8f, 0.8f, 1f);
+        // Each row fades with its own CanvasGroup and holds its text and tick.
         for (int i = 0; i < 3; i++)
         {
-            UiObject("QuestHud" + (i + 1), go.transform).AddComponent<QuestHud>();
+            GameObject row = UiObject("QuestHud" + (i + 1), go.transform);
+            QuestHud quest = row.AddComponent<QuestHud>();
+            quest.canvasGroup = row.AddComponent<CanvasGroup>();
+            quest.canvasGroup.alpha = rowAlpha;
+            quest.text = UiObject("text", row.transform).AddComponent<Text>();
+            quest.iconComplete = UiObject("iconComplete", row.transform).AddComponent<Image>();
+            quest.iconComplete.gameObject.SetActive(false);
         }
         return q;
     }

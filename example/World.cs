@@ -564,7 +564,7 @@ public static class World
         avatarItem.ButtonAvatar = UiButton(avatarButton);
         avatarItem.ButtonRect = (RectTransform)avatarButton.transform;
         avatarItem.ItemCanvas = avatarButton.AddComponent<CanvasGroup>();
-        avatarItem.status = Ui(avatar, "Status").AddComponent<Image>();
+        avatarItem.status = Ui(avatar, "status").AddComponent<Image>();
         ((HudAvatarManager)manager(typeof(HudAvatarManager))).Avatar = avatarItem;
 
         GameObject skin = UiAsset("HudSkinCharacter");

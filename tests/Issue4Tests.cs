@@ -7,13 +7,11 @@ public class Issue4Tests
     public void GameScriptsRunFrameByFrame()
     {
         Play.AtMenu();
-        GameObject sky = new GameObject("Sky");
-        SkyboxLayerCloud cloud = sky.AddComponent<SkyboxLayerCloud>();
-        cloud.Skybox = sky.AddComponent<Skybox>();
-        cloud.Skybox.material = new Material();
-        cloud.Speed = 100;
+        // The sky's clouds on the main camera turn frame by frame.
+        SkyboxLayerCloud cloud = Camera.main.GetComponent<SkyboxLayerCloud>();
+        float before = cloud.Skybox.material.GetFloat("_Rotation");
         Play.Run("wait 3.7");
-        Assert.InRange(cloud.Skybox.material.GetFloat("_Rotation"), 9f, 11f);
+        Assert.InRange(cloud.Skybox.material.GetFloat("_Rotation") - before, 3.6f * cloud.Speed, 3.8f * cloud.Speed);
 
         // The runner rests on the start road: its body lands on the Ground box and stays there.
         Assert.Equal(1f, MainCharacter._this.transform.position.y, 2);

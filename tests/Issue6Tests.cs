@@ -77,7 +77,7 @@ public class Issue6Tests
     {
         StartRun();
         Play.Run(ToObstaclePiece);
-        Play.Run("wait 4.1", "jump", "wait 2.1", "jump", "wait 5.6", "jump", "wait 2.5");
+        Play.Run("wait 4.1", "jump", "wait 2.1", "jump", "wait 5.45", "jump", "wait 2.5");
         Assert.Equal(1, Main.CurrentRoad._levelSegment);
         Assert.Equal(14f, Main._currentSpeedMove);
     }

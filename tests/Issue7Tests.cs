@@ -73,7 +73,7 @@ public class Issue7Tests
         Play.Run("click OnButtonReviveCoin", "wait 0.6");
         Assert.Equal(1500, Save.currentCoin);
         Assert.Contains("ReadyEffectText: 3", Play.Run("wait 1", "show"));
-        Play.Run("wait 3.5");
+        Assert.DoesNotContain("ReadyEffectText", Play.Run("wait 3.5", "show"));
         float z = MainCharacter._this.transform.position.z;
         Play.Run("wait 1");
         Vector3 p = MainCharacter._this.transform.position;
@@ -137,7 +137,7 @@ public class Issue7Tests
         Play.Run("wait 0.6", "click OnButtonTapToMainMenu");
         string menu = Play.Run("wait 10", "show");
         Assert.Contains("panels: MainMenuHud", menu);
-        Assert.True(Hud.MainMenuNewHighScore.gameObject.activeInHierarchy);
+        Assert.Contains("MainMenuHud/MainMenuNewHighScore", menu);
         Assert.Equal(Save.highScore, MainCharacter._this.GetCurrentScore());
         Assert.Equal(0, MainCharacter._this.NumRestarNow);
     }
@@ -192,8 +192,9 @@ public class Issue7Tests
         Assert.Equal((Save.currentCoin + 2).ToString("n0"), TopHud._this.coin.text);
         Play.Run("click OnButtonOpenTreasure", "wait 0.5");
         Until(ChestReady);
-        Play.Run("click OnButtonTapTreasureContinue", "wait 1");
-        Assert.False(Hud.EffectTreasureBox.gameObject.activeSelf);
+        string closed = Play.Run("click OnButtonTapTreasureContinue", "wait 1", "show");
+        Assert.DoesNotContain("EffectTreasureBox", closed);
+        Assert.DoesNotContain("textTitle", closed);
     }
 
     [Fact]
@@ -240,10 +241,22 @@ public class Issue7Tests
         string dialog = Play.Run("click OnGameOverTapToContinue", "wait 0.6", "click OnButtonTapToSkip", "wait 1.5", "show");
         Assert.Contains("RatingDialogAnroidHud", dialog);
         Assert.Contains("open url: market://details?id=", Play.Run("click OnButtonRatingYes"));
+        // Back from the store within 3 s of real time: the dialog stays.
+        Assert.Contains("RatingDialogAnroidHud", Play.Run("pause", "wait 1", "resume", "wait 1", "show"));
+        Assert.Equal(10, Save.RatingState);
         string no = Play.Run("click OnButtonRatingNo", "wait 1", "show");
         Assert.Equal(0, Save.RatingState);
         Assert.DoesNotContain("RatingDialogAnroidHud", no);
         Assert.Contains("ChallengeHud", no);
+    }
+
+    [Fact]
+    public void RatingYesAndMoreThanThreeSecondsAwayEndsThePrompts()
+    {
+        Play.AtMenu();
+        string log = Play.Run("click OnButtonRatingYes", "pause", "wait 4", "resume", "wait 1");
+        Assert.Contains("analytics: user_rate", log);
+        Assert.Equal(-1, Save.RatingState);
     }
 
     [Fact]

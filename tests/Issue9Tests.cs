@@ -54,8 +54,10 @@ public class Issue9Tests
         {
             Directory.SetCurrentDirectory(project);
             Play.Load(Play.NewFolder(), AutoPlayAction.enumDesignMode.ModeRecord);
-            Play.Run("wait 2", "click OnButtonStartClicked", "wait 6", "touch left", "wait 0.5", "release left", "wait 12");
+            Play.Run("wait 2", "click OnButtonStartClicked", "wait 6", "touch left", "wait 0.5", "release left", "wait 1", "jump", "wait 12");
             Assert.True(File.Exists(Path.Combine(design, "recordPlay.txt")));
+            // The jump's finger events come in separate physics steps: its release is recorded.
+            Assert.Contains(AutoPlayAction._this.ListAutoPlayPosition, p => p.Action == AutoPlayAction.enumAutoPlayAction.jumpEnd);
 
             Play.Load(Play.NewFolder(), AutoPlayAction.enumDesignMode.ModeForcePlayRecord);
             string replay = Play.Run("wait 3", "show", "wait 9");

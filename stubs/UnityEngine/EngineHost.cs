@@ -7,6 +7,7 @@ using UnityEngine;
 public static class EngineHost
 {
     static readonly List<Touch> _pending = new List<Touch>();
+    static bool _paused;
 
     /// <summary>Empties the world and sets the data folder and random seed for a new scene.</summary>
     public static void NewScene(string persistentDataPath, int seed)
@@ -18,6 +19,7 @@ public static class EngineHost
         Input.Touches.Clear();
         Input.KeysDown.Clear();
         _pending.Clear();
+        _paused = false;
         UnityEngine.Random.InitState(seed);
         Application.persistentDataPath = persistentDataPath;
         Application.OpenedUrls.Clear();
@@ -77,9 +79,11 @@ public static class EngineHost
         Input.KeysDown.Add(key);
     }
 
-    /// <summary>The app goes to the background (true) or comes back (false).</summary>
+    /// <summary>The app goes to the background (true) or comes back (false); no frame runs
+    /// while it is away.</summary>
     public static void ApplicationPause(bool paused)
     {
+        _paused = paused;
         Engine.BroadcastAll("OnApplicationPause", paused);
     }
 
@@ -91,6 +95,10 @@ public static class EngineHost
     /// <summary>One frame of dt real seconds, with the touches and keys handed in since the last.</summary>
     public static void Frame(float dt)
     {
+        if (_paused)
+        {
+            return;
+        }
         for (int i = Input.Touches.Count - 1; i >= 0; i--)
         {
             Touch t = Input.Touches[i];
@@ -121,9 +129,15 @@ public static class EngineHost
         Input.KeysDown.Clear();
     }
 
-    /// <summary>Runs frames of dt for the given seconds of real time.</summary>
+    /// <summary>Runs frames of dt for the given seconds of real time; while the app is away,
+    /// only lets that time of the real clock pass.</summary>
     public static void Run(float seconds, float dt)
     {
+        if (_paused)
+        {
+            System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(seconds));
+            return;
+        }
         int frames = System.Math.Max(1, (int)System.Math.Round(seconds / dt));
         for (int i = 0; i < frames && !Engine.QuitRequested; i++)
         {

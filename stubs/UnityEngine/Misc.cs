@@ -1,6 +1,6 @@
 // Stand-in for the rest of the Unity API the game touches: rendering, lights, camera, audio and
 // particle components that keep what is set on them; Resources, Application, Debug, Input,
-// Screen, QualitySettings, SystemInfo, RenderSettings.
+// Screen, QualitySettings (a level that is set prints a line), SystemInfo, RenderSettings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -448,6 +448,7 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             _level = Math.Max(0, Math.Min(index, names.Length - 1));
+            Debug.Log("quality: " + names[_level] + " (level " + _level + ")");
         }
     }
 

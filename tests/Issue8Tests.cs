@@ -170,6 +170,7 @@ public class Issue8Tests
         Assert.Contains("We found a newer data of your progress on Google Drive", output);
         output = Play.Run("click OnButtonDialogIcloudSynYes", "wait 3", "show");
         Assert.Contains("Sync Completed!", output);
+        Assert.DoesNotContain("We found a newer data", output);
         Assert.Equal(1000, Data.currentCoin);
         Assert.Equal(1, SaveGame._this.GetCharacterShopChoosingIndex());
     }

@@ -14,6 +14,15 @@ public class Issue9Tests
     }
 
     [Fact]
+    public void TheBackKeyDialogLeavesTheIntroWithoutTouch()
+    {
+        Play.Load(Play.NewFolder());
+        Play.Run("wait 10", "key Escape", "wait 1", "click OnButtonDialogAnroidBackKeyNo", "wait 1");
+        Assert.False(TouchControl._this.IsCanTouch);
+        Assert.True(HudManager._this.IsIntroMode);
+    }
+
+    [Fact]
     public void TutorialTeachesEachStepRefusesOtherInputAndIsSaved()
     {
         string dir = Play.NewFolder();

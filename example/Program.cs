@@ -70,7 +70,7 @@ public static class Program
                 return true;
             case "jump":
                 // Each finger event more than one physics step (0.02 s) after the last, both
-                // fingers down within TouchControl's 0.2 s, so record mode keeps each action.
+                // fingers down within TouchControl's 0.2 s, so record mode keeps each touch and release.
                 EngineHost.TouchBegin(0, new Vector2(Screen.width * 0.25f, Screen.height * 0.5f));
                 EngineHost.Run(0.03f, Step);
                 EngineHost.TouchBegin(1, new Vector2(Screen.width * 0.75f, Screen.height * 0.5f));

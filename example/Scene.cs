@@ -85,7 +85,6 @@ public static class Scene
         cam._mainChar = main;
         // The sky's clouds turn with the camera's skybox material.
         SkyboxLayerCloud clouds = cam.gameObject.AddComponent<SkyboxLayerCloud>();
-        _managers[typeof(SkyboxLayerCloud)] = clouds;
         clouds.Skybox = cam.gameObject.AddComponent<Skybox>();
         clouds.Skybox.material = new Material();
         clouds.Skybox.material.name = "Skybox";

@@ -175,7 +175,8 @@ public static class Program
             Time.time, p.x, p.y, p.z, main._currentSpeedMove, Time.timeScale);
     }
 
-    /// <summary>Every visible text, and the panels and images that the code shows and are shown.</summary>
+    /// <summary>Every visible text, the panels and images that the code shows and are shown, and
+    /// how far the sky has turned.</summary>
     public static string Show()
     {
         StringBuilder panels = new StringBuilder();
@@ -208,7 +209,9 @@ public static class Program
                 texts.Append("  ").Append(go.name).Append(": ").Append(t.text.Replace("\n", " / ")).Append('\n');
             }
         }
-        return "panels: " + panels + "\nimages: " + images + "\n" + texts;
+        Skybox sky = Camera.main.GetComponent<Skybox>();
+        return "panels: " + panels + "\nimages: " + images + "\n" + texts
+            + string.Format(CultureInfo.InvariantCulture, "sky: turned {0:0.0} degrees\n", sky.material.GetFloat("_Rotation"));
     }
 
     /// <summary>For a panel that shows one of its parts at a time (the intro captions), the

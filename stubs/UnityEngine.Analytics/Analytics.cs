@@ -23,14 +23,10 @@ namespace UnityEngine.Analytics
         /// <summary>Prints "analytics: name k=v, ..." and answers Ok.</summary>
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            Dictionary<string, object> copy = eventData == null
-                ? new Dictionary<string, object>()
-                : new Dictionary<string, object>(eventData);
-
             StringBuilder line = new StringBuilder("analytics: ");
             line.Append(customEventName);
             bool first = true;
-            foreach (KeyValuePair<string, object> pair in copy)
+            foreach (KeyValuePair<string, object> pair in eventData ?? new Dictionary<string, object>())
             {
                 line.Append(first ? " " : ", ");
                 line.Append(pair.Key).Append('=').Append(Format(pair.Value));

@@ -220,17 +220,14 @@ public static class World
         return p;
     }
 
-    /// <summary>A 90° curve piece. RoadModel.Init mirrors pieces at random (X scale -1) but the
-    /// EndMarker's yaw does not follow the mirror, so a mirrored curve would send the next piece
-    /// the wrong way. A prefab whose own X scale is -1 is the same either way, so the curve is
-    /// authored as the mirror image of the turn it lays (local turn side t = -world side):
-    /// PathModelCurve.InitValue swaps _typeTurn back under the mirrored parent, and the EndMarker
-    /// carries the world yaw. The children of the curve stay unrotated, as the mirror needs.</summary>
+    /// <summary>A 90° curve piece to the side t. RoadModel.Init mirrors pieces at random (X scale
+    /// -1): PathModelCurve.InitValue then swaps the turn, and the EndMarker's yaw, which does not
+    /// follow the mirror, makes SegmentManager turn the next piece round. The children of the
+    /// curve stay unrotated, as the mirror needs.</summary>
     static Piece CurvePiece(string name, bool turnRight, float radius, float entry, float exit)
     {
-        float t = turnRight ? -1f : 1f;
+        float t = turnRight ? 1f : -1f;
         Piece p = NewPiece(name);
-        p.Root.transform.localScale = new Vector3(-1f, 1f, 1f);
         float cornerZ = entry + radius;
         float endX = t * (radius + exit);
         Ground(p, "GroundEntry", -HalfWidth, HalfWidth, 0f, cornerZ + HalfWidth);
@@ -252,7 +249,7 @@ public static class World
         TrophySlots(p, new Vector3(t * (radius + 14f), 1f, cornerZ));
         Child(p.Root, "TileBend", new Vector3(-t * (HalfWidth + 3f), 0f, cornerZ + 6f)).AddComponent<Tile.TileBend>();
         p.EndPosition = new Vector3(endX, 0f, cornerZ);
-        p.EndYaw = -t * 90f;
+        p.EndYaw = t * 90f;
         return p;
     }
 

@@ -34,6 +34,7 @@ public class CharacterSoundPlay : MonoBehaviour {
 	public AudioClip[] listShortJumpLand;
 	public AudioClip[] listQuestCompleteSound;
 
+	private float ShortJumpLandVolumn;
 	private float TimeFootStep;
 	private AudioSource currentFoot;
 	private List <AudioSource> listCoinPickUpAudioSource;
@@ -54,6 +55,7 @@ public class CharacterSoundPlay : MonoBehaviour {
 		// The inspector volume becomes the fade-in target, and the loop starts muted so the fades
 		// only change the volume, never restart the clip.
 		_varWindEffect.BaseVolumn = WindEffect.volume;
+		ShortJumpLandVolumn = ShortJumpLand.volume;
 		WindEffect.volume = 0;
 		WindEffect.Play ();
 		_varWindEffect.State = 0;
@@ -94,7 +96,7 @@ public class CharacterSoundPlay : MonoBehaviour {
 	/// clip has had time to finish.
 	/// </summary>
 	IEnumerator PlaySoundLongJumpLandEffect(){
-		float maxVolumn = ShortJumpLand.volume;
+		float maxVolumn = ShortJumpLandVolumn;
 		ShortJumpLand.volume = 1;
 		ShortJumpLand.Play ();
 		yield return new WaitForSeconds (0.25f);

@@ -61,8 +61,10 @@ public class CoinEatingEffectManager : MonoBehaviour {
 	}
 	IEnumerator PlayPartical(ModelDetail modelDetail){
 		for (int i = 0; i < modelDetail.listPartical.Length; i++) {			
-			// Simulate(0) rewinds the systems so a reused slot starts from the beginning.
+			// Simulate(0) rewinds the systems so a reused slot starts from the beginning; it also
+			// pauses them, so Play starts the burst.
 			modelDetail.listPartical [i].Simulate (0);
+			modelDetail.listPartical [i].Play ();
 		}
 		// The slot stays active, and so unavailable, for 3 s.
 		yield return new WaitForSeconds (3f);

@@ -10,7 +10,7 @@ public class CoinObstacle : MonoBehaviour {
     public float SpeedMagnus = 30f;
 	public float SpeedAdd = 2f;
 	public GroupCoinObstacle FromGroupCoin;
-	private int _state = -1;
+	[HideInInspector] public int _state = -1;
 
 	private Transform _tranform;
 	private float CurrentSpeed;

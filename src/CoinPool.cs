@@ -41,7 +41,7 @@ public class CoinPool : MonoBehaviour {
 	/// </summary>
 	public void Destroy(int segmentIndex){
 		for (int i = 0; i < CoinList.Length; i++) {
-			if (CoinList [i].gameObject.activeSelf && CoinList [i]._currentIndexSegment == segmentIndex) {
+			if (CoinList [i].gameObject.activeSelf && CoinList [i]._currentIndexSegment == segmentIndex && CoinList [i]._state != 1) {
 				CoinList [i].gameObject.SetActive (false);
 			}
 		}

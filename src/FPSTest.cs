@@ -92,9 +92,9 @@ public class FPSTest : MonoBehaviour
     void Update()
     {
         timeleft -= Time.deltaTime;
-        // Sums instantaneous frame rates scaled by timeScale, so a paused or slowed game reads
-        // lower.
-        accum += Time.timeScale / Time.deltaTime;
+        // Sums instantaneous frame rates from the real frame time, so a paused game (no scaled
+        // time) still counts its frames.
+        accum += 1f / Time.unscaledDeltaTime;
         ++frames;
         if (timeleft <= 0.0)
         {

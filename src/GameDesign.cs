@@ -283,7 +283,7 @@ public class GameDesign
         	            /// </summary>
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    _propertyDetail[n].ID = null;
@@ -347,7 +347,7 @@ public class GameDesign
 
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    _propertyDetail[n].ID = null;
@@ -410,7 +410,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].ID = null;
@@ -473,7 +473,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].ID = null;
@@ -593,7 +593,7 @@ public class GameDesign
         	
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    _propertyDetail[n].segment = null;
@@ -660,7 +660,7 @@ public class GameDesign
 
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    _propertyDetail[n].Quality = null;
@@ -734,7 +734,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].type = null;
@@ -826,7 +826,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].name = null;
@@ -908,7 +908,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    
@@ -975,7 +975,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].ID = null;
@@ -1097,7 +1097,7 @@ public class GameDesign
 
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    _propertyDetail[n].quest_id = null;
@@ -1159,7 +1159,7 @@ public class GameDesign
 
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    _propertyDetail[n].quest_id = null;
@@ -1222,7 +1222,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].quest_id = null;
@@ -1290,7 +1290,7 @@ public class GameDesign
 
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].quest_ios_id = null;
@@ -1395,7 +1395,7 @@ public class GameDesign
 
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    _propertyDetail[n].name = null;
@@ -1457,7 +1457,7 @@ public class GameDesign
 
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    
@@ -1557,7 +1557,7 @@ public class GameDesign
 
         	            public override void UnLoad()
         	            {
-        	                for (int n = 0; n < _propertyDetail.Length; n++)
+        	                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         	                {
         	                    
         	                    
@@ -1629,7 +1629,7 @@ public class GameDesign
         		            /// </summary>
         		            public override void UnLoad()
         		            {
-        		                for (int n = 0; n < _propertyDetail.Length; n++)
+        		                for (int n = 0; _propertyDetail != null && n < _propertyDetail.Length; n++)
         		                {
         		                    
         		                    _propertyDetail[n].day_1 = null;

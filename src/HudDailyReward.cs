@@ -71,7 +71,7 @@ public class HudDailyReward : MonoBehaviour
         HudManager._this.DailyQuestButtonBoxUpHud.gameObject.SetActive(true);
         // Estimated and realtime timing keep the slide working even when timeScale is 0.
         LeanTween.alphaCanvas(HudManager._this.DailyQuestButtonBoxUpHud, 1, 0.5f).setUseEstimatedTime(true);
-        LeanTween.moveLocalX(HudManager._this.DailyQuestButtonBoxUpHud.gameObject, 0, 0.5f).setEase(LeanTweenType.easeInOutQuad);
+        LeanTween.moveLocalX(HudManager._this.DailyQuestButtonBoxUpHud.gameObject, 0, 0.5f).setEase(LeanTweenType.easeInOutQuad).setUseEstimatedTime(true);
         yield return new WaitForSecondsRealtime(0.5f);
         HudManager._this.DailyQuestButtonBoxUpHud.interactable = true;
         yield return new WaitForSeconds(0.5f);

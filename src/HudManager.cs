@@ -114,6 +114,7 @@ public class HudManager : MonoBehaviour
     public UnityEngine.UI.Image SkipRestartImageEffect;
     public RectTransform SkipRestartTopHud;
     LTDescr LeanTweanSkipRestartEffect;
+    Coroutine SkipRestartEffectCoroutine;
 
     //loading hud
     private CanvasGroup _canvasGroupIAPLoadingHud;
@@ -1537,7 +1538,7 @@ public class HudManager : MonoBehaviour
 
     void BeginEffectSkipRestartEffect()
     {
-        StartCoroutine(PlayAnimEffectBeginSkipRestartEffect());
+        SkipRestartEffectCoroutine = StartCoroutine(PlayAnimEffectBeginSkipRestartEffect());
     }
     void EndEffectSkipRestartEffect()
     {
@@ -1580,6 +1581,9 @@ public class HudManager : MonoBehaviour
     }
     public void OnButtonRestartNow()
     {
+        // Tapped while the panel still slides in, its countdown must not start afterwards.
+        if (SkipRestartEffectCoroutine != null)
+            StopCoroutine(SkipRestartEffectCoroutine);
         LeanTween.cancel(SkipRestartImageEffect.gameObject);
         StartCoroutine(PlayAnimRestartNow());
     }
@@ -2244,6 +2248,11 @@ public class HudManager : MonoBehaviour
                                 byte[] dataBinary = memorySteamWrite.ToArray();
                                 GoogleService._this.SynDataToCloud(game, dataBinary, (writeStatus, gameWrite) =>
                                 {
+                                    if (writeStatus != SavedGameRequestStatus.Success)
+                                    {
+                                        StartCoroutine(PlayAnimIcloudSynEnd());
+                                        return;
+                                    }
                                     DialogIcloudSynNoticeTitle.text = "Google Drive Sync";
                                     DialogIcloudSynNoticeText.text = "Your progress is uploaded to Google Drive!";
                                     StartCoroutine(PlayAnimIcloudSynNotice());
@@ -2260,6 +2269,11 @@ public class HudManager : MonoBehaviour
                             byte[] dataBinary = memorySteamWrite.ToArray();
                             GoogleService._this.SynDataToCloud(game, dataBinary, (writeStatus, gameWrite) =>
                             {
+                                if (writeStatus != SavedGameRequestStatus.Success)
+                                {
+                                    StartCoroutine(PlayAnimIcloudSynEnd());
+                                    return;
+                                }
                                 DialogIcloudSynNoticeTitle.text = "Google Drive Sync";
                                 DialogIcloudSynNoticeText.text = "Your progress is uploaded to Google Drive!";
                                 StartCoroutine(PlayAnimIcloudSynNotice());
@@ -2272,6 +2286,10 @@ public class HudManager : MonoBehaviour
                         StartCoroutine(PlayAnimIcloudSynEnd());
                     }
                 });
+            }
+            else
+            {
+                StartCoroutine(PlayAnimIcloudSynEnd());
             }
         });
     }
@@ -2800,8 +2818,10 @@ public class HudManager : MonoBehaviour
         IsEffectDoing = true;
         ParticalHightlight.gameObject.SetActive(true);
         ParticalHightlight.gameObject.GetComponent<ParticleSystem>().Simulate(0, true);
+        ParticalHightlight.gameObject.GetComponent<ParticleSystem>().Play(true);
         ParticalHightlight_2.gameObject.SetActive(true);
         ParticalHightlight_2.gameObject.GetComponent<ParticleSystem>().Simulate(0, true);
+        ParticalHightlight_2.gameObject.GetComponent<ParticleSystem>().Play(true);
 
         LeanTween.alphaCanvas(ButtonOpenCanvas, 0f, 0.5f);
         yield return new WaitForSeconds(1f);

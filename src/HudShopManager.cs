@@ -45,10 +45,10 @@ public class HudShopManager : MonoBehaviour {
     HudShopItem[] listShopItem;
     bool singleUseHasItem = false;
     /// <summary>
-    /// Starts true and is only ever set true, so the must-have section and tag are always shown
-    /// even when both items are owned.
+    /// Set when a must-have item is still for sale; with both items owned the section and its tag
+    /// are hidden.
     /// </summary>
-    bool mustHaveHasItem = true;
+    bool mustHaveHasItem = false;
 
     void Awake() {
         _this = this;

@@ -78,7 +78,7 @@ public class HudSkinManager : MonoBehaviour {
                 // Change State of avatar
                 if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.isLock) {
                     listSkin[i].Avatar.sprite = HudAvatarManager._this.SetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatarGray);
-                    listSkin[i].Trock.color = Color.white;
+                    listSkin[i].Trock.color = Color.black;
                 }
                         
                 else {

@@ -774,7 +774,7 @@ public class MainCharacter : MonoBehaviour
         SaveGame.DataSaveDetail dataSaveDetail = SaveGame._this.dataSaveDetail;
 
 
-        _varAchivementCheck._varAchivementScore.totalInGame = 0;
+        _varAchivementCheck._varAchivementScore.totalInGame = dataSaveDetail.achivementScorePoint;
         _varAchivementCheck._varAchivementScore.totalInGameOnAir = dataSaveDetail.achivementScorePointOnAir;
 
         _varAchivementCheck._varAchivementTimePlay.totalTimePlay = dataSaveDetail.achivementSecondPlay;
@@ -1413,10 +1413,9 @@ public class MainCharacter : MonoBehaviour
                     float earlyVelocity = 5f;
 
                     Vector3 convertVector = _transform.InverseTransformDirection(refSpeed);
-                    // This compares world-space x, not the local sideways speed in convertVector,
-                    // which is never read. Landing with world x speed beyond 5 units in either
-                    // direction counts as a landing trick from that side.
-                    if (refSpeed.x < -earlyVelocity)
+                    // Landing with a sideways speed (along the runner's own x) beyond 5 units in
+                    // either direction counts as a landing trick from that side.
+                    if (convertVector.x < -earlyVelocity)
                     {
                         //landing while driving left (hold turn left button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheLeft++;
@@ -1429,7 +1428,7 @@ public class MainCharacter : MonoBehaviour
                             _varQuestCheck._varQuestLandTrick.totalPerfectFromTheLeft++;
                         }
                     }
-                    else if (refSpeed.x > earlyVelocity)
+                    else if (convertVector.x > earlyVelocity)
                     {
                         //land while driving right (hold turn right button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheRight++;

@@ -38,7 +38,7 @@ public class PathModelCurve : PathModel
         _currentTypeTurn = _typeTurn;       
 
         // A road that is mirrored on X turns the opposite way, so the turn direction is swapped.
-        if (this.transform.parent.localScale.x == -1)
+        if (this.transform.parent.localScale.x < 0)
         {
             switch (_currentTypeTurn)
             {

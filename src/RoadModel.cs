@@ -66,7 +66,7 @@ public class RoadModel : MonoBehaviour
         {
             // Half of the segments are mirrored, and mirrored curves swap their turn direction in
             // InitValue.
-            if (UnityEngine.Random.value < 0.5f) { scale.x = -1; }
+            if (UnityEngine.Random.value < 0.5f) { scale.x = -scale.x; }
         }
         this.transform.localScale = scale;
         if (isTurnSpawn)
@@ -75,8 +75,8 @@ public class RoadModel : MonoBehaviour
             eulY.y += 180;
             this.transform.eulerAngles = eulY;
         }
-        // This sets the rotation back to eul, so any rotation added just above it does not remain.
-        this.transform.eulerAngles = eul;
+        // A turned piece keeps the 180 degree turn; any other piece faces along eul.
+        if (!isTurnSpawn) { this.transform.eulerAngles = eul; }
 
         if (listCurvePath == null)
         {

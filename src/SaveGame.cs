@@ -204,8 +204,14 @@ public class SaveGame : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream fss = File.Open(SavePath, FileMode.Open);
-            dataSaveDetail = (DataSaveDetail)bf.Deserialize(fss);
-            fss.Close();
+            try
+            {
+                dataSaveDetail = (DataSaveDetail)bf.Deserialize(fss);
+            }
+            finally
+            {
+                fss.Close();
+            }
             ret = false; //Have data already, no need to fill serial
             SynDataSaveFromDesign();
         }
@@ -419,14 +425,11 @@ public class SaveGame : MonoBehaviour
         {
             dataSaveDetail.currentQuestGroup = totalDesignCount - 1; //Replay last quest
         }
-        else
+        for (int i = 0; i < dataSaveDetail.questState.Length; i++)
         {
-            for (int i = 0; i < dataSaveDetail.questState.Length; i++)
-            {
-                dataSaveDetail.questState[i] = enumQuestState.Doing;
-            }
-            ResetQuestVar();
+            dataSaveDetail.questState[i] = enumQuestState.Doing;
         }
+        ResetQuestVar();
     }
 
     public void ResetQuestVar()
@@ -505,6 +508,7 @@ public class SaveGame : MonoBehaviour
         }
         else
         {
+            dataSaveDetail.listQuestScoreIn15MinDetail[currentIndexOfStoreQuest15MinScore].ScoreGet = scoreComplete;
             double totalScore = GetCurrentQuest15MinScoreTotalScore();
             dataSaveDetail.listQuestScoreIn15MinDetail.RemoveAt(0);
             QuestScoreIn15MinDetail tempScoreIn15MinQuest = new QuestScoreIn15MinDetail();

@@ -231,7 +231,7 @@ public class SegmentManager : MonoBehaviour
 
     /// <summary>
     /// True only when the previous piece turns (its end marker yaw differs from its own) and was
-    /// mirrored to X scale -1.
+    /// mirrored to a negative X scale.
     /// </summary>
     private bool IsCurvePath()
     {
@@ -239,7 +239,7 @@ public class SegmentManager : MonoBehaviour
 
         if (_lastRoadSpawn.transform.eulerAngles.y != _lastRoadSpawn._endMarkerDesign.transform.eulerAngles.y)
         {
-            if (_lastRoadSpawn.transform.localScale.x == -1)
+            if (_lastRoadSpawn.transform.localScale.x < 0)
             {
                 return true;
             }
@@ -301,6 +301,7 @@ public class SegmentManager : MonoBehaviour
     public void SetRevive()
     {
         ClearAllSegments();
+        _lastRoadSpawn = null;
         _currentIndexSegment = MainCharacter._this.CurrentRoad._levelSegment;
         _currentIndexRoadTake = MainCharacter._this.CurrentRoad._currentIndexRoadTake + 1;
         // Pushes the resumed index into the config so the next spawned road follows on from it.

@@ -438,6 +438,7 @@ public class SunFollow : MonoBehaviour
 
         }
 
+        _colorSunShadow = MoonShadow.color;
         if (Moon.activeSelf)
         {
             if (_deltaOffsetRight != 0)
@@ -445,8 +446,8 @@ public class SunFollow : MonoBehaviour
                 _alpha = Mathf.InverseLerp(DeltaXFor1Turn, 0, Mathf.Abs(_deltaOffsetRight));
                 _alpha = Mathf.Lerp(0.4f, 1, _alpha);
             }
-            // The sun's colour value is reused here only as a holder; the alpha it ends with is
-            // the moon's.
+            // The sun's colour variable now holds the moon glow's own colour; only its alpha
+            // changes.
             _colorSunShadow.a = _alpha * MoonShadowBaseAlpha;
         }
         else

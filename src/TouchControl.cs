@@ -151,14 +151,15 @@ public class TouchControl : MonoBehaviour
 #endregion
     /// <summary>
     /// The screen is split at half its width. A touch exactly on the middle counts as left. Each
-    /// side holds at most one finger, so extra fingers on a taken side do nothing.
+    /// side holds at most one finger, so extra fingers on a taken side do nothing, and a finger
+    /// that holds one side claims no other.
     /// </summary>
     void OnPointerDown(Touch touch)
     {
         bool isCanTouch = false;
         if (touch.position.x <= Screen.width / 2)
         {
-            if (LastFingerLeftId == DefaultTouchId)
+            if (LastFingerLeftId == DefaultTouchId && LastFingerRightId != touch.fingerId)
             {
                 LastFingerLeftId = touch.fingerId;
                 MainCharacter._this.TouchLeftBegin();
@@ -167,7 +168,7 @@ public class TouchControl : MonoBehaviour
         }
         else
         {
-            if (LastFingerRightId == DefaultTouchId)
+            if (LastFingerRightId == DefaultTouchId && LastFingerLeftId != touch.fingerId)
             {
                 LastFingerRightId = touch.fingerId;
                 MainCharacter._this.TouchRightBegin();

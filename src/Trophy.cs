@@ -17,7 +17,7 @@ public class Trophy : MonoBehaviour {
     /// State is 0 while it can be taken, 1 while flying to the character, and 2 once collected. It
     /// stops double pickup.
     /// </summary>
-    private int State;
+    [HideInInspector] public int State;
 
     void Awake() {
         _tranform = this.transform;

@@ -176,9 +176,10 @@ public class TrophyManager : MonoBehaviour {
 
     public void Destroy(int segmentIndex) {
         for (int i = 0; i < ListTrophy.Length; i++) {
-            if (ListTrophy[i].gameObject.activeSelf && ListTrophy[i].SegmentIndex == segmentIndex) {
+            if (ListTrophy[i].gameObject.activeSelf && ListTrophy[i].SegmentIndex == segmentIndex && ListTrophy[i].State != 1) {
 
                 // Trophies that were never collected go back into stock, so they can spawn again.
+                // One flying to the character is being collected and finishes its flight.
                 trophyStock[ListTrophy[i].CharacterIndex].Stock++;
 
                 ListTrophy[i].gameObject.SetActive(false);
@@ -194,6 +195,9 @@ public class TrophyManager : MonoBehaviour {
     private void ResetTrophyHud() {
         for (int i = 0; i < ListTrophyHud.Length; i++) {
             ListTrophyHud[i].State = 0;
+        }
+        if (TrophyHudEffectCoroutine != null) {
+            StopCoroutine(TrophyHudEffectCoroutine);
         }
         TrophyHudEffectCoroutine = null;
         HudManager._this.TrophyHud.gameObject.SetActive(false);

@@ -129,7 +129,7 @@ public class Issue10Tests
     public void TheDailyGoalCountsDownAndUnlocksInTheRun()
     {
         Play.AfterTutorial();
-        string run = Play.Run("wait 2", "click OnButtonStartClicked", "wait 5", "show", "wait 4.5", "touch right", "wait 0.5", "release right", "wait 6.1", "show");
+        string run = Play.Run("wait 2", "click OnButtonStartClicked", "wait 5", "show", "wait 4.5", "touch left", "wait 0.5", "release left", "wait 6.1", "show");
         Assert.Contains("DailyQuestGamePlayText: run 85m to unlock", run);
         Assert.Contains("DailyQuestUnlocked", run);
         Assert.Equal(SaveGame.enumQuestState.PreCompete, Data.dailyQuest.QuestState);

@@ -1,5 +1,6 @@
 // Issue 6: the jobs of a run, played through the scene. The road of seed 1 after the tutorial is
-// start, curve right, canyon, obstacle, straight; seed 2 starts with obstacle, canyon.
+// start, curve left (a mirrored right curve), canyon, obstacle, straight; seed 2 starts with
+// obstacle, canyon.
 using System.Linq;
 using Obrenex.Unity.EditorHelper;
 using Obrenex.Util;
@@ -33,7 +34,7 @@ public class Issue6Tests
     /// <summary>Seed 1: the curve held, the first hint, the long jump onto the obstacle piece.</summary>
     static readonly string[] ToObstaclePiece =
     {
-        "wait 8.95", "touch right", "wait 0.7", "release right", "wait 6", "jump",
+        "wait 8.95", "touch left", "wait 0.7", "release left", "wait 6", "jump",
     };
 
     [Fact]
@@ -44,13 +45,26 @@ public class Issue6Tests
         Assert.InRange(Main.transform.position.x, -3.5f, -2.5f);
         Play.Run("jump", "touch right", "wait 0.4", "release right");
         Assert.InRange(Main.transform.position.x, -1f, 0.5f);
+
+        // A finger held on the left that slides into the right half still holds only the left,
+        // so lifting it ends the steering.
+        Play.Run("wait 1");
+        EngineHost.TouchBegin(5, new Vector2(Screen.width * 0.25f, Screen.height * 0.5f));
+        Play.Run("wait 0.3");
+        EngineHost.TouchBegin(5, new Vector2(Screen.width * 0.75f, Screen.height * 0.5f));
+        Play.Run("wait 0.3");
+        EngineHost.TouchEnd(5);
+        Play.Run("wait 0.1");
+        float x = Main.transform.position.x;
+        Play.Run("wait 0.5");
+        Assert.Equal(x, Main.transform.position.x, 1);
     }
 
     [Fact]
     public void HeldCurveTurnsTheRunnerAndTheFirstHintWaitsForTheLongJump()
     {
         string output = StartRun() + Play.Run(ToObstaclePiece.Take(4).ToArray());
-        Assert.Equal(90f, Main.transform.eulerAngles.y, 1);
+        Assert.Equal(270f, Main.transform.eulerAngles.y, 1);
         output += Play.Run("wait 6", "show");
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("TutorialHintHighJumpAll", output);
@@ -123,7 +137,9 @@ public class Issue6Tests
         Play.Run("wait 5");
         Assert.Equal(MainCharacter.enumTypeDie.HitObstacleWhenRun, Main.LastTypeDie);
         Assert.Contains(TextOf("GameOver1TextDie"), GameDesign.Instance._FileText._SheetDie_RunToRock._propertyDetail.Where(p => p != null).Select(p => p.Text));
-        Assert.True(Main.transform.position.x < 140f);
+        Assert.True(Main.transform.position.x > -140f);
+        // The long jump after the curve landed straight ahead: no landing from a side.
+        Assert.Equal(0, SaveGame._this.dataSaveDetail.countLandingWhileDrivingLeft + SaveGame._this.dataSaveDetail.countLandingWhileDrivingRight);
 
         // A short jump just in front of it.
         StartRun();
@@ -160,6 +176,20 @@ public class Issue6Tests
         Assert.True(coins >= 10, output);
         Assert.Contains("Coin Collector", output);
         Assert.Equal((2000 + coins).ToString("n0"), TextOf("coin"));
+        // The bursts of the coins eaten in the last 3 s play.
+        ParticleSystem[] bursts = CoinEatingEffectManager._this.GetComponentsInChildren<ParticleSystem>()
+            .Concat(CoinEatingEffectManager._this.Model.GetComponentsInChildren<ParticleSystem>()).ToArray();
+        Assert.NotEmpty(bursts);
+        Assert.All(bursts, p => Assert.True(p.isPlaying));
+
+        // A coin flying to the runner when its piece is taken away finishes its flight.
+        CoinObstacle flying = EngineHost.AllObjects().Select(g => g.GetComponent<CoinObstacle>()).First(c => c != null && c.gameObject.activeInHierarchy);
+        flying.OnCoinMagnus();
+        CoinPool._this.Destroy(flying._currentIndexSegment);
+        Assert.True(flying.gameObject.activeSelf);
+        Play.Run("wait 0.3");
+        Assert.False(flying.gameObject.activeSelf);
+        Assert.True(Main.GetCurrentCoin() > coins);
 
         // The double-coin product bought (the purchase itself is the shop's job).
         Play.AfterTutorial();
@@ -188,12 +218,46 @@ public class Issue6Tests
         GameDesign.FileDesign.SheetCharacter.PropertyDetail row = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[trophy.CharacterIndex];
         character.currentTrophy = row.trophyBuy - 1;
         Play.Run(ToObstaclePiece);
-        Play.Run("wait 4.1", "jump", "wait 2.1", "jump", "wait 5", "jump", "wait 2.8", "touch right", "wait 0.7", "release right", "wait 2");
+        Play.Run("wait 4.1", "jump", "wait 2.1", "jump", "wait 5", "jump", "wait 2.8", "touch left", "wait 0.7", "release left", "wait 2");
         Assert.Equal(row.trophyBuy, character.currentTrophy);
         Assert.Equal(SaveGame.CharacterShop.enumCharacterShopState.bough, character.state);
         Play.Run("wait 3");
         Assert.Equal(row.name + " is Unlocked!", TextOf("TrophyHudCompleteText"));
         Assert.True(HudManager._this.TrophyHudComplete.gameObject.activeSelf);
+
+        // A trophy flying to the runner when its piece is taken away is collected.
+        Trophy flying = EngineHost.AllObjects().Select(g => g.GetComponent<Trophy>()).First(t => t != null && t.gameObject.activeInHierarchy);
+        SaveGame.CharacterShop owner = SaveGame._this.dataSaveDetail.listCharacterShop[flying.CharacterIndex];
+        int taken = owner.currentTrophy;
+        flying.OnTakeTrophy();
+        TrophyManager._this.Destroy(flying.SegmentIndex);
+        Assert.True(flying.gameObject.activeSelf);
+        Play.Run("wait 0.5");
+        Assert.Equal(taken + 1, owner.currentTrophy);
+    }
+
+    [Fact]
+    public void PiecesShowOneTileModelAndMirrorAtTheirOwnWidth()
+    {
+        StartRun();
+        Tile.TileInterface tile = EngineHost.AllObjects().Select(g => g.GetComponent<Tile.TileOne>()).First(t => t != null && t.gameObject.activeInHierarchy);
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject model = tile.InitPrefab();
+            GameObject[] shown = Enumerable.Range(0, tile.transform.childCount).Select(c => tile.transform.GetChild(c).gameObject).Where(g => g.activeSelf).ToArray();
+            Assert.Equal(new[] { model }, shown);
+        }
+
+        RoadModel road = Object.Instantiate(Main.CurrentRoad);
+        road.transform.localScale = new Vector3(2f, 1f, 1f);
+        road.FirstInit();
+        float[] widths = Enumerable.Range(0, 8).Select(i =>
+        {
+            road.Init(true, false, 0, 100 + i, 0, Vector3.zero);
+            return road.transform.localScale.x;
+        }).ToArray();
+        Assert.All(widths, w => Assert.Equal(2f, Mathf.Abs(w)));
+        Assert.Contains(-2f, widths);
     }
 
     [Fact]

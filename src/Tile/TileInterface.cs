@@ -71,14 +71,14 @@ namespace Tile
             {
                 GameObject _fetchModel = _currentTile.ListModel[Random.Range(0, _currentTile.ListModel.Length)];
 
-                // Models placed by this tile before are reused by name; any checked before the
-                // match are hidden, so one model ends up active.
+                // Models placed by this tile before are reused by name; the match is shown and all
+                // the others are hidden, so one model ends up active.
                 for (int i = 0; i < _listDetailPathSpawn.Count; i++)
                 {
                     if (_listDetailPathSpawn[i].TypePath.Equals(_fetchModel.name))
                     {
                         _tilePrefab = _listDetailPathSpawn[i].gameObjectPointer;
-                        break;
+                        _tilePrefab.SetActive(true);
                     }
                     else
                     {

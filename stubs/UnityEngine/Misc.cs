@@ -208,6 +208,9 @@ namespace UnityEngine
         public bool loop;
         public float time;
 
+        /// <summary>Play starts a system; Stop and Simulate (which rewinds to its time) leave it paused.</summary>
+        public bool isPlaying { get; private set; }
+
         public void Play()
         {
             Play(true);
@@ -216,11 +219,13 @@ namespace UnityEngine
         public void Play(bool withChildren)
         {
             time = 0;
+            isPlaying = true;
             if (withChildren)
             {
                 foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
                 {
                     p.time = 0;
+                    p.isPlaying = true;
                 }
             }
         }
@@ -232,6 +237,7 @@ namespace UnityEngine
 
         public void Stop(bool withChildren)
         {
+            isPlaying = false;
         }
 
         public void Simulate(float t)
@@ -242,6 +248,7 @@ namespace UnityEngine
         public void Simulate(float t, bool withChildren)
         {
             time = t;
+            isPlaying = false;
         }
     }
 

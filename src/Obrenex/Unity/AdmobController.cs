@@ -28,7 +28,8 @@ namespace Obrenex.Unity
 
 		void OnDestroy()
 		{
-			_Interstitial.Destroy();
+			if (_Interstitial != null)
+				_Interstitial.Destroy();
             _This = null;
 		}
 
@@ -69,8 +70,13 @@ namespace Obrenex.Unity
                 
                 this._Interstitial.Show();
             }
-            else if (onFail != null)
-                onFail();
+            else
+            {
+                // The last request failed or is still out; a new one is asked for the next show.
+                this.LoadInterstitialAds();
+                if (onFail != null)
+                    onFail();
+            }
         }
 
         private void HandleOnAdLeavingApplication(object sender, EventArgs e)

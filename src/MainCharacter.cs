@@ -774,7 +774,7 @@ public class MainCharacter : MonoBehaviour
         SaveGame.DataSaveDetail dataSaveDetail = SaveGame._this.dataSaveDetail;
 
 
-        _varAchivementCheck._varAchivementScore.totalInGame = dataSaveDetail.achivementScorePoint;
+        _varAchivementCheck._varAchivementScore.totalInGame = 0;
         _varAchivementCheck._varAchivementScore.totalInGameOnAir = dataSaveDetail.achivementScorePointOnAir;
 
         _varAchivementCheck._varAchivementTimePlay.totalTimePlay = dataSaveDetail.achivementSecondPlay;

@@ -102,6 +102,11 @@ public class Issue10Tests
         Play.Load(dir);
         Assert.Equal(14, SaveGame._this.GetCurrentIndexOfStoreQuest15Min());
         Assert.Equal(1400 + open.ScoreGet, SaveGame._this.GetCurrentQuest15MinScoreTotalScore());
+
+        // The fifteenth minute ends the window: the total handed on counts its score.
+        double total = 0;
+        SaveGame._this.OnCompelteIndexOfStorePool(250, t => total = t);
+        Assert.Equal(1650, total);
     }
 
     [Fact]
@@ -166,5 +171,12 @@ public class Issue10Tests
         string shown = days[0].TimeDay.text;
         TimeSpan read = TimeSpan.Parse(shown);
         Assert.InRange((left - read).TotalSeconds, 1, 5);
+
+        // A card's box slides in while the game is paused too.
+        Time.timeScale = 0;
+        days[1].Circle.onClick.Invoke();
+        Play.Run("wait 1");
+        Time.timeScale = 1;
+        Assert.Equal(0f, HudManager._this.DailyQuestButtonBoxUpHud.transform.localPosition.x, 1);
     }
 }

@@ -138,8 +138,6 @@ public class Issue6Tests
         Assert.Equal(MainCharacter.enumTypeDie.HitObstacleWhenRun, Main.LastTypeDie);
         Assert.Contains(TextOf("GameOver1TextDie"), GameDesign.Instance._FileText._SheetDie_RunToRock._propertyDetail.Where(p => p != null).Select(p => p.Text));
         Assert.True(Main.transform.position.x > -140f);
-        // The long jump after the curve landed straight ahead: no landing from a side.
-        Assert.Equal(0, SaveGame._this.dataSaveDetail.countLandingWhileDrivingLeft + SaveGame._this.dataSaveDetail.countLandingWhileDrivingRight);
 
         // A short jump just in front of it.
         StartRun();
@@ -198,6 +196,19 @@ public class Issue6Tests
         Play.Run("click OnButtonStartClicked");
         Play.Run(run);
         Assert.Equal(2 * coins, Main.GetCurrentCoin());
+    }
+
+    [Fact]
+    public void ALongJumpLandingWhileSteeringAfterTheCurveCountsFromThatSide()
+    {
+        StartRun();
+        // The air steering that moves the body by its sideways speed.
+        Main._typeControl = MainCharacter.enumCharacterTypeControl.ControlType3;
+        Play.Run(ToObstaclePiece);
+        // Heading along -x now: the runner's right is +z.
+        Play.Run("wait 1.45", "touch right", "wait 0.45", "release right", "wait 8");
+        Assert.Equal(0, SaveGame._this.dataSaveDetail.countLandingWhileDrivingLeft);
+        Assert.Equal(1, SaveGame._this.dataSaveDetail.countLandingWhileDrivingRight);
     }
 
     [Fact]

@@ -111,11 +111,14 @@ public class Issue7Tests
         // The run scored its 200-point quest: the challenge screen comes first.
         Assert.Contains("ChallengeHud", skip);
         Until(() => TapChallenge() || Hud.SkipRestartHud.gameObject.activeSelf);
-        string run = Play.Run("wait 0.6", "click OnButtonRestartNow", "wait 2", "show");
+        // Tapped while the panel still slides in: its countdown does not end the new run.
+        string run = Play.Run("wait 0.1", "click OnButtonRestartNow", "wait 2", "show");
         Assert.Contains("highScore: 5", run);
         Assert.DoesNotContain("MainMenuHud", run);
         Assert.True(MainCharacter._this.IsCharacterRunning());
         Assert.True(MainCharacter._this.GetCurrentScore() < 50);
+        Play.Run("wait 4");
+        Assert.True(MainCharacter._this.IsCharacterRunning());
     }
 
     static bool TapChallenge()

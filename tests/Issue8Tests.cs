@@ -173,6 +173,17 @@ public class Issue8Tests
         Assert.DoesNotContain("We found a newer data", output);
         Assert.Equal(1000, Data.currentCoin);
         Assert.Equal(1, SaveGame._this.GetCharacterShopChoosingIndex());
+
+        // An upload that fails is not reported as done, and the loading screen goes away.
+        Directory.Delete(Path.Combine(dir, "cloud"), true);
+        Directory.CreateDirectory(Path.Combine(dir, "cloud", "GoogleDriveSave.sav"));
+        output = Play.Run("click OnButtonGoogleServiceGoogleSync", "wait 3", "show");
+        Assert.DoesNotContain("uploaded", output);
+        Assert.DoesNotContain("IAPLoadingHud", output.Substring(output.LastIndexOf("panels:")));
+        // Without saved games the open fails: the loading screen goes away.
+        Obrenex.Unity.GoogleService._this.Init(null, false);
+        output = Play.Run("click OnButtonGoogleServiceGoogleSync", "wait 3", "show");
+        Assert.DoesNotContain("IAPLoadingHud", output.Substring(output.LastIndexOf("panels:")));
     }
 
     [Fact]

@@ -14,6 +14,13 @@ public class StartTests
         Assert.Equal(71, GameDesign.Instance._FileSkyDance_Challenges._Sheetquest_type.totalData);
         Assert.Equal(7, GameDesign.Instance._FileSkyDance_Challenges._Sheetquest_achievement_type.totalData);
         Assert.Equal(0, GameDesign.Instance._FileSkyDance_Challenges._Sheetquest_design.totalData % 3);
+
+        // Sheets that hold no rows unload too.
+        new GameDesign.FileText().UnLoad();
+        new GameDesign.FileDesign().UnLoad();
+        new GameDesign.FileSkyDance_Challenges().UnLoad();
+        new GameDesign.FileSkyDance_GiftBox().UnLoad();
+        new GameDesign.FileSkyDance_DailyQuest().UnLoad();
     }
 
     [Fact]

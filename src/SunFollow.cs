@@ -446,8 +446,8 @@ public class SunFollow : MonoBehaviour
                 _alpha = Mathf.InverseLerp(DeltaXFor1Turn, 0, Mathf.Abs(_deltaOffsetRight));
                 _alpha = Mathf.Lerp(0.4f, 1, _alpha);
             }
-            // The sun's colour variable now holds the moon glow's own colour; only its alpha
-            // changes.
+            // The sun's colour variable is reused for the moon glow's own colour; only its alpha
+            // is set here.
             _colorSunShadow.a = _alpha * MoonShadowBaseAlpha;
         }
         else

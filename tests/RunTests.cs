@@ -1,4 +1,4 @@
-// Issue 6: the jobs of a run, played through the scene. The road of seed 1 after the tutorial is
+// The jobs of a run, played through the scene. The road of seed 1 after the tutorial is
 // start, curve left (a mirrored right curve), canyon, obstacle, straight; seed 2 starts with
 // obstacle, canyon.
 using System.Linq;
@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue6Tests
+public class RunTests
 {
     static MainCharacter Main
     {

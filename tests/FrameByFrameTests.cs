@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Issue4Tests
+public class FrameByFrameTests
 {
     [Fact]
     public void GameScriptsRunFrameByFrame()

@@ -1,10 +1,10 @@
-// Issue 7: the jobs after a death, played through the scene: game over, revive, restart now,
+// The jobs after a death, played through the scene: game over, revive, restart now,
 // daily chests, rating, challenge result and the way back to the menu.
 using System;
 using UnityEngine;
 using Xunit;
 
-public class Issue7Tests
+public class AfterDeathTests
 {
     static HudManager Hud { get { return HudManager._this; } }
     static SaveGame.DataSaveDetail Save { get { return SaveGame._this.dataSaveDetail; } }

@@ -1,4 +1,4 @@
-// Issue 8: the menu jobs (settings, reset, challenges, shop, characters, Google Play services,
+// The menu jobs (settings, reset, challenges, shop, characters, Google Play services,
 // back key and pause, the daily reminder), each played through the scene.
 using System.IO;
 using System.Linq;
@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue8Tests
+public class MenuTests
 {
     static SaveGame.DataSaveDetail Data => SaveGame._this.dataSaveDetail;
 

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class Issue9Tests
+public class IntroTutorialRecordTests
 {
     [Fact]
     public void IntroPlaysOnceForASave()

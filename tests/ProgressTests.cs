@@ -1,4 +1,4 @@
-// Issue 10: progress across runs - save and load, quests and groups, the 15-minute score quest,
+// Progress across runs - save and load, quests and groups, the 15-minute score quest,
 // achievements, the daily distance goal.
 using System;
 using System.Collections.Generic;
@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class Issue10Tests
+public class ProgressTests
 {
     static SaveGame.DataSaveDetail Data
     {

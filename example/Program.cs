@@ -53,8 +53,7 @@ public static class Program
     public static bool Run(string line, TextWriter output)
     {
         string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        string cmd = parts[0];
-        switch (cmd)
+        switch (parts[0])
         {
             case "wait":
                 EngineHost.Run(float.Parse(parts[1], CultureInfo.InvariantCulture), Step);

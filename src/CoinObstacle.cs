@@ -12,7 +12,7 @@ public class CoinObstacle : MonoBehaviour {
 	public GroupCoinObstacle FromGroupCoin;
 	[HideInInspector] public int _state = -1;
 
-	private Transform _tranform;
+	private Transform _transform;
 	private float CurrentSpeed;
 
 	/// <summary>
@@ -20,13 +20,13 @@ public class CoinObstacle : MonoBehaviour {
 	/// </summary>
 	public void Init(){
 		_state = -1;
-		_tranform = this.transform;
+		_transform = this.transform;
 		gameObject.SetActive (false);
 	}
     public void Config(Vector3 position, float radius, GroupCoinObstacle fromGroupCoin, int indexSegment, bool isEnableTrickShotGold){
         _currentIndexSegment = indexSegment;
         FromGroupCoin = fromGroupCoin;
-        _tranform.position = position;
+        _transform.position = position;
 		_state = 0;
 		CurrentSpeed = SpeedMagnus;
 		MagnusColide.radius = radius;
@@ -48,7 +48,7 @@ public class CoinObstacle : MonoBehaviour {
 	/// </summary>
 	IEnumerator PlayAnimMagnus(){
 		Vector3 charHeight = Vector3.down * 0.3f;
-		Vector3 offsetDistance = _tranform.position - (MainCharacter._this._transform.position + charHeight + MainCharacter._this._transform.forward * 0.5f);
+		Vector3 offsetDistance = _transform.position - (MainCharacter._this._transform.position + charHeight + MainCharacter._this._transform.forward * 0.5f);
 		float timeMove = 0.2f;
 		float currentTime = timeMove;
 		Vector3 currentDistance;
@@ -60,7 +60,7 @@ public class CoinObstacle : MonoBehaviour {
 			currentDistance.y = StaticFunction.EaseInQuad (0.0f, offsetDistance.y, t);
 			currentDistance.z = StaticFunction.EaseInQuad (0.0f, offsetDistance.z, t);
 			currentTime -= Time.deltaTime;
-			_tranform.position = MainCharacter._this._transform.position + charHeight + MainCharacter._this._transform.forward * 0.5f + currentDistance;
+			_transform.position = MainCharacter._this._transform.position + charHeight + MainCharacter._this._transform.forward * 0.5f + currentDistance;
 			yield return null;
 		}
 		MainCharacter._this.OnTriggerCoinObstacle ();

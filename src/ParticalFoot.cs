@@ -5,10 +5,10 @@ public class ParticalFoot : MonoBehaviour
 {
     public ParticleSystem _partical;
 
-    Coroutine _currrentCoroutine;
+    Coroutine _currentCoroutine;
     void Awake()
     {
-        _currrentCoroutine = null;
+        _currentCoroutine = null;
     }
     /// <summary>
     /// Plays the dust at a position; the manager's coroutine hides it afterwards.
@@ -17,12 +17,12 @@ public class ParticalFoot : MonoBehaviour
     {
         this.transform.position = position;
 
-        if (_currrentCoroutine != null)
+        if (_currentCoroutine != null)
         {
             // A restarted effect cancels its earlier hide, so it is not hidden too early.
-            ParticalFootManager._this.StopCoroutine(_currrentCoroutine);
+            ParticalFootManager._this.StopCoroutine(_currentCoroutine);
         }
-        _currrentCoroutine = ParticalFootManager._this.StartCoroutine(PlayPartical());
+        _currentCoroutine = ParticalFootManager._this.StartCoroutine(PlayPartical());
     }
 
     IEnumerator PlayPartical()

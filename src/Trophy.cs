@@ -12,7 +12,7 @@ public class Trophy : MonoBehaviour {
     public int CharacterIndex = -1;
     public int SegmentIndex;
 
-    private Transform _tranform;
+    private Transform _transform;
     /// <summary>
     /// State is 0 while it can be taken, 1 while flying to the character, and 2 once collected. It
     /// stops double pickup.
@@ -20,7 +20,7 @@ public class Trophy : MonoBehaviour {
     [HideInInspector] public int State;
 
     void Awake() {
-        _tranform = this.transform;
+        _transform = this.transform;
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ public class Trophy : MonoBehaviour {
     IEnumerator PlayAnimTakeTrophy() {
         Vector3 charHeight = Vector3.up * 1.0f;
         // Targets one unit above the character's position, roughly chest height.
-        Vector3 offsetDistance = _tranform.position - (MainCharacter._this._transform.position + charHeight);
+        Vector3 offsetDistance = _transform.position - (MainCharacter._this._transform.position + charHeight);
 
         float timeMove = 0.25f;
         float currentTime = timeMove;
@@ -65,7 +65,7 @@ public class Trophy : MonoBehaviour {
 
             currentTime -= Time.deltaTime;
 
-            _tranform.position = MainCharacter._this._transform.position + charHeight + currentDistance;
+            _transform.position = MainCharacter._this._transform.position + charHeight + currentDistance;
             yield return null;
         }
 

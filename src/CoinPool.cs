@@ -52,15 +52,15 @@ public class CoinPool : MonoBehaviour {
 	/// </summary>
 	public void OnEatCoin(CoinObstacle coin){
 		if (coin.IsEnableTrickShotGold) {
-			bool isNot_Enough_All_Coin = true;
+			bool isAllCoinEaten = true;
 			for (int i = 0; i < CoinList.Length; i++) {
 				// The trick shot completes only when no coin of this segment is still active.
 				if (CoinList [i].gameObject.activeSelf && CoinList [i]._currentIndexSegment == coin._currentIndexSegment) {
-					isNot_Enough_All_Coin = false;
+					isAllCoinEaten = false;
 					break;
 				}
 			}
-			if (isNot_Enough_All_Coin) {
+			if (isAllCoinEaten) {
 				MainCharacter._this.CompleteTrickShot (MainCharacter.enumTypeTrickShot.CollectCompleteFormOfCoin);
 			}
 		}

@@ -47,7 +47,7 @@ public class CharacterSoundPlay : MonoBehaviour {
 		// Builds a pool of ten coin sources, the scene one plus nine copies, so up to ten pickups
 		// can overlap; an eleventh pickup while all ten play is dropped silently.
 		for (int i = 1; i < 10; i++) {
-			AudioSource currentCoinPickupSound = (AudioSource)Instantiate (baseCoinPickUp);
+			AudioSource currentCoinPickupSound = Instantiate (baseCoinPickUp);
 			currentCoinPickupSound.transform.SetParent (CoinPickUpPool.transform);
 			currentCoinPickupSound.transform.localPosition = Vector3.zero;
 			listCoinPickUpAudioSource.Add (currentCoinPickupSound);

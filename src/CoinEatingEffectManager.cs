@@ -21,7 +21,7 @@ public class CoinEatingEffectManager : MonoBehaviour {
 			if (i == 0) {
 				listModel [i].Parent = Model;
 			} else {
-				listModel [i].Parent = (GameObject)Instantiate (Model);
+				listModel [i].Parent = Instantiate (Model);
 				listModel [i].Parent.transform.SetParent (this.transform);
 				RectTransform rect = listModel[i].Parent.GetComponent<RectTransform> ();
 				rect.anchoredPosition = Vector2.zero;

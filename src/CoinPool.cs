@@ -17,7 +17,7 @@ public class CoinPool : MonoBehaviour {
 		Transform thisTransform = this.transform;
 		CoinList = new CoinObstacle[PoolCoin];
 		for (int i = 0; i < CoinList.Length; i++) {
-			CoinObstacle current = (CoinObstacle)Instantiate (_coinModel, Vector3.zero, Quaternion.identity);
+			CoinObstacle current = Instantiate (_coinModel, Vector3.zero, Quaternion.identity);
 			current.transform.parent = thisTransform;
 			CoinList [i] = current;
 			current.Init ();

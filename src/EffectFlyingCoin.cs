@@ -29,7 +29,7 @@ public class EffectFlyingCoin : MonoBehaviour {
             }
             else
             {
-                listModel[i].pointer = (GameObject)Instantiate(Model);
+                listModel[i].pointer = Instantiate(Model);
                 listModel[i].pointer.transform.SetParent(this.transform);
                 listModel[i].pointer.transform.localScale = Model.transform.localScale;
             }

@@ -31,7 +31,7 @@ public class ObstacleGenModel : MonoBehaviour
                 // it.
                 if (objectGen == null)
                 {
-                    objectGen = (GameObject)GameObject.Instantiate(ModelGen);
+                    objectGen = GameObject.Instantiate(ModelGen);
                 }
 
                 objectGen.SetActive(true);

@@ -18,7 +18,7 @@ public class ObstacleGenModelParticalSystem : MonoBehaviour
                 
             if (objectGen == null)
             {
-                objectGen = (GameObject)GameObject.Instantiate(ModelGen);
+                objectGen = GameObject.Instantiate(ModelGen);
             }
 
             objectGen.SetActive(true);

@@ -31,7 +31,7 @@ public class ParticalCloudSmokeManager : MonoBehaviour
         Transform parent = this.transform;
         for (int i = 1; i < _listPartical.Length; i++)
         {
-            ParticalCloudSmoke obj = (ParticalCloudSmoke)(GameObject.Instantiate(_model, Vector3.zero, Quaternion.identity)); ;   
+            ParticalCloudSmoke obj = GameObject.Instantiate(_model, Vector3.zero, Quaternion.identity);
             obj.transform.parent = parent;
             _listPartical[i] = obj;
         }

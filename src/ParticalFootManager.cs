@@ -24,7 +24,7 @@ public class ParticalFootManager : MonoBehaviour
         Transform parent = this.transform;
         for (int i = 1; i < _listPartical.Length; i++)
         {
-            ParticalFoot obj = (ParticalFoot)(GameObject.Instantiate(_model, Vector3.zero, Quaternion.identity)); ;   
+            ParticalFoot obj = GameObject.Instantiate(_model, Vector3.zero, Quaternion.identity);
             obj.transform.parent = parent;
             _listPartical[i] = obj;
         }

@@ -61,9 +61,9 @@ public class EffectFlyingCoin : MonoBehaviour {
             {
                 // Viewport coordinates times screen size give pixel position, e.g. 0.5 on a
                 // 1080-wide screen is 540.
-                Vector3 target = Camera.main.WorldToViewportPoint(positionStart);
-                float newPositionX = target.x * Screen.width;
-                float newPositionY = target.y * Screen.height;
+                Vector3 viewportPosition = Camera.main.WorldToViewportPoint(positionStart);
+                float newPositionX = viewportPosition.x * Screen.width;
+                float newPositionY = viewportPosition.y * Screen.height;
                 Vector2 newPosition = new Vector2(newPositionX, newPositionY);
                 listModel[i].pointer.SetActive(true);
                 listModel[i].basePosition = newPosition;

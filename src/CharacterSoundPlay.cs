@@ -162,10 +162,8 @@ public class CharacterSoundPlay : MonoBehaviour {
 	/// clip arrays must be non-empty or the index is out of range.
 	/// </summary>
 	public void Respawn(){
-		AudioClip currentAudioClip = listShortJumpLand [Random.Range (0, listShortJumpLand.Length)];
-		ShortJumpLand.clip = currentAudioClip;
-		AudioClip currentQuestComplete = listQuestCompleteSound [Random.Range (0, listQuestCompleteSound.Length)];
-		QuestComplete.clip = currentQuestComplete;
+		ShortJumpLand.clip = listShortJumpLand [Random.Range (0, listShortJumpLand.Length)];
+		QuestComplete.clip = listQuestCompleteSound [Random.Range (0, listQuestCompleteSound.Length)];
 		TimeFootStep = 0;
 		currentFoot = FootStepLeft;
 	}

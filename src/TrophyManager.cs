@@ -249,8 +249,7 @@ public class TrophyManager : MonoBehaviour {
 
         GameDesign.FileDesign.SheetCharacter.PropertyDetail designRecord = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[characterIndex];
 
-        string stringFormat = string.Format("{0}/{1}", SaveGame._this.dataSaveDetail.listCharacterShop[characterIndex].currentTrophy, designRecord.trophyBuy);
-        HudManager._this.TrophyHudCountText.text = stringFormat;
+        HudManager._this.TrophyHudCountText.text = string.Format("{0}/{1}", SaveGame._this.dataSaveDetail.listCharacterShop[characterIndex].currentTrophy, designRecord.trophyBuy);
 
         LeanTween.alphaCanvas(HudManager._this.TrophyHud, 1.0f, 0.5f);
 
@@ -269,8 +268,7 @@ public class TrophyManager : MonoBehaviour {
         HudManager._this.TrophyHud.gameObject.SetActive(false);
 
         if (SaveGame._this.dataSaveDetail.listCharacterShop[ListTrophyHud[i].CharacterIndex].state == SaveGame.CharacterShop.enumCharacterShopState.bough) {
-            string format = string.Format("{0} is Unlocked!", designRecord.name);
-            HudManager._this.TrophyHudCompleteText.text = format.ToString();
+            HudManager._this.TrophyHudCompleteText.text = string.Format("{0} is Unlocked!", designRecord.name);
 
             HudManager._this.TrophyHudComplete.gameObject.SetActive(true);
             HudManager._this.TrophyHudComplete.alpha = 0.0f;

@@ -17,7 +17,7 @@ public class CoinPool : MonoBehaviour {
 		Transform thisTransform = this.transform;
 		CoinList = new CoinObstacle[PoolCoin];
 		for (int i = 0; i < CoinList.Length; i++) {
-			CoinObstacle current = (CoinObstacle)Instantiate (_coinModel, Vector3.zero, Quaternion.identity);
+			CoinObstacle current = Instantiate (_coinModel, Vector3.zero, Quaternion.identity);
 			current.transform.parent = thisTransform;
 			CoinList [i] = current;
 			current.Init ();
@@ -52,15 +52,15 @@ public class CoinPool : MonoBehaviour {
 	/// </summary>
 	public void OnEatCoin(CoinObstacle coin){
 		if (coin.IsEnableTrickShotGold) {
-			bool isNot_Enough_All_Coin = true;
+			bool isAllCoinEaten = true;
 			for (int i = 0; i < CoinList.Length; i++) {
 				// The trick shot completes only when no coin of this segment is still active.
 				if (CoinList [i].gameObject.activeSelf && CoinList [i]._currentIndexSegment == coin._currentIndexSegment) {
-					isNot_Enough_All_Coin = false;
+					isAllCoinEaten = false;
 					break;
 				}
 			}
-			if (isNot_Enough_All_Coin) {
+			if (isAllCoinEaten) {
 				MainCharacter._this.CompleteTrickShot (MainCharacter.enumTypeTrickShot.CollectCompleteFormOfCoin);
 			}
 		}

@@ -1517,7 +1517,7 @@ public class HudManager : MonoBehaviour
     {
         if (MainCharacter._this.CheckQuestComplete())
         {
-            QuestHudManagerChallenge.InitTextCompete();
+            QuestHudManagerChallenge.InitTextComplete();
             StartCoroutine(ConfigHudAppear(ChallengeHud, _canvasGroupChallengeHud, ChallengeTopHud, ChallengeBottomHud, false, false));
             ChallengeHudButtonBack.gameObject.SetActive(false);
             ChallengeHudButtonTapToContinue.gameObject.SetActive(true);

@@ -134,7 +134,7 @@ public class HudShopManager : MonoBehaviour {
                 // Only when no slot is still Doing does the group roll over and the score
                 // multiplier get recomputed, before saving.
                 if (isAllComplete) {
-                    SaveGame._this.ComplateAllQuest();
+                    SaveGame._this.CompleteAllQuest();
                     SaveGame._this.ConfigCurrentMultiScore();
                 }
 

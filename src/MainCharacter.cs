@@ -1812,7 +1812,7 @@ public class MainCharacter : MonoBehaviour
             // Subtracting 60 rather than zeroing keeps any overshoot inside the next slice.
             if (_varQuestCheck._varQuestScorePoint.quest15MinCurrentSecond >= 60f)
             {
-                SaveGame._this.OnCompelteIndexOfStorePool(_varQuestCheck._varQuestScorePoint.quest15MinCurrentScore, (double totalScoreGet) =>
+                SaveGame._this.OnCompleteIndexOfStorePool(_varQuestCheck._varQuestScorePoint.quest15MinCurrentScore, (double totalScoreGet) =>
                 {
                     if (totalScoreGet > _varQuestCheck._varQuestScorePoint.currentQuest15MinTotalScore)
                     {

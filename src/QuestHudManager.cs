@@ -208,7 +208,7 @@ public class QuestHudManager : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		
 		SaveGame.DataSaveDetail saveGame = SaveGame._this.dataSaveDetail;
-		// Computed after the caller's ComplateAllQuest, so currentQuestGroup already points at the
+		// Computed after the caller's CompleteAllQuest, so currentQuestGroup already points at the
 		// next group.
 		int indexBase = saveGame.currentQuestGroup * saveGame.questState.Length;
 		
@@ -263,7 +263,7 @@ public class QuestHudManager : MonoBehaviour {
 		LeanTween.moveLocalX(HudManager._this.ChallengeHudCanvasGroupText.gameObject, 0 , 1f).setEase(LeanTweenType.easeOutBack);
 		yield return new WaitForSeconds(0.5f);
 		
-		// Input stays blocked from InitTextCompete until the slide-in has settled.
+		// Input stays blocked from InitTextComplete until the slide-in has settled.
 		HudManager._this._canvasGroupChallengeHud.interactable = true;
 	}
 	
@@ -276,7 +276,7 @@ public class QuestHudManager : MonoBehaviour {
 	/// Shows the quest states reached in the last run; quests newly done play a staggered tick
 	/// effect, and if every quest is done the panel rolls over to the next group.
 	/// </summary>
-	public void InitTextCompete(){
+	public void InitTextComplete(){
 
 		HudManager._this.ChallengeHudScoreMulti.text = SaveGame._this.GetNextMultiScore().ToString();
 		HudManager._this.ChallengeHudGroupQuestLevel.text = (SaveGame._this.dataSaveDetail.currentQuestGroup + 1).ToString();
@@ -325,18 +325,18 @@ public class QuestHudManager : MonoBehaviour {
 			HudManager._this._canvasGroupChallengeHud.interactable = false;
 			
 			if (!SaveGame._this.IsCompleteQuestDesign()){
-				bool isComplately = true;
+				bool isCompletely = true;
 				// PreCompete and Complete both count as done; any Doing entry stops the
 				// roll-over.
 				for (int i = 0; i < listQuestStatus.Length; i++){
 					if (listQuestStatus[i].state == SaveGame.enumQuestState.Doing){
-						isComplately = false;
+						isCompletely = false;
 					}
 				}
 				
-				if (isComplately){
+				if (isCompletely){
 					// Saves the group advance before the effect reads currentQuestGroup.
-					SaveGame._this.ComplateAllQuest();
+					SaveGame._this.CompleteAllQuest();
 					
 					HudManager._this.StartCoroutine(PlayEffectCompleteAll(timeDelayPlayEffect));
 				}else{

@@ -417,7 +417,7 @@ public class SaveGame : MonoBehaviour
         return (dataSaveDetail.currentQuestGroup >= (totalDesignCount - 1));
     }
 
-    public void ComplateAllQuest()
+    public void CompleteAllQuest()
     {
         dataSaveDetail.currentQuestGroup++;
         int totalDesignCount = (Instance._FileSkyDance_Challenges._Sheetquest_design.totalData / 3);
@@ -498,7 +498,7 @@ public class SaveGame : MonoBehaviour
         return totalScore;
     }
 
-    public void OnCompelteIndexOfStorePool(double scoreComplete,Action<double> onCompleteWithScore)
+    public void OnCompleteIndexOfStorePool(double scoreComplete,Action<double> onCompleteWithScore)
     {
         if (currentIndexOfStoreQuest15MinScore < dataSaveDetail.listQuestScoreIn15MinDetail.Count - 1)
         {

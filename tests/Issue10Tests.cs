@@ -70,7 +70,7 @@ public class Issue10Tests
         SaveAndRestart(dir, d => d.currentQuestGroup = 4);
         Assert.Equal(6f, SaveGame._this.GetCurrentMultiScore());
         MainCharacter._this.listQuestStatus[0].state = SaveGame.enumQuestState.PreCompete;
-        HudManager._this.QuestHudManagerChallenge.InitTextCompete();
+        HudManager._this.QuestHudManagerChallenge.InitTextComplete();
         Assert.False(HudManager._this._canvasGroupChallengeHud.interactable);
         Play.Run("wait 2");
 
@@ -105,7 +105,7 @@ public class Issue10Tests
 
         // The fifteenth minute ends the window: the total handed on counts its score.
         double total = 0;
-        SaveGame._this.OnCompelteIndexOfStorePool(250, t => total = t);
+        SaveGame._this.OnCompleteIndexOfStorePool(250, t => total = t);
         Assert.Equal(1650, total);
     }
 

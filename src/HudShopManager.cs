@@ -206,9 +206,9 @@ public class HudShopManager : MonoBehaviour {
             }
 
             else if (listShopItem[i].typeShop == HudShopItem.enumTypeShop.SingleUse) {
-                // When the whole quest design is complete, single-use items keep whatever state
+                // On the last quest group, single-use items keep whatever state
                 // they last had.
-                if (!SaveGame._this.IsCompleteQuestDesign()) {
+                if (!SaveGame._this.IsOnLastQuestGroup()) {
                     int currentIndex = data.currentQuestGroup * 3;
 
                     if (listShopItem[i].DesignIndex == 0) {

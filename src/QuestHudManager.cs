@@ -324,7 +324,7 @@ public class QuestHudManager : MonoBehaviour {
 			
 			HudManager._this._canvasGroupChallengeHud.interactable = false;
 			
-			if (!SaveGame._this.IsCompleteQuestDesign()){
+			if (!SaveGame._this.IsOnLastQuestGroup()){
 				bool isCompletely = true;
 				// PreCompete and Complete both count as done; any Doing entry stops the
 				// roll-over.

@@ -390,7 +390,7 @@ public class SaveGame : MonoBehaviour
         }
         else
         {
-            if (IsCompleteQuestDesign())
+            if (IsOnLastQuestGroup())
             {
                 CurrentMultiScore = NextMultiScore;
             }
@@ -401,7 +401,7 @@ public class SaveGame : MonoBehaviour
             }
         }
 
-        if(IsCompleteQuestDesign())
+        if(IsOnLastQuestGroup())
         {
             NextMultiScore = CurrentMultiScore;
         }
@@ -411,7 +411,7 @@ public class SaveGame : MonoBehaviour
         }
     }
 
-    public bool IsCompleteQuestDesign()
+    public bool IsOnLastQuestGroup()
     {
         int totalDesignCount = Instance._FileSkyDance_Challenges._Sheetquest_design.totalData / 3;
         return (dataSaveDetail.currentQuestGroup >= (totalDesignCount - 1));

@@ -412,16 +412,16 @@ public class QuestHudManager : MonoBehaviour {
 			ratio = Mathf.InverseLerp(0f, valueComplete, (float)saveGame.countPerfectGrinds);
 			break;
 		case enumTypeQuest.coinspent_02:
-			// Owned skins and the one currently selected both count toward this quest.
-			int countBoughtOrSelectSkin = 0;
+			// Owned characters and the one currently selected both count toward this quest.
+			int countBoughtOrSelectCharacter = 0;
 			for (int i = 0; i < saveGame.listCharacterShop.Count; i++){
 				if (saveGame.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.bough 
 				    || saveGame.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.chossing
 				    ){
-					countBoughtOrSelectSkin++;
+					countBoughtOrSelectCharacter++;
 				}
 			}
-			ratio = Mathf.InverseLerp(0f, valueComplete, (float)countBoughtOrSelectSkin);
+			ratio = Mathf.InverseLerp(0f, valueComplete, (float)countBoughtOrSelectCharacter);
 			break;
 
 		case enumTypeQuest.chasm_03:

@@ -113,11 +113,9 @@ public class SaveGame : MonoBehaviour
         //Load Character Shop
         for (int i = 0; i < Instance._FileDesign._SheetCharacter.totalData; i++)
         {
-            CharacterShop tempCoachShop = new CharacterShop();
-            dataSaveDetail.listCharacterShop.Add(tempCoachShop);
+            dataSaveDetail.listCharacterShop.Add(new CharacterShop());
 
-            GameDesign.FileDesign.SheetCharacter.PropertyDetail tempProperty = Instance._FileDesign._SheetCharacter._propertyDetail[i];
-            dataSaveDetail.listCharacterShop[i].status = (CharacterShop.enumCharacterStatus)tempProperty.status;
+            dataSaveDetail.listCharacterShop[i].status = (CharacterShop.enumCharacterStatus)Instance._FileDesign._SheetCharacter._propertyDetail[i].status;
             LoadNewCharacterSkin(i);
         }
         //Default:
@@ -174,8 +172,7 @@ public class SaveGame : MonoBehaviour
 
         for (int i = 0; i < Instance._FileSkyDance_Challenges._Sheetachievements.totalData; i++)
         {
-            AchivementDetail tempAchivementState = new AchivementDetail();
-            dataSaveDetail.listAchivementDetail.Add(tempAchivementState);
+            dataSaveDetail.listAchivementDetail.Add(new AchivementDetail());
         }
         dataSaveDetail.achivementScorePoint = 0;
         dataSaveDetail.achivementCountPerfectJump = 0;
@@ -236,11 +233,9 @@ public class SaveGame : MonoBehaviour
         {
             for (int i = dataSaveDetail.listCharacterShop.Count; i < totalDataInDesign; i++)
             {
-                CharacterShop tempCharacter = new CharacterShop();
-                dataSaveDetail.listCharacterShop.Add(tempCharacter);
+                dataSaveDetail.listCharacterShop.Add(new CharacterShop());
 
-                GameDesign.FileDesign.SheetCharacter.PropertyDetail tempProperty = Instance._FileDesign._SheetCharacter._propertyDetail[i];
-                dataSaveDetail.listCharacterShop[i].status = (CharacterShop.enumCharacterStatus)tempProperty.status;
+                dataSaveDetail.listCharacterShop[i].status = (CharacterShop.enumCharacterStatus)Instance._FileDesign._SheetCharacter._propertyDetail[i].status;
             }
             isNeedSave = true;
         }
@@ -270,8 +265,7 @@ public class SaveGame : MonoBehaviour
         {
             for (int i = dataSaveDetail.listAchivementDetail.Count; i < totalAchivementDesign; i++)
             {
-                AchivementDetail tempAchivementState = new AchivementDetail();
-                dataSaveDetail.listAchivementDetail.Add(tempAchivementState);
+                dataSaveDetail.listAchivementDetail.Add(new AchivementDetail());
             }
             isNeedSave = true;
         }

@@ -222,8 +222,7 @@ public class HudDailyReward : MonoBehaviour
         {
             yield return new WaitForSecondsRealtime(1f);
             // Counts down one real second at a time instead of reading the clock again.
-            System.TimeSpan newdetaltiem = (new System.TimeSpan(0, 0, 1));
-            _timeCount -= newdetaltiem;
+            _timeCount -= new System.TimeSpan(0, 0, 1);
             if ((SaveGame._this.dataSaveDetail.dailyQuest.QuestState != SaveGame.enumQuestState.Complete) || index == 4)
             {
                 ListDaily[index].TimeDay.text = string.Format("{0:D2}:{1:D2}:{2:D2}", _timeCount.Hours, _timeCount.Minutes, _timeCount.Seconds);

@@ -35,17 +35,16 @@ public class DailyQuest {
 				if (currentTimeDifference.TotalDays > 1) {
 					currentDailyQuest.CurrentIndex = 0;
 				} else {
-					SaveGame.DailyQuest currentDailyQuestToEdit = SaveGame._this.dataSaveDetail.dailyQuest;
-					currentDailyQuestToEdit.CurrentIndex++;
+					currentDailyQuest.CurrentIndex++;
 					// Past day 5 the index stays at day 5 and the group advances, capped at 2;
 					// analytics are sent only when the group really changes.
-					if (currentDailyQuestToEdit.CurrentIndex > 4) {
-						currentDailyQuestToEdit.CurrentIndex = 4;
-						currentDailyQuestToEdit.CurrentGroup++;
-						if (currentDailyQuestToEdit.CurrentGroup > 2) {
-							currentDailyQuestToEdit.CurrentGroup = 2;
+					if (currentDailyQuest.CurrentIndex > 4) {
+						currentDailyQuest.CurrentIndex = 4;
+						currentDailyQuest.CurrentGroup++;
+						if (currentDailyQuest.CurrentGroup > 2) {
+							currentDailyQuest.CurrentGroup = 2;
 						} else {
-							UnityAnalyticsObrenexHelper.AnalyticUserInDailyQuestGroup (currentDailyQuestToEdit.CurrentGroup);
+							UnityAnalyticsObrenexHelper.AnalyticUserInDailyQuestGroup (currentDailyQuest.CurrentGroup);
 						}
 					}
 				}

@@ -68,7 +68,7 @@ public class HudManager : MonoBehaviour
     [Header("Character HUD")]
     public RectTransform CharacterHud;
     public RectTransform CharacterTopHud;
-    private CanvasGroup _canvasGroupCharcterTopHud;
+    private CanvasGroup _canvasGroupCharacterTopHud;
     public CanvasGroup _canvasGroupCharacterAvatar;
     public RectTransform CharacterBottomHud;
     public CanvasGroup CharacterNotifyCanvasIcon;
@@ -100,8 +100,8 @@ public class HudManager : MonoBehaviour
     public UnityEngine.UI.Image GameOver2ImageFillVideo;
     public UnityEngine.UI.Text GameOver2Coin;
     public UnityEngine.UI.Text GameOverReviveName;
-    LTDescr LeanTweanStore;
-    LTDescr LeanTweanStoreVideo;
+    LTDescr LeanTweenStore;
+    LTDescr LeanTweenStoreVideo;
     public Button buttonReviveCoin;
     public Button buttonReviveVideo;
 
@@ -113,7 +113,7 @@ public class HudManager : MonoBehaviour
     public CanvasGroup SkipRestartHud;
     public UnityEngine.UI.Image SkipRestartImageEffect;
     public RectTransform SkipRestartTopHud;
-    LTDescr LeanTweanSkipRestartEffect;
+    LTDescr LeanTweenSkipRestartEffect;
     Coroutine SkipRestartEffectCoroutine;
 
     //loading hud
@@ -387,7 +387,7 @@ public class HudManager : MonoBehaviour
         _canvasGroupGameOver2Hud = GameOver2Hud.GetComponent<CanvasGroup>();
         _canvasGroupIAPLoadingHud = IAPLoadingHud.GetComponent<CanvasGroup>();
         _canvasGroupDialogBuyCharacterHud = DialogBuyCharacterHud.GetComponent<CanvasGroup>();
-        _canvasGroupCharcterTopHud = CharacterTopHud.GetComponent<CanvasGroup>();
+        _canvasGroupCharacterTopHud = CharacterTopHud.GetComponent<CanvasGroup>();
         _canvasGroupSettingTopHud = SettingTopHud.GetComponent<CanvasGroup>();
         _canvasGroupSettingBottomHud = SettingBottomHud.GetComponent<CanvasGroup>();
         CanvasGroupGoogleServiceHud = GoogleServiceHud.GetComponent<CanvasGroup>();
@@ -984,10 +984,10 @@ public class HudManager : MonoBehaviour
         yield return new WaitForSeconds(1f);
         while (true)
         {
-            Vector2 currentPostion = AboutIntro.anchoredPosition;
-            currentPostion.y += 40f * Time.deltaTime;
-            AboutIntro.anchoredPosition = currentPostion;
-            if (currentPostion.y >= AboutIntro.sizeDelta.y + 50)
+            Vector2 currentPosition = AboutIntro.anchoredPosition;
+            currentPosition.y += 40f * Time.deltaTime;
+            AboutIntro.anchoredPosition = currentPosition;
+            if (currentPosition.y >= AboutIntro.sizeDelta.y + 50)
             {
                 Vector2 newPosition = Vector2.zero;
                 newPosition.y = -(AboutIntroMask.sizeDelta.y + 50);
@@ -1178,7 +1178,7 @@ public class HudManager : MonoBehaviour
         currentLocal.x = targetLeft;
         DialogBuyCharacterHud.transform.localPosition = currentLocal;
         _canvasGroupDialogBuyCharacterHud.alpha = 0;
-        LeanTween.alphaCanvas(_canvasGroupCharcterTopHud, 0, 0.5f);
+        LeanTween.alphaCanvas(_canvasGroupCharacterTopHud, 0, 0.5f);
         LeanTween.moveLocalX(CharacterTopHud.gameObject, targetRight, 0.5f).setEase(LeanTweenType.easeInOutQuad);
         LeanTween.alphaCanvas(_canvasGroupCharacterAvatar, 0, 0.5f);
         yield return new WaitForSeconds(0.5f);
@@ -1198,7 +1198,7 @@ public class HudManager : MonoBehaviour
         _canvasGroupDialogBuyCharacterHud.interactable = true;
         DialogBuyCharacterHud.gameObject.SetActive(false);
 
-        LeanTween.alphaCanvas(_canvasGroupCharcterTopHud, 1f, 1f);
+        LeanTween.alphaCanvas(_canvasGroupCharacterTopHud, 1f, 1f);
         LeanTween.alphaCanvas(_canvasGroupCharacterAvatar, 1f, 1.5f);
         LeanTween.moveLocalX(CharacterTopHud.gameObject, 0, 1f).setEase(LeanTweenType.easeOutBack);
 
@@ -1227,7 +1227,7 @@ public class HudManager : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         _canvasGroupDialogBuyCharacterHud.interactable = true;
         DialogBuyCharacterHud.gameObject.SetActive(false);
-        LeanTween.alphaCanvas(_canvasGroupCharcterTopHud, 1f, 1f);
+        LeanTween.alphaCanvas(_canvasGroupCharacterTopHud, 1f, 1f);
         LeanTween.moveLocalX(CharacterTopHud.gameObject, 0, 1f).setEase(LeanTweenType.easeOutBack);
         LeanTween.alphaCanvas(_canvasGroupCharacterAvatar, 1f, 1f);
         yield return new WaitForSeconds(1f);
@@ -1383,7 +1383,7 @@ public class HudManager : MonoBehaviour
                         GameOver2TopHud.localPosition = currentLocation;
                         GameOver2ImageFill.fillAmount = 1f;
                         GameOver2ImageFillVideo.fillAmount = 1f;
-                        LeanTweanStore = LeanTween.value(GameOver2ImageFill.gameObject, UpdateGameOverColdown, 1f, 0f, 5f).setOnComplete(() =>
+                        LeanTweenStore = LeanTween.value(GameOver2ImageFill.gameObject, UpdateGameOverCooldown, 1f, 0f, 5f).setOnComplete(() =>
                         {
                             if (!MainCharacter._this.dailyQuest.CheckGetReward())
                             {
@@ -1391,7 +1391,7 @@ public class HudManager : MonoBehaviour
                             }
                             DoEventButtonGameOverClose();
                         });
-                        LeanTweanStoreVideo = LeanTween.value(GameOver2ImageFillVideo.gameObject, UpdateGameOverColdownVideo, 1f, 0f, 5f);
+                        LeanTweenStoreVideo = LeanTween.value(GameOver2ImageFillVideo.gameObject, UpdateGameOverCooldownVideo, 1f, 0f, 5f);
                         LeanTween.moveLocalY(GameOver2TopHud.gameObject, 0, 0.5f).setEase(LeanTweenType.easeOutQuart);
                         LeanTween.alphaCanvas(_canvasGroupGameOver2Hud, 1f, 0.5f).setEase(LeanTweenType.linear);
                     }
@@ -1544,7 +1544,7 @@ public class HudManager : MonoBehaviour
     {
         StartCoroutine(PlayAnimEffectEndSkipRestartEffect());
     }
-    void UpdateSkipRestartEffectColdown(float value)
+    void UpdateSkipRestartEffectCooldown(float value)
     {
         SkipRestartImageEffect.fillAmount = value;
     }
@@ -1562,7 +1562,7 @@ public class HudManager : MonoBehaviour
         LeanTween.moveLocalY(SkipRestartTopHud.gameObject, 0f, 0.5f).setEase(LeanTweenType.easeInOutQuad);
         yield return new WaitForSeconds(0.5f);
 
-        LeanTweanSkipRestartEffect = LeanTween.value(SkipRestartImageEffect.gameObject, UpdateSkipRestartEffectColdown, 1f, 0f, 2f).setOnComplete(() =>
+        LeanTweenSkipRestartEffect = LeanTween.value(SkipRestartImageEffect.gameObject, UpdateSkipRestartEffectCooldown, 1f, 0f, 2f).setOnComplete(() =>
         {
             EndEffectSkipRestartEffect();
 
@@ -1706,11 +1706,11 @@ public class HudManager : MonoBehaviour
         hasNotifyCharacter = checkNewCharacter();
     }
 
-    void UpdateGameOverColdown(float value)
+    void UpdateGameOverCooldown(float value)
     {
         GameOver2ImageFill.fillAmount = value;
     }
-    void UpdateGameOverColdownVideo(float value)
+    void UpdateGameOverCooldownVideo(float value)
     {
         GameOver2ImageFillVideo.fillAmount = value;
     }
@@ -1829,24 +1829,24 @@ public class HudManager : MonoBehaviour
             }
             else if (result == SaveGame.SynResult.NotDataInServer)
             {
-                MemoryStream memorySteamWrite = new MemoryStream();
+                MemoryStream memoryStreamWrite = new MemoryStream();
                 BinaryFormatter binaryWrite = new BinaryFormatter();
-                binaryWrite.Serialize(memorySteamWrite, SaveGame._this.dataSaveDetail);
-                byte[] dataBinary = memorySteamWrite.ToArray();
+                binaryWrite.Serialize(memoryStreamWrite, SaveGame._this.dataSaveDetail);
+                byte[] dataBinary = memoryStreamWrite.ToArray();
                 IOSIcloud._this.SynDataToCloud(dataBinary, (complete) =>
                 {
                     DialogIcloudSynNoticeTitle.text = "iCloud Sync";
                     DialogIcloudSynNoticeText.text = "Your progress is uploaded to iCloud!";
                     StartCoroutine(PlayAnimIcloudSynNotice());
                 });
-                memorySteamWrite.Close();
+                memoryStreamWrite.Close();
             }
             else if (result == SaveGame.SynResult.HasDataInServer)
             {
-                MemoryStream memorySteamRead = new MemoryStream(data);
+                MemoryStream memoryStreamRead = new MemoryStream(data);
                 BinaryFormatter binaryRead = new BinaryFormatter();
-                SaveGame.DataSaveDetail _serverSaveGame = (SaveGame.DataSaveDetail)binaryRead.Deserialize(memorySteamRead);
-                memorySteamRead.Close();
+                SaveGame.DataSaveDetail _serverSaveGame = (SaveGame.DataSaveDetail)binaryRead.Deserialize(memoryStreamRead);
+                memoryStreamRead.Close();
                 SaveGame.SynResult synResult = SaveGame._this.CheckSyn(_serverSaveGame, SaveGame._this.dataSaveDetail);
                 if (synResult == SaveGame.SynResult.ServerIsNew)
                 {
@@ -1856,17 +1856,17 @@ public class HudManager : MonoBehaviour
                 }
                 else if (synResult == SaveGame.SynResult.LocalIsNew)
                 {
-                    MemoryStream memorySteamWrite = new MemoryStream();
+                    MemoryStream memoryStreamWrite = new MemoryStream();
                     BinaryFormatter binaryWrite = new BinaryFormatter();
-                    binaryWrite.Serialize(memorySteamWrite, SaveGame._this.dataSaveDetail);
-                    byte[] dataBinary = memorySteamWrite.ToArray();
+                    binaryWrite.Serialize(memoryStreamWrite, SaveGame._this.dataSaveDetail);
+                    byte[] dataBinary = memoryStreamWrite.ToArray();
                     IOSIcloud._this.SynDataToCloud(dataBinary, (complete) =>
                     {
                         DialogIcloudSynNoticeTitle.text = "iCloud Sync";
                         DialogIcloudSynNoticeText.text = "Your progress is uploaded to iCloud!";
                         StartCoroutine(PlayAnimIcloudSynNotice());
                     });
-                    memorySteamWrite.Close();
+                    memoryStreamWrite.Close();
                 }
             }
         });
@@ -1978,10 +1978,10 @@ public class HudManager : MonoBehaviour
         LeanTween.alphaCanvas(_canvasGroupIAPLoadingHud, 1f, 0.5f).setEase(LeanTweenType.easeInQuad);
         yield return new WaitForSeconds(0.5f);
         IAPLoadingHud.gameObject.SetActive(true);
-        MemoryStream memorySteamWrite = new MemoryStream();
+        MemoryStream memoryStreamWrite = new MemoryStream();
         BinaryFormatter binaryWrite = new BinaryFormatter();
-        binaryWrite.Serialize(memorySteamWrite, SaveGame._this.dataSaveDetail);
-        byte[] dataBinary = memorySteamWrite.ToArray();
+        binaryWrite.Serialize(memoryStreamWrite, SaveGame._this.dataSaveDetail);
+        byte[] dataBinary = memoryStreamWrite.ToArray();
 
         switch (currentCloudType)
         {
@@ -2002,7 +2002,7 @@ public class HudManager : MonoBehaviour
                 });
                 break;
         }
-        memorySteamWrite.Close();
+        memoryStreamWrite.Close();
     }
 
     public void OnButtonSettingResetProgress()
@@ -2229,10 +2229,10 @@ public class HudManager : MonoBehaviour
                         if (data.Length > 0)
                         {
                             //Sync
-                            MemoryStream memorySteamRead = new MemoryStream(data);
+                            MemoryStream memoryStreamRead = new MemoryStream(data);
                             BinaryFormatter binaryRead = new BinaryFormatter();
-                            SaveGame.DataSaveDetail _serverSaveGame = (SaveGame.DataSaveDetail)binaryRead.Deserialize(memorySteamRead);
-                            memorySteamRead.Close();
+                            SaveGame.DataSaveDetail _serverSaveGame = (SaveGame.DataSaveDetail)binaryRead.Deserialize(memoryStreamRead);
+                            memoryStreamRead.Close();
                             SaveGame.SynResult synResult = SaveGame._this.CheckSyn(_serverSaveGame, SaveGame._this.dataSaveDetail);
                             if (synResult == SaveGame.SynResult.ServerIsNew)
                             {
@@ -2242,10 +2242,10 @@ public class HudManager : MonoBehaviour
                             }
                             else if (synResult == SaveGame.SynResult.LocalIsNew)
                             {
-                                MemoryStream memorySteamWrite = new MemoryStream();
+                                MemoryStream memoryStreamWrite = new MemoryStream();
                                 BinaryFormatter binaryWrite = new BinaryFormatter();
-                                binaryWrite.Serialize(memorySteamWrite, SaveGame._this.dataSaveDetail);
-                                byte[] dataBinary = memorySteamWrite.ToArray();
+                                binaryWrite.Serialize(memoryStreamWrite, SaveGame._this.dataSaveDetail);
+                                byte[] dataBinary = memoryStreamWrite.ToArray();
                                 GoogleService._this.SynDataToCloud(game, dataBinary, (writeStatus, gameWrite) =>
                                 {
                                     if (writeStatus != SavedGameRequestStatus.Success)
@@ -2257,16 +2257,16 @@ public class HudManager : MonoBehaviour
                                     DialogIcloudSynNoticeText.text = "Your progress is uploaded to Google Drive!";
                                     StartCoroutine(PlayAnimIcloudSynNotice());
                                 });
-                                memorySteamWrite.Close();
+                                memoryStreamWrite.Close();
                             }
                         }
                         else
                         {
                             //Sync
-                            MemoryStream memorySteamWrite = new MemoryStream();
+                            MemoryStream memoryStreamWrite = new MemoryStream();
                             BinaryFormatter binaryWrite = new BinaryFormatter();
-                            binaryWrite.Serialize(memorySteamWrite, SaveGame._this.dataSaveDetail);
-                            byte[] dataBinary = memorySteamWrite.ToArray();
+                            binaryWrite.Serialize(memoryStreamWrite, SaveGame._this.dataSaveDetail);
+                            byte[] dataBinary = memoryStreamWrite.ToArray();
                             GoogleService._this.SynDataToCloud(game, dataBinary, (writeStatus, gameWrite) =>
                             {
                                 if (writeStatus != SavedGameRequestStatus.Success)
@@ -2278,7 +2278,7 @@ public class HudManager : MonoBehaviour
                                 DialogIcloudSynNoticeText.text = "Your progress is uploaded to Google Drive!";
                                 StartCoroutine(PlayAnimIcloudSynNotice());
                             });
-                            memorySteamWrite.Close();
+                            memoryStreamWrite.Close();
                         }
                     }
                     else
@@ -2482,10 +2482,10 @@ public class HudManager : MonoBehaviour
 
     public void DailyRewardUnlocked()
     {
-        StartCoroutine(PlayDailyRewardUnlecked());
+        StartCoroutine(PlayDailyRewardUnlocked());
     }
 
-    private IEnumerator PlayDailyRewardUnlecked()
+    private IEnumerator PlayDailyRewardUnlocked()
     {
         IsEffectDoing = true;
         DailyQuestUnlocked.gameObject.SetActive(true);
@@ -2871,7 +2871,7 @@ public class HudManager : MonoBehaviour
         IsEffectDoing = false;
     }
 
-    private void DoEnventTreasureRewardClose()
+    private void DoEventTreasureRewardClose()
     {
         if (_goldTreasure)
         {
@@ -2975,11 +2975,11 @@ public class HudManager : MonoBehaviour
     {
         if (!IsEffectDoing)
         {
-            DoEnventTreasureRewardClose();
+            DoEventTreasureRewardClose();
         }
     }
 
-    private void UpdateTreasureColdownVideo(float value)
+    private void UpdateTreasureCooldownVideo(float value)
     {
         TreasureFillVideo.fillAmount = value;
     }

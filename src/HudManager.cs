@@ -707,7 +707,7 @@ public class HudManager : MonoBehaviour
 
         //Daily quest
         DailyQuestGamePlayHud.gameObject.SetActive(false);
-        if (MainCharacter._this.dailyQuest.DoingDailyQuest && (int)SaveGame._this.dataSaveDetail.dailyQuest.QuestState == (int)SaveGame.enumQuestState.Doing)
+        if (MainCharacter._this.dailyQuest.DoingDailyQuest && SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumQuestState.Doing)
         {
             DailyQuestGamePlayHud.gameObject.SetActive(true);
             DailyQuestGamePlayText.text = string.Format("run {0}m to unlock", MainCharacter._this.dailyQuest.GetCurrentMaxDistance());
@@ -1252,7 +1252,7 @@ public class HudManager : MonoBehaviour
         QuestHudMangerInGame.InitText();
         yield return new WaitForSeconds(1f);
 
-        if ((int)SaveGame._this.dataSaveDetail.dailyQuest.QuestState != (int)SaveGame.enumQuestState.Doing)
+        if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState != SaveGame.enumQuestState.Doing)
         {
             EffectQuestTopHud.gameObject.SetActive(true);
             for (int i = 0; i < QuestHudMangerInGame.listQuestHud.Length; i++)
@@ -1787,7 +1787,7 @@ public class HudManager : MonoBehaviour
         CharacterSoundPlay._this.PlaySoundButton();
         IOSGameCenter._this.ReportScore((long)SaveGame._this.dataSaveDetail.highScore, "SD_01");
         IOSGameCenter._this.ReportScore((long)SaveGame._this.dataSaveDetail.bestDistance, "SD_02");
-        IOSGameCenter._this.ReportScore((int)SaveGame._this.dataSaveDetail.currentQuestGroup + 1, "SD_03");
+        IOSGameCenter._this.ReportScore(SaveGame._this.dataSaveDetail.currentQuestGroup + 1, "SD_03");
         AchivementConfig._this.ReportAchivement();
         IOSGameCenter._this.ShowAchivementBoard();
     }
@@ -1796,7 +1796,7 @@ public class HudManager : MonoBehaviour
         CharacterSoundPlay._this.PlaySoundButton();
         IOSGameCenter._this.ReportScore((long)SaveGame._this.dataSaveDetail.highScore, "SD_01");
         IOSGameCenter._this.ReportScore((long)SaveGame._this.dataSaveDetail.bestDistance, "SD_02");
-        IOSGameCenter._this.ReportScore((int)SaveGame._this.dataSaveDetail.currentQuestGroup + 1, "SD_03");
+        IOSGameCenter._this.ReportScore(SaveGame._this.dataSaveDetail.currentQuestGroup + 1, "SD_03");
         AchivementConfig._this.ReportAchivement();
         IOSGameCenter._this.ShowLeaderBoard("SD_01");
     }
@@ -2473,7 +2473,7 @@ public class HudManager : MonoBehaviour
             TextQuest.gameObject.SetActive(false);
             TapToStart.gameObject.SetActive(true);
         }
-        else if ((int)data.QuestState == (int)SaveGame.enumQuestState.Doing)
+        else if (data.QuestState == SaveGame.enumQuestState.Doing)
         {
             TextQuest.gameObject.SetActive(true);
             TapToStart.gameObject.SetActive(false);
@@ -2618,7 +2618,7 @@ public class HudManager : MonoBehaviour
         for (int i = 0; i < GameDesign.Instance._FileDesign._SheetCharacter.totalData; i++)
         {
             GameDesign.FileDesign.SheetCharacter.PropertyDetail data = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[i];
-            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].state == (int)SaveGame.CharacterShop.enumCharacterShopState.notBough)
+            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
                 listCharSort[total].index = i;
                 listCharSort[total].skin = 0;
@@ -2632,7 +2632,7 @@ public class HudManager : MonoBehaviour
                     switch (j)
                     {
                         case 1:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
+                            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2642,7 +2642,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 2:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
+                            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2652,7 +2652,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 3:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
+                            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2662,7 +2662,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 4:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
+                            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
@@ -2672,7 +2672,7 @@ public class HudManager : MonoBehaviour
                             }
                             break;
                         case 5:
-                            if ((int)SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == (int)SaveGame.SkinCharacter.enumSkinState.isLock)
+                            if (SaveGame._this.dataSaveDetail.listCharacterShop[i].ListSkin[j].state == SaveGame.SkinCharacter.enumSkinState.isLock)
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;

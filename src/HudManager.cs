@@ -196,7 +196,7 @@ public class HudManager : MonoBehaviour
     {
         public int index;
         public int skin;
-        public int persent;
+        public int percent;
     }
 
     //trophy hud
@@ -2614,7 +2614,7 @@ public class HudManager : MonoBehaviour
 
         listChar[] listCharSort = new listChar[GameDesign.Instance._FileDesign._SheetCharacter.totalData * 5];
         int total = 0;
-        float totalPorcent = 0;
+        float totalPercent = 0;
         for (int i = 0; i < GameDesign.Instance._FileDesign._SheetCharacter.totalData; i++)
         {
             GameDesign.FileDesign.SheetCharacter.PropertyDetail data = GameDesign.Instance._FileDesign._SheetCharacter._propertyDetail[i];
@@ -2622,8 +2622,8 @@ public class HudManager : MonoBehaviour
             {
                 listCharSort[total].index = i;
                 listCharSort[total].skin = 0;
-                totalPorcent += data.percent;
-                listCharSort[total].persent = (int)(totalPorcent * 1000);
+                totalPercent += data.percent;
+                listCharSort[total].percent = (int)(totalPercent * 1000);
                 total++;
             }
             else
@@ -2636,8 +2636,8 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent01;
-                                listCharSort[total].persent = (int)(totalPorcent * 1000);
+                                totalPercent += data.percent01;
+                                listCharSort[total].percent = (int)(totalPercent * 1000);
                                 total++;
                             }
                             break;
@@ -2646,8 +2646,8 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent02;
-                                listCharSort[total].persent = (int)(totalPorcent * 1000);
+                                totalPercent += data.percent02;
+                                listCharSort[total].percent = (int)(totalPercent * 1000);
                                 total++;
                             }
                             break;
@@ -2656,8 +2656,8 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent03;
-                                listCharSort[total].persent = (int)(totalPorcent * 1000);
+                                totalPercent += data.percent03;
+                                listCharSort[total].percent = (int)(totalPercent * 1000);
                                 total++;
                             }
                             break;
@@ -2666,8 +2666,8 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent04;
-                                listCharSort[total].persent = (int)(totalPorcent * 1000);
+                                totalPercent += data.percent04;
+                                listCharSort[total].percent = (int)(totalPercent * 1000);
                                 total++;
                             }
                             break;
@@ -2676,8 +2676,8 @@ public class HudManager : MonoBehaviour
                             {
                                 listCharSort[total].index = i;
                                 listCharSort[total].skin = j;
-                                totalPorcent += data.percent05;
-                                listCharSort[total].persent = (int)(totalPorcent * 1000);
+                                totalPercent += data.percent05;
+                                listCharSort[total].percent = (int)(totalPercent * 1000);
                                 total++;
                             }
                             break;
@@ -2688,10 +2688,10 @@ public class HudManager : MonoBehaviour
         indexChar = -1;
         if (total > 0)
         {
-            int random = UnityEngine.Random.Range(1, listCharSort[total - 1].persent + 1);
+            int random = UnityEngine.Random.Range(1, listCharSort[total - 1].percent + 1);
             for (int i = 0; i < total; i++)
             {
-                if (random <= listCharSort[i].persent)
+                if (random <= listCharSort[i].percent)
                 {
                     indexChar = listCharSort[i].index;
                     indexSkin = listCharSort[i].skin;
@@ -2729,13 +2729,13 @@ public class HudManager : MonoBehaviour
     private double GetCoinTreasureGold()
     {
         int[] ListChance = new int[GameDesign.Instance._FileSkyDance_GiftBox._SheetGold_Box.totalData];
-        float totalTemp = 0f;
+        float totalPercent = 0f;
 
         for (int i = 0; i < GameDesign.Instance._FileSkyDance_GiftBox._SheetGold_Box.totalData; i++)
         {
             var data = GameDesign.Instance._FileSkyDance_GiftBox._SheetGold_Box._propertyDetail[i];
-            totalTemp += data.percent;
-            ListChance[i] = (int)(totalTemp * 1000);
+            totalPercent += data.percent;
+            ListChance[i] = (int)(totalPercent * 1000);
         }
 
         var randomValue = UnityEngine.Random.Range(1, ListChance[GameDesign.Instance._FileSkyDance_GiftBox._SheetGold_Box.totalData - 1] + 1);

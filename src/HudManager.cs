@@ -2785,7 +2785,7 @@ public class HudManager : MonoBehaviour
         }
         else
         {
-            if (MainCharacter._this.CompleteCollecetTrophy())
+            if (MainCharacter._this.CompleteCollectTrophy())
             {
                 _rewardValue = 200;
                 RewardCoin.SetActive(true);
@@ -2900,7 +2900,7 @@ public class HudManager : MonoBehaviour
         }
         else
         {
-            if (!MainCharacter._this.CompleteCollecetTrophy())
+            if (!MainCharacter._this.CompleteCollectTrophy())
             {
                 SaveGame._this.dataSaveDetail.listCharacterShop[_indexCharRewardTrophy].currentTrophy += (int)_rewardValue;
             }
@@ -2997,7 +2997,7 @@ public class HudManager : MonoBehaviour
         {
             textCoinReward.text = ((int)_rewardValue).ToString("n0");
         }
-        else if (MainCharacter._this.CompleteCollecetTrophy())
+        else if (MainCharacter._this.CompleteCollectTrophy())
         {
             textCoinReward.text = ((int)_rewardValue).ToString("n0");
         }
@@ -3021,7 +3021,7 @@ public class HudManager : MonoBehaviour
         {
             LeanTween.value(textCoinReward.gameObject, UpdateDoubleValue, (float)_currentReward, (float)_rewardValue, 0.5f);
         }
-        else if (MainCharacter._this.CompleteCollecetTrophy())
+        else if (MainCharacter._this.CompleteCollectTrophy())
         {
             LeanTween.value(textCoinReward.gameObject, UpdateDoubleValue, (float)_currentReward, (float)_rewardValue, 0.5f);
         }
@@ -3042,7 +3042,7 @@ public class HudManager : MonoBehaviour
         {
             textCoinReward.text = ((int)value).ToString("n0");
         }
-        else if (MainCharacter._this.CompleteCollecetTrophy())
+        else if (MainCharacter._this.CompleteCollectTrophy())
         {
             textCoinReward.text = ((int)value).ToString("n0");
         }

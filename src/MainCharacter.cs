@@ -1071,7 +1071,7 @@ public class MainCharacter : MonoBehaviour
         _currentTimeOnAirBeforeDie = config.TimeOnAirBeforeDie;
     }
 
-    void SetChildRigidBodiesKinimatic(bool isKinematic)
+    void SetChildRigidBodiesKinematic(bool isKinematic)
     {
         if (_childRigidBodiesRagdoll != null)
         {
@@ -1127,7 +1127,7 @@ public class MainCharacter : MonoBehaviour
         _currentForceGravityNow = _currentForceGravityShortJump;
         _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirShortJumpSpeed;
         IsFirstHoldInCurvePathState = -1;
-        SetChildRigidBodiesKinimatic(true);
+        SetChildRigidBodiesKinematic(true);
 
         _currentCharacterModel._cloneModel.gameObject.SetActive(true);
 
@@ -1718,7 +1718,7 @@ public class MainCharacter : MonoBehaviour
             // The animator is switched off and the ragdoll bodies are made non-kinematic, so
             // physics takes over the model. World gravity is also turned off on the root body.
             _currentCharacterModel._animator.enabled = false;
-            SetChildRigidBodiesKinimatic(false);
+            SetChildRigidBodiesKinematic(false);
             _rigidbody.useGravity = false;
             HudManager._this.StartGameOver(typeDie);
             
@@ -1965,13 +1965,13 @@ public class MainCharacter : MonoBehaviour
                 {
                     //character run but too early
                     float deltaTimeRotate = 0;
-                    float otherSet = 0;
+                    float offset = 0;
 
-                    CurrentPathModelCurve.InitPoint(transform, false, out otherSet, out deltaTimeRotate);
+                    CurrentPathModelCurve.InitPoint(transform, false, out offset, out deltaTimeRotate);
 
                     // For example, an offset of 0.4 with TimeRotate 2 s resumes the curve at 0.8
                     // s. The facing then gets 1.2 s to reach the target angle.
-                    _currentTimeRotate = otherSet * TimeRotate;
+                    _currentTimeRotate = offset * TimeRotate;
 
                     IsFirstHoldInCurvePathState = 1;
 
@@ -2076,15 +2076,15 @@ public class MainCharacter : MonoBehaviour
                 return;
             }
 
-            Vector3 vectortMove = transform.position;
+            Vector3 vectorMove = transform.position;
 
             if (IsGround())
             {
-                vectortMove += transform.forward * _currentSpeedMove * Time.deltaTime;
+                vectorMove += transform.forward * _currentSpeedMove * Time.deltaTime;
             }
             else
             {
-                vectortMove += transform.forward * _currentSpeedMove * _currentMultiplyOnAirSpeedNow * Time.deltaTime;
+                vectorMove += transform.forward * _currentSpeedMove * _currentMultiplyOnAirSpeedNow * Time.deltaTime;
             }
 
             //region check left right
@@ -2101,7 +2101,7 @@ public class MainCharacter : MonoBehaviour
             //region Acceleration control
             if (IsGround())
             {
-                vectortMove = vectortMove + vectorHorizon * _currentAcceletaionSpeed * Time.deltaTime;
+                vectorMove = vectorMove + vectorHorizon * _currentAcceletaionSpeed * Time.deltaTime;
 
                 //animation
                 float anim = 0;
@@ -2128,7 +2128,7 @@ public class MainCharacter : MonoBehaviour
                 // own right axis, with acceleration that grows while a button is held.
                 if (_typeControl == enumCharacterTypeControl.ControlType1)
                 {
-                    vectortMove = vectortMove + vectorHorizon * _currentAcceletaionSpeedMoveOnAir * Time.deltaTime;
+                    vectorMove = vectorMove + vectorHorizon * _currentAcceletaionSpeedMoveOnAir * Time.deltaTime;
                 }
                 else if (_typeControl == enumCharacterTypeControl.ControlType2)
                 {
@@ -2238,7 +2238,7 @@ public class MainCharacter : MonoBehaviour
 
             if (!AutoPlayAction._this.IsPlayingRecord())
             {
-                _rigidbody.MovePosition(vectortMove);
+                _rigidbody.MovePosition(vectorMove);
             }
         }
 
@@ -2878,11 +2878,11 @@ public class MainCharacter : MonoBehaviour
         StringBuilder stringBuilder = new StringBuilder();
         // The trick-shot sheet rows are indexed by the enum value, so the enum order must match
         // the sheet.
-        string TextStrickshot = GameDesign.Instance._FileDesign._SheetTrickShot._propertyDetail[(int)type].text;
+        string textTrickShot = GameDesign.Instance._FileDesign._SheetTrickShot._propertyDetail[(int)type].text;
         // The bonus is scaled by the score multiplier in effect when the trick happens, not when
         // it is added.
         float scoreAdd = GameDesign.Instance._FileDesign._SheetTrickShot._propertyDetail[(int)type].point * SaveGame._this.GetCurrentMultiScore();
-        stringBuilder.AppendFormat("<size=32>+</size><size=32>{0}</size>\n{1}", scoreAdd, TextStrickshot);
+        stringBuilder.AppendFormat("<size=32>+</size><size=32>{0}</size>\n{1}", scoreAdd, textTrickShot);
         EffectTrickShot._this.PlayAnim(stringBuilder.ToString());
         yield return new WaitForSeconds(1f);
         AddScore(scoreAdd);
@@ -2939,14 +2939,14 @@ public class MainCharacter : MonoBehaviour
             if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumQuestState.Doing)
             {
                 // The remaining distance is clamped at 0 so the text never shows a negative value.
-                double requestDisctance = dailyQuest.GetCurrentMaxDistance() - _currentDistance;
-                if (requestDisctance < 0)
+                double remainingDistance = dailyQuest.GetCurrentMaxDistance() - _currentDistance;
+                if (remainingDistance < 0)
                 {
-                    requestDisctance = 0;
+                    remainingDistance = 0;
                 }
 
 
-                HudManager._this.DailyQuestGamePlayText.text = string.Format("run {0}m to unlock", requestDisctance);
+                HudManager._this.DailyQuestGamePlayText.text = string.Format("run {0}m to unlock", remainingDistance);
             }
         }
     }
@@ -3048,7 +3048,7 @@ public class MainCharacter : MonoBehaviour
 
 
         _currentCharacterModel._animator.enabled = true;
-        SetChildRigidBodiesKinimatic(true);
+        SetChildRigidBodiesKinematic(true);
 
         _varCheckCharacterStuck.State = 1;
         _varCheckCharacterStuck.LastPosition = _transform.position;
@@ -3058,7 +3058,7 @@ public class MainCharacter : MonoBehaviour
         SoundBackGroundManager._this.SetBackgroundMusicGamePlay();
     }
 
-    public bool CompleteCollecetTrophy()
+    public bool CompleteCollectTrophy()
     {
         // Returns false if any trophy-only character, meaning one with a negative coin price,
         // still has fewer trophies than it needs. Shop entries and sheet rows must share the same

@@ -127,11 +127,11 @@ public class MainCharacter : MonoBehaviour
     public Vector3 JumpPoint = Vector3.up;
     public float TimeCanPushJump = 1f;
     public float TimeEachPushJump = 0.2f;
-    int IsFirstHoldInCurvePathState;
+    int _curveHoldState;
     float _currentTimeNeedRotateChar;
     float _currentTimeRotateChar;
-    enumTypeJump _currentTypeJump;
-    enumTypeJump _currentJumpJumpType;
+    enumTypeJump _zoneJumpType;
+    enumTypeJump _currentJumpType;
 
     [Header("Acceleration")]
     public float AccelerationSpeedOnAirForControlType3 = 2f;
@@ -1122,11 +1122,11 @@ public class MainCharacter : MonoBehaviour
         _reviveTimes = 0;
         // Starts at -1, so the first respawn from Init makes it 0.
         NumRestarNow++;
-        _currentTypeJump = enumTypeJump.TYPE_JUMP_SHORT;
-        _currentJumpJumpType = _currentTypeJump;
+        _zoneJumpType = enumTypeJump.TYPE_JUMP_SHORT;
+        _currentJumpType = _zoneJumpType;
         _currentForceGravityNow = _currentForceGravityShortJump;
         _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirShortJumpSpeed;
-        IsFirstHoldInCurvePathState = -1;
+        _curveHoldState = -1;
         SetChildRigidBodiesKinematic(true);
 
         _currentCharacterModel._cloneModel.gameObject.SetActive(true);
@@ -1196,7 +1196,7 @@ public class MainCharacter : MonoBehaviour
                 // OnCollisionStay repeats the landing handling from OnCollisionEnter but without
                 // quest, sound or road logic. This covers the case where the state became on-air
                 // while contact never ended.
-                switch (_currentJumpJumpType)
+                switch (_currentJumpType)
                 {
                     case enumTypeJump.TYPE_JUMP_LONG:
                         _currentCharacterModel._animator.Play("Roll");
@@ -1215,7 +1215,7 @@ public class MainCharacter : MonoBehaviour
                 _rigidbody.velocity = Vector3.zero;//refresh speed downside
 
 
-                if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                 {
                     //push bot
                     _rigidbody.AddForce(transform.forward * _currentForceSpeedWhenToGround); // speed push rolling after begin land
@@ -1243,7 +1243,7 @@ public class MainCharacter : MonoBehaviour
         }
         else if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR || _characterState == enumCharacterState.CHARACTER_STATE_PUSH_JUMP)
         {
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 OnDie(enumTypeDie.HitObstacleWhenLongJump);
             }
@@ -1287,7 +1287,7 @@ public class MainCharacter : MonoBehaviour
                 isStartRoll = true;
                 _characterState = enumCharacterState.CHARACTER_STATE_RUN;
 
-                switch (_currentJumpJumpType)
+                switch (_currentJumpType)
                 {
                     case enumTypeJump.TYPE_JUMP_LONG:
                         animationPlay = "Roll";                        
@@ -1302,7 +1302,7 @@ public class MainCharacter : MonoBehaviour
 
                 _rigidbody.velocity = Vector3.zero;//refresh speed downside
 
-                if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                 {
                     //push bot
                     _rigidbody.AddForce(transform.forward * _currentForceSpeedWhenToGround); // speed push rolling after begin land
@@ -1410,12 +1410,12 @@ public class MainCharacter : MonoBehaviour
                     }
 
                     //landtrick
-                    float earlyVelocity = 5f;
+                    float minSidewaysSpeed = 5f;
 
                     Vector3 convertVector = _transform.InverseTransformDirection(refSpeed);
                     // Landing with a sideways speed (along the runner's own x) beyond 5 units in
                     // either direction counts as a landing trick from that side.
-                    if (convertVector.x < -earlyVelocity)
+                    if (convertVector.x < -minSidewaysSpeed)
                     {
                         //landing while driving left (hold turn left button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheLeft++;
@@ -1428,7 +1428,7 @@ public class MainCharacter : MonoBehaviour
                             _varQuestCheck._varQuestLandTrick.totalPerfectFromTheLeft++;
                         }
                     }
-                    else if (convertVector.x > earlyVelocity)
+                    else if (convertVector.x > minSidewaysSpeed)
                     {
                         //land while driving right (hold turn right button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheRight++;
@@ -1455,18 +1455,18 @@ public class MainCharacter : MonoBehaviour
 
             //BoostSpeed
             RoadModel currentRoadModel = pathColide.GetComponentsInParent<RoadModel>()[0];
-            bool addLastHit = false;
+            bool isNewerRoad = false;
 
             if (CurrentRoad == null)
             {
-                addLastHit = true;
+                isNewerRoad = true;
             }
             else if (currentRoadModel._indexSpawn > CurrentRoad._indexSpawn)
             {
-                addLastHit = true;
+                isNewerRoad = true;
             }
 
-            if (addLastHit)
+            if (isNewerRoad)
             {
                 CurrentRoad = currentRoadModel;
                 int newLevel = CurrentRoad._levelSegment;
@@ -1514,7 +1514,7 @@ public class MainCharacter : MonoBehaviour
             //if falldown through the ground -> full jump action
             if (_rigidbody.velocity.y <= -0.05f)
             {
-                _currentJumpJumpType = enumTypeJump.TYPE_JUMP_LONG;
+                _currentJumpType = enumTypeJump.TYPE_JUMP_LONG;
                 _characterState = enumCharacterState.CHARACTER_STATE_ON_AIR;
                 _currentTimeDelayFlyModeBeforeDie = 0;
 
@@ -1565,7 +1565,7 @@ public class MainCharacter : MonoBehaviour
             {
                 CurrentPathModelCurve = tmp;
                 _controlType = enumControlType.CONTROL_TYPE_ROTATE;
-                IsFirstHoldInCurvePathState = 0;
+                _curveHoldState = 0;
             }
         }
         else if (colide.gameObject.CompareTag("coinMagnus"))
@@ -1575,7 +1575,7 @@ public class MainCharacter : MonoBehaviour
         }
         else if (colide.gameObject.CompareTag("highJumpObstacle"))
         {
-            _currentTypeJump = enumTypeJump.TYPE_JUMP_LONG;
+            _zoneJumpType = enumTypeJump.TYPE_JUMP_LONG;
         }
         else if (colide.gameObject.CompareTag("hintHighJump"))
         {
@@ -1615,7 +1615,7 @@ public class MainCharacter : MonoBehaviour
             _varQuestCheck._varQuestHitSandFall.totalHitInGame++;
 
             //check on air
-            if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR && _currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR && _currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _varQuestCheck._varQuestHitSandFall.totalHitOnAirInOneRun++;
                 _varQuestCheck._varQuestHitSandFall.totalHitOnAirInGame++;
@@ -1682,7 +1682,7 @@ public class MainCharacter : MonoBehaviour
         else if (colide.gameObject.CompareTag("highJumpObstacle"))
         {
             // Leaving the high-jump zone sets later jumps back to short.
-            _currentTypeJump = enumTypeJump.TYPE_JUMP_SHORT;
+            _zoneJumpType = enumTypeJump.TYPE_JUMP_SHORT;
         }
     }
 
@@ -1742,7 +1742,7 @@ public class MainCharacter : MonoBehaviour
 
     void UpdateCharacterState()
     {
-        float deltaTime;
+        float scoreStep;
         switch (_characterState)
         {
             case enumCharacterState.CHARACTER_STATE_PUSH_JUMP:
@@ -1799,8 +1799,8 @@ public class MainCharacter : MonoBehaviour
                 _currentTimeAddScore -= 0.125f;
                 // Each step adds one point times the current score multiplier. Distance always
                 // grows by exactly 1 per step.
-                deltaTime = 1f * SaveGame._this.GetCurrentMultiScore();
-                AddScore(deltaTime);
+                scoreStep = 1f * SaveGame._this.GetCurrentMultiScore();
+                AddScore(scoreStep);
                 AddDistance(1f);
             }
             //end region
@@ -1884,7 +1884,7 @@ public class MainCharacter : MonoBehaviour
         //sound
         if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR)
         {
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 if (_rigidbody.velocity.y < 0)
                 {
@@ -1938,7 +1938,7 @@ public class MainCharacter : MonoBehaviour
 
             // Once the curve is past TimeToAutoPass (state 3), it finishes on its own whether or
             // not a button is held.
-            if (IsFirstHoldInCurvePathState == 3)
+            if (_curveHoldState == 3)
             {
                 isCanRotate = true;
             }
@@ -1947,21 +1947,21 @@ public class MainCharacter : MonoBehaviour
             {
                 // State 0 means the runner has just entered the curve. InitPoint sets up the path
                 // from the runner's transform and returns the total rotate time.
-                if (IsFirstHoldInCurvePathState == 0)
+                if (_curveHoldState == 0)
                 {
                     float currentOffset = 0;
 
                     CurrentPathModelCurve.InitPoint(transform, true, out currentOffset, out TimeRotate);
 
                     _currentTimeRotate = 0;
-                    IsFirstHoldInCurvePathState = 1;
+                    _curveHoldState = 1;
 
                     _currentTimeRotateChar = 0;
                     _currentTimeNeedRotateChar = TimeRotate;
 
 
                 }
-                else if (IsFirstHoldInCurvePathState == 2)
+                else if (_curveHoldState == 2)
                 {
                     //character run but too early
                     float deltaTimeRotate = 0;
@@ -1973,7 +1973,7 @@ public class MainCharacter : MonoBehaviour
                     // s. The facing then gets 1.2 s to reach the target angle.
                     _currentTimeRotate = offset * TimeRotate;
 
-                    IsFirstHoldInCurvePathState = 1;
+                    _curveHoldState = 1;
 
                     //reset hold direction
                     CurrentPathModelCurve._baseAngle = _transform.eulerAngles.y;
@@ -1988,7 +1988,7 @@ public class MainCharacter : MonoBehaviour
 
                 if (valuePercent >= TimeToAutoPass)
                 {
-                    IsFirstHoldInCurvePathState = 3;
+                    _curveHoldState = 3;
                 }
 
 
@@ -2020,7 +2020,7 @@ public class MainCharacter : MonoBehaviour
                 }
 
                 // Reaching the end of the facing turn hands control back to normal movement.
-                // IsFirstHoldInCurvePathState keeps its last value until the next curve trigger
+                // _curveHoldState keeps its last value until the next curve trigger
                 // sets it to 0.
                 if (valuePercent >= 1)
                 {
@@ -2032,9 +2032,9 @@ public class MainCharacter : MonoBehaviour
             {
                 // Releasing the button before the rotation has started and then pressing it again
                 // resumes mid-curve through state 2.
-                if (IsFirstHoldInCurvePathState == 1)
+                if (_curveHoldState == 1)
                 {
-                    IsFirstHoldInCurvePathState = 2;//mean character run but not rotation
+                    _curveHoldState = 2;//mean character run but not rotation
                 }
 
                 Vector3 newPosition = transform.position;
@@ -2184,7 +2184,7 @@ public class MainCharacter : MonoBehaviour
 
                     //speed limit
                     float valueMax = AccelerationSpeedOnAirMaxShortJump;
-                    if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                    if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                     {
                         valueMax = _currentAccelerationSpeedOnAirMax;
                     }
@@ -2210,7 +2210,7 @@ public class MainCharacter : MonoBehaviour
                 
                 //end region
 
-                if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                 {
 
 
@@ -2393,7 +2393,7 @@ public class MainCharacter : MonoBehaviour
             IsMoveLeft = true;
             // The held-direction acceleration starts from the jump-type base on each press and
             // release. This resets the compounding from ControlType3.
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirLeft = _currentAccelerationSpeedOnAir;
             }
@@ -2419,7 +2419,7 @@ public class MainCharacter : MonoBehaviour
         if (IsMoveLeft)
         {
             IsMoveLeft = false;
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirLeft = _currentAccelerationSpeedOnAir;
             }
@@ -2445,7 +2445,7 @@ public class MainCharacter : MonoBehaviour
         if (!IsMoveRight)
         {
             IsMoveRight = true;
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirRight = _currentAccelerationSpeedOnAir;
             }
@@ -2471,7 +2471,7 @@ public class MainCharacter : MonoBehaviour
         if (IsMoveRight)
         {
             IsMoveRight = false;
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirRight = _currentAccelerationSpeedOnAir;
             }
@@ -2527,31 +2527,31 @@ public class MainCharacter : MonoBehaviour
             // The jump type comes from the high-jump trigger zones: long inside one, short
             // elsewhere. A short jump becomes a flip half the time, which changes only the
             // animation.
-            _currentJumpJumpType = _currentTypeJump;
+            _currentJumpType = _zoneJumpType;
 
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_SHORT)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_SHORT)
             {
                 if (UnityEngine.Random.value < 0.5f)
                 {
-                    _currentJumpJumpType = enumTypeJump.TYPE_JUMP_FLIP;
+                    _currentJumpType = enumTypeJump.TYPE_JUMP_FLIP;
                 }
             }
 
-            float deltaPower = _currentJumpForce;
+            float jumpForce = _currentJumpForce;
             string animPlay = string.Empty;
 
-            switch (_currentJumpJumpType)
+            switch (_currentJumpType)
             {
                 case enumTypeJump.TYPE_JUMP_SHORT:
                     _currentForceGravityNow = _currentForceGravityShortJump;
-                    deltaPower = _currentJumpForceShortJump;
+                    jumpForce = _currentJumpForceShortJump;
                     _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirShortJumpSpeed;
 
                     animPlay = "JumpShortBegin";
                     break;
                 case enumTypeJump.TYPE_JUMP_FLIP:
                     _currentForceGravityNow = _currentForceGravityShortJump;
-                    deltaPower = _currentJumpForceShortJump;
+                    jumpForce = _currentJumpForceShortJump;
                     _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirShortJumpSpeed;
 
                     animPlay = "JumpFlipBegin";
@@ -2563,11 +2563,11 @@ public class MainCharacter : MonoBehaviour
                     break;
             }
 
-            _rigidbody.AddForce(JumpPoint * deltaPower);
+            _rigidbody.AddForce(JumpPoint * jumpForce);
             //animation
             _currentCharacterModel._animator.Play(animPlay, -1, 0f);
 
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirLeft = _currentAccelerationSpeedOnAir;
                 _currentAccelerationSpeedOnAirRight = _currentAccelerationSpeedOnAir;

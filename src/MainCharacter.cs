@@ -998,8 +998,7 @@ public class MainCharacter : MonoBehaviour
         }
 
 
-        CharacterModel tmp = GetCharacterModel(index, skin);
-        _currentCharacterModel = tmp;
+        _currentCharacterModel = GetCharacterModel(index, skin);
 
 
         _currentCharacterModel.transform.SetParent(_transform);
@@ -1007,8 +1006,7 @@ public class MainCharacter : MonoBehaviour
         _currentCharacterModel.transform.localEulerAngles = Vector3.zero;
         _currentCharacterModel.gameObject.AddComponent<CharacterTriggerAnim>();
 
-        tmp = GetCharacterModel(index, skin);
-        _currentCharacterModel._cloneModel = tmp;
+        _currentCharacterModel._cloneModel = GetCharacterModel(index, skin);
 
 
         _currentCharacterModel._cloneModel.gameObject.name += "AnimClone";
@@ -1518,12 +1516,10 @@ public class MainCharacter : MonoBehaviour
                 _characterState = enumCharacterState.CHARACTER_STATE_ON_AIR;
                 _currentTimeDelayFlyModeBeforeDie = 0;
 
-                string animationPlay = "JumpMid";
-
                 _currentForceGravityNow = _currentForceGravity;
                 _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirSpeed;
 
-                _currentCharacterModel._animator.Play(animationPlay);
+                _currentCharacterModel._animator.Play("JumpMid");
             }
         }
     }
@@ -1558,20 +1554,19 @@ public class MainCharacter : MonoBehaviour
     {
         if (colide.gameObject.CompareTag("beginCurve"))
         {
-            PathModelCurve tmp = colide.gameObject.transform.parent.gameObject.GetComponent<PathModelCurve>();
+            PathModelCurve curve = colide.gameObject.transform.parent.gameObject.GetComponent<PathModelCurve>();
             // The curve starts only from its own begin trigger. Other colliders tagged beginCurve
             // under the same parent are ignored.
-            if (tmp._beginCurve.GetInstanceID() == colide.gameObject.GetInstanceID())
+            if (curve._beginCurve.GetInstanceID() == colide.gameObject.GetInstanceID())
             {
-                CurrentPathModelCurve = tmp;
+                CurrentPathModelCurve = curve;
                 _controlType = enumControlType.CONTROL_TYPE_ROTATE;
                 _curveHoldState = 0;
             }
         }
         else if (colide.gameObject.CompareTag("coinMagnus"))
         {
-            CoinObstacle tmp = colide.gameObject.GetComponentInParent<CoinObstacle>();
-            tmp.OnCoinMagnus();
+            colide.gameObject.GetComponentInParent<CoinObstacle>().OnCoinMagnus();
         }
         else if (colide.gameObject.CompareTag("highJumpObstacle"))
         {
@@ -1606,8 +1601,7 @@ public class MainCharacter : MonoBehaviour
         }
         else if (colide.gameObject.CompareTag("Trophy"))
         {
-            Trophy tmp = colide.gameObject.GetComponent<Trophy>();
-            tmp.OnTakeTrophy();
+            colide.gameObject.GetComponent<Trophy>().OnTakeTrophy();
         }
         else if (colide.gameObject.CompareTag("SandFallColide"))
         {
@@ -1672,8 +1666,7 @@ public class MainCharacter : MonoBehaviour
             // the marker asks for it.
             if (_characterStateMode == enumCharacterStateMode.CHARACTER_STATE_NORMAL_MODE)
             {
-                EndMarker tmp = colide.gameObject.GetComponent<EndMarker>();
-                if (tmp.IsForceCamera == true)
+                if (colide.gameObject.GetComponent<EndMarker>().IsForceCamera == true)
                 {
                     _characterStateMode = enumCharacterStateMode.CHARACTER_STATE_FLY_MODE;
                 }
@@ -2249,8 +2242,7 @@ public class MainCharacter : MonoBehaviour
 
             if (_rigidbody.velocity.y < 0)
             {
-                Vector3 tmpVector = -transform.up;
-                _rigidbody.AddForce(tmpVector * _currentForceGravityNow * Time.deltaTime);
+                _rigidbody.AddForce(-transform.up * _currentForceGravityNow * Time.deltaTime);
             }
 
         }
@@ -2506,8 +2498,7 @@ public class MainCharacter : MonoBehaviour
         //check
         if (_varHelperJump.state == 1)
         {
-            Vector3 refSpeed = _rigidbody.velocity;
-            if (refSpeed.y < 0f)
+            if (_rigidbody.velocity.y < 0f)
             {
                 //JumpDelay
                 _varHelperJump.state = 2;

@@ -1410,10 +1410,10 @@ public class MainCharacter : MonoBehaviour
                     //landtrick
                     float minSidewaysSpeed = 5f;
 
-                    Vector3 convertVector = _transform.InverseTransformDirection(refSpeed);
+                    Vector3 localSpeed = _transform.InverseTransformDirection(refSpeed);
                     // Landing with a sideways speed (along the runner's own x) beyond 5 units in
                     // either direction counts as a landing trick from that side.
-                    if (convertVector.x < -minSidewaysSpeed)
+                    if (localSpeed.x < -minSidewaysSpeed)
                     {
                         //landing while driving left (hold turn left button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheLeft++;
@@ -1426,7 +1426,7 @@ public class MainCharacter : MonoBehaviour
                             _varQuestCheck._varQuestLandTrick.totalPerfectFromTheLeft++;
                         }
                     }
-                    else if (convertVector.x > minSidewaysSpeed)
+                    else if (localSpeed.x > minSidewaysSpeed)
                     {
                         //land while driving right (hold turn right button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheRight++;

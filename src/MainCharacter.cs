@@ -127,11 +127,11 @@ public class MainCharacter : MonoBehaviour
     public Vector3 JumpPoint = Vector3.up;
     public float TimeCanPushJump = 1f;
     public float TimeEachPushJump = 0.2f;
-    int IsFirstHoldInCurvePathState;
+    int _curveHoldState;
     float _currentTimeNeedRotateChar;
     float _currentTimeRotateChar;
-    enumTypeJump _currentTypeJump;
-    enumTypeJump _currentJumpJumpType;
+    enumTypeJump _zoneJumpType;
+    enumTypeJump _currentJumpType;
 
     [Header("Acceleration")]
     public float AccelerationSpeedOnAirForControlType3 = 2f;
@@ -998,8 +998,7 @@ public class MainCharacter : MonoBehaviour
         }
 
 
-        CharacterModel tmp = GetCharacterModel(index, skin);
-        _currentCharacterModel = tmp;
+        _currentCharacterModel = GetCharacterModel(index, skin);
 
 
         _currentCharacterModel.transform.SetParent(_transform);
@@ -1007,8 +1006,7 @@ public class MainCharacter : MonoBehaviour
         _currentCharacterModel.transform.localEulerAngles = Vector3.zero;
         _currentCharacterModel.gameObject.AddComponent<CharacterTriggerAnim>();
 
-        tmp = GetCharacterModel(index, skin);
-        _currentCharacterModel._cloneModel = tmp;
+        _currentCharacterModel._cloneModel = GetCharacterModel(index, skin);
 
 
         _currentCharacterModel._cloneModel.gameObject.name += "AnimClone";
@@ -1071,7 +1069,7 @@ public class MainCharacter : MonoBehaviour
         _currentTimeOnAirBeforeDie = config.TimeOnAirBeforeDie;
     }
 
-    void SetChildRigidBodiesKinimatic(bool isKinematic)
+    void SetChildRigidBodiesKinematic(bool isKinematic)
     {
         if (_childRigidBodiesRagdoll != null)
         {
@@ -1122,12 +1120,12 @@ public class MainCharacter : MonoBehaviour
         _reviveTimes = 0;
         // Starts at -1, so the first respawn from Init makes it 0.
         NumRestarNow++;
-        _currentTypeJump = enumTypeJump.TYPE_JUMP_SHORT;
-        _currentJumpJumpType = _currentTypeJump;
+        _zoneJumpType = enumTypeJump.TYPE_JUMP_SHORT;
+        _currentJumpType = _zoneJumpType;
         _currentForceGravityNow = _currentForceGravityShortJump;
         _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirShortJumpSpeed;
-        IsFirstHoldInCurvePathState = -1;
-        SetChildRigidBodiesKinimatic(true);
+        _curveHoldState = -1;
+        SetChildRigidBodiesKinematic(true);
 
         _currentCharacterModel._cloneModel.gameObject.SetActive(true);
 
@@ -1196,7 +1194,7 @@ public class MainCharacter : MonoBehaviour
                 // OnCollisionStay repeats the landing handling from OnCollisionEnter but without
                 // quest, sound or road logic. This covers the case where the state became on-air
                 // while contact never ended.
-                switch (_currentJumpJumpType)
+                switch (_currentJumpType)
                 {
                     case enumTypeJump.TYPE_JUMP_LONG:
                         _currentCharacterModel._animator.Play("Roll");
@@ -1215,7 +1213,7 @@ public class MainCharacter : MonoBehaviour
                 _rigidbody.velocity = Vector3.zero;//refresh speed downside
 
 
-                if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                 {
                     //push bot
                     _rigidbody.AddForce(transform.forward * _currentForceSpeedWhenToGround); // speed push rolling after begin land
@@ -1243,7 +1241,7 @@ public class MainCharacter : MonoBehaviour
         }
         else if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR || _characterState == enumCharacterState.CHARACTER_STATE_PUSH_JUMP)
         {
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 OnDie(enumTypeDie.HitObstacleWhenLongJump);
             }
@@ -1287,7 +1285,7 @@ public class MainCharacter : MonoBehaviour
                 isStartRoll = true;
                 _characterState = enumCharacterState.CHARACTER_STATE_RUN;
 
-                switch (_currentJumpJumpType)
+                switch (_currentJumpType)
                 {
                     case enumTypeJump.TYPE_JUMP_LONG:
                         animationPlay = "Roll";                        
@@ -1302,7 +1300,7 @@ public class MainCharacter : MonoBehaviour
 
                 _rigidbody.velocity = Vector3.zero;//refresh speed downside
 
-                if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                 {
                     //push bot
                     _rigidbody.AddForce(transform.forward * _currentForceSpeedWhenToGround); // speed push rolling after begin land
@@ -1410,12 +1408,12 @@ public class MainCharacter : MonoBehaviour
                     }
 
                     //landtrick
-                    float earlyVelocity = 5f;
+                    float minSidewaysSpeed = 5f;
 
-                    Vector3 convertVector = _transform.InverseTransformDirection(refSpeed);
+                    Vector3 localSpeed = _transform.InverseTransformDirection(refSpeed);
                     // Landing with a sideways speed (along the runner's own x) beyond 5 units in
                     // either direction counts as a landing trick from that side.
-                    if (convertVector.x < -earlyVelocity)
+                    if (localSpeed.x < -minSidewaysSpeed)
                     {
                         //landing while driving left (hold turn left button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheLeft++;
@@ -1428,7 +1426,7 @@ public class MainCharacter : MonoBehaviour
                             _varQuestCheck._varQuestLandTrick.totalPerfectFromTheLeft++;
                         }
                     }
-                    else if (convertVector.x > earlyVelocity)
+                    else if (localSpeed.x > minSidewaysSpeed)
                     {
                         //land while driving right (hold turn right button and character jump/land)
                         _varQuestCheck._varQuestLandTrick.countFromTheRight++;
@@ -1455,18 +1453,18 @@ public class MainCharacter : MonoBehaviour
 
             //BoostSpeed
             RoadModel currentRoadModel = pathColide.GetComponentsInParent<RoadModel>()[0];
-            bool addLastHit = false;
+            bool isNewerRoad = false;
 
             if (CurrentRoad == null)
             {
-                addLastHit = true;
+                isNewerRoad = true;
             }
             else if (currentRoadModel._indexSpawn > CurrentRoad._indexSpawn)
             {
-                addLastHit = true;
+                isNewerRoad = true;
             }
 
-            if (addLastHit)
+            if (isNewerRoad)
             {
                 CurrentRoad = currentRoadModel;
                 int newLevel = CurrentRoad._levelSegment;
@@ -1514,16 +1512,14 @@ public class MainCharacter : MonoBehaviour
             //if falldown through the ground -> full jump action
             if (_rigidbody.velocity.y <= -0.05f)
             {
-                _currentJumpJumpType = enumTypeJump.TYPE_JUMP_LONG;
+                _currentJumpType = enumTypeJump.TYPE_JUMP_LONG;
                 _characterState = enumCharacterState.CHARACTER_STATE_ON_AIR;
                 _currentTimeDelayFlyModeBeforeDie = 0;
-
-                string animationPlay = "JumpMid";
 
                 _currentForceGravityNow = _currentForceGravity;
                 _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirSpeed;
 
-                _currentCharacterModel._animator.Play(animationPlay);
+                _currentCharacterModel._animator.Play("JumpMid");
             }
         }
     }
@@ -1558,24 +1554,23 @@ public class MainCharacter : MonoBehaviour
     {
         if (colide.gameObject.CompareTag("beginCurve"))
         {
-            PathModelCurve tmp = colide.gameObject.transform.parent.gameObject.GetComponent<PathModelCurve>();
+            PathModelCurve curve = colide.gameObject.transform.parent.gameObject.GetComponent<PathModelCurve>();
             // The curve starts only from its own begin trigger. Other colliders tagged beginCurve
             // under the same parent are ignored.
-            if (tmp._beginCurve.GetInstanceID() == colide.gameObject.GetInstanceID())
+            if (curve._beginCurve.GetInstanceID() == colide.gameObject.GetInstanceID())
             {
-                CurrentPathModelCurve = tmp;
+                CurrentPathModelCurve = curve;
                 _controlType = enumControlType.CONTROL_TYPE_ROTATE;
-                IsFirstHoldInCurvePathState = 0;
+                _curveHoldState = 0;
             }
         }
         else if (colide.gameObject.CompareTag("coinMagnus"))
         {
-            CoinObstacle tmp = colide.gameObject.GetComponentInParent<CoinObstacle>();
-            tmp.OnCoinMagnus();
+            colide.gameObject.GetComponentInParent<CoinObstacle>().OnCoinMagnus();
         }
         else if (colide.gameObject.CompareTag("highJumpObstacle"))
         {
-            _currentTypeJump = enumTypeJump.TYPE_JUMP_LONG;
+            _zoneJumpType = enumTypeJump.TYPE_JUMP_LONG;
         }
         else if (colide.gameObject.CompareTag("hintHighJump"))
         {
@@ -1606,8 +1601,7 @@ public class MainCharacter : MonoBehaviour
         }
         else if (colide.gameObject.CompareTag("Trophy"))
         {
-            Trophy tmp = colide.gameObject.GetComponent<Trophy>();
-            tmp.OnTakeTrophy();
+            colide.gameObject.GetComponent<Trophy>().OnTakeTrophy();
         }
         else if (colide.gameObject.CompareTag("SandFallColide"))
         {
@@ -1615,7 +1609,7 @@ public class MainCharacter : MonoBehaviour
             _varQuestCheck._varQuestHitSandFall.totalHitInGame++;
 
             //check on air
-            if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR && _currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR && _currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _varQuestCheck._varQuestHitSandFall.totalHitOnAirInOneRun++;
                 _varQuestCheck._varQuestHitSandFall.totalHitOnAirInGame++;
@@ -1672,8 +1666,7 @@ public class MainCharacter : MonoBehaviour
             // the marker asks for it.
             if (_characterStateMode == enumCharacterStateMode.CHARACTER_STATE_NORMAL_MODE)
             {
-                EndMarker tmp = colide.gameObject.GetComponent<EndMarker>();
-                if (tmp.IsForceCamera == true)
+                if (colide.gameObject.GetComponent<EndMarker>().IsForceCamera == true)
                 {
                     _characterStateMode = enumCharacterStateMode.CHARACTER_STATE_FLY_MODE;
                 }
@@ -1682,7 +1675,7 @@ public class MainCharacter : MonoBehaviour
         else if (colide.gameObject.CompareTag("highJumpObstacle"))
         {
             // Leaving the high-jump zone sets later jumps back to short.
-            _currentTypeJump = enumTypeJump.TYPE_JUMP_SHORT;
+            _zoneJumpType = enumTypeJump.TYPE_JUMP_SHORT;
         }
     }
 
@@ -1718,7 +1711,7 @@ public class MainCharacter : MonoBehaviour
             // The animator is switched off and the ragdoll bodies are made non-kinematic, so
             // physics takes over the model. World gravity is also turned off on the root body.
             _currentCharacterModel._animator.enabled = false;
-            SetChildRigidBodiesKinimatic(false);
+            SetChildRigidBodiesKinematic(false);
             _rigidbody.useGravity = false;
             HudManager._this.StartGameOver(typeDie);
             
@@ -1742,7 +1735,7 @@ public class MainCharacter : MonoBehaviour
 
     void UpdateCharacterState()
     {
-        float deltaTime;
+        float scoreStep;
         switch (_characterState)
         {
             case enumCharacterState.CHARACTER_STATE_PUSH_JUMP:
@@ -1799,8 +1792,8 @@ public class MainCharacter : MonoBehaviour
                 _currentTimeAddScore -= 0.125f;
                 // Each step adds one point times the current score multiplier. Distance always
                 // grows by exactly 1 per step.
-                deltaTime = 1f * SaveGame._this.GetCurrentMultiScore();
-                AddScore(deltaTime);
+                scoreStep = 1f * SaveGame._this.GetCurrentMultiScore();
+                AddScore(scoreStep);
                 AddDistance(1f);
             }
             //end region
@@ -1884,7 +1877,7 @@ public class MainCharacter : MonoBehaviour
         //sound
         if (_characterState == enumCharacterState.CHARACTER_STATE_ON_AIR)
         {
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 if (_rigidbody.velocity.y < 0)
                 {
@@ -1938,7 +1931,7 @@ public class MainCharacter : MonoBehaviour
 
             // Once the curve is past TimeToAutoPass (state 3), it finishes on its own whether or
             // not a button is held.
-            if (IsFirstHoldInCurvePathState == 3)
+            if (_curveHoldState == 3)
             {
                 isCanRotate = true;
             }
@@ -1947,33 +1940,33 @@ public class MainCharacter : MonoBehaviour
             {
                 // State 0 means the runner has just entered the curve. InitPoint sets up the path
                 // from the runner's transform and returns the total rotate time.
-                if (IsFirstHoldInCurvePathState == 0)
+                if (_curveHoldState == 0)
                 {
                     float currentOffset = 0;
 
                     CurrentPathModelCurve.InitPoint(transform, true, out currentOffset, out TimeRotate);
 
                     _currentTimeRotate = 0;
-                    IsFirstHoldInCurvePathState = 1;
+                    _curveHoldState = 1;
 
                     _currentTimeRotateChar = 0;
                     _currentTimeNeedRotateChar = TimeRotate;
 
 
                 }
-                else if (IsFirstHoldInCurvePathState == 2)
+                else if (_curveHoldState == 2)
                 {
                     //character run but too early
                     float deltaTimeRotate = 0;
-                    float otherSet = 0;
+                    float offset = 0;
 
-                    CurrentPathModelCurve.InitPoint(transform, false, out otherSet, out deltaTimeRotate);
+                    CurrentPathModelCurve.InitPoint(transform, false, out offset, out deltaTimeRotate);
 
                     // For example, an offset of 0.4 with TimeRotate 2 s resumes the curve at 0.8
                     // s. The facing then gets 1.2 s to reach the target angle.
-                    _currentTimeRotate = otherSet * TimeRotate;
+                    _currentTimeRotate = offset * TimeRotate;
 
-                    IsFirstHoldInCurvePathState = 1;
+                    _curveHoldState = 1;
 
                     //reset hold direction
                     CurrentPathModelCurve._baseAngle = _transform.eulerAngles.y;
@@ -1988,7 +1981,7 @@ public class MainCharacter : MonoBehaviour
 
                 if (valuePercent >= TimeToAutoPass)
                 {
-                    IsFirstHoldInCurvePathState = 3;
+                    _curveHoldState = 3;
                 }
 
 
@@ -2020,7 +2013,7 @@ public class MainCharacter : MonoBehaviour
                 }
 
                 // Reaching the end of the facing turn hands control back to normal movement.
-                // IsFirstHoldInCurvePathState keeps its last value until the next curve trigger
+                // _curveHoldState keeps its last value until the next curve trigger
                 // sets it to 0.
                 if (valuePercent >= 1)
                 {
@@ -2032,9 +2025,9 @@ public class MainCharacter : MonoBehaviour
             {
                 // Releasing the button before the rotation has started and then pressing it again
                 // resumes mid-curve through state 2.
-                if (IsFirstHoldInCurvePathState == 1)
+                if (_curveHoldState == 1)
                 {
-                    IsFirstHoldInCurvePathState = 2;//mean character run but not rotation
+                    _curveHoldState = 2;//mean character run but not rotation
                 }
 
                 Vector3 newPosition = transform.position;
@@ -2076,15 +2069,15 @@ public class MainCharacter : MonoBehaviour
                 return;
             }
 
-            Vector3 vectortMove = transform.position;
+            Vector3 vectorMove = transform.position;
 
             if (IsGround())
             {
-                vectortMove += transform.forward * _currentSpeedMove * Time.deltaTime;
+                vectorMove += transform.forward * _currentSpeedMove * Time.deltaTime;
             }
             else
             {
-                vectortMove += transform.forward * _currentSpeedMove * _currentMultiplyOnAirSpeedNow * Time.deltaTime;
+                vectorMove += transform.forward * _currentSpeedMove * _currentMultiplyOnAirSpeedNow * Time.deltaTime;
             }
 
             //region check left right
@@ -2101,7 +2094,7 @@ public class MainCharacter : MonoBehaviour
             //region Acceleration control
             if (IsGround())
             {
-                vectortMove = vectortMove + vectorHorizon * _currentAcceletaionSpeed * Time.deltaTime;
+                vectorMove = vectorMove + vectorHorizon * _currentAcceletaionSpeed * Time.deltaTime;
 
                 //animation
                 float anim = 0;
@@ -2128,7 +2121,7 @@ public class MainCharacter : MonoBehaviour
                 // own right axis, with acceleration that grows while a button is held.
                 if (_typeControl == enumCharacterTypeControl.ControlType1)
                 {
-                    vectortMove = vectortMove + vectorHorizon * _currentAcceletaionSpeedMoveOnAir * Time.deltaTime;
+                    vectorMove = vectorMove + vectorHorizon * _currentAcceletaionSpeedMoveOnAir * Time.deltaTime;
                 }
                 else if (_typeControl == enumCharacterTypeControl.ControlType2)
                 {
@@ -2184,7 +2177,7 @@ public class MainCharacter : MonoBehaviour
 
                     //speed limit
                     float valueMax = AccelerationSpeedOnAirMaxShortJump;
-                    if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                    if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                     {
                         valueMax = _currentAccelerationSpeedOnAirMax;
                     }
@@ -2210,7 +2203,7 @@ public class MainCharacter : MonoBehaviour
                 
                 //end region
 
-                if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+                if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
                 {
 
 
@@ -2238,7 +2231,7 @@ public class MainCharacter : MonoBehaviour
 
             if (!AutoPlayAction._this.IsPlayingRecord())
             {
-                _rigidbody.MovePosition(vectortMove);
+                _rigidbody.MovePosition(vectorMove);
             }
         }
 
@@ -2249,8 +2242,7 @@ public class MainCharacter : MonoBehaviour
 
             if (_rigidbody.velocity.y < 0)
             {
-                Vector3 tmpVector = -transform.up;
-                _rigidbody.AddForce(tmpVector * _currentForceGravityNow * Time.deltaTime);
+                _rigidbody.AddForce(-transform.up * _currentForceGravityNow * Time.deltaTime);
             }
 
         }
@@ -2393,7 +2385,7 @@ public class MainCharacter : MonoBehaviour
             IsMoveLeft = true;
             // The held-direction acceleration starts from the jump-type base on each press and
             // release. This resets the compounding from ControlType3.
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirLeft = _currentAccelerationSpeedOnAir;
             }
@@ -2419,7 +2411,7 @@ public class MainCharacter : MonoBehaviour
         if (IsMoveLeft)
         {
             IsMoveLeft = false;
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirLeft = _currentAccelerationSpeedOnAir;
             }
@@ -2445,7 +2437,7 @@ public class MainCharacter : MonoBehaviour
         if (!IsMoveRight)
         {
             IsMoveRight = true;
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirRight = _currentAccelerationSpeedOnAir;
             }
@@ -2471,7 +2463,7 @@ public class MainCharacter : MonoBehaviour
         if (IsMoveRight)
         {
             IsMoveRight = false;
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirRight = _currentAccelerationSpeedOnAir;
             }
@@ -2506,8 +2498,7 @@ public class MainCharacter : MonoBehaviour
         //check
         if (_varHelperJump.state == 1)
         {
-            Vector3 refSpeed = _rigidbody.velocity;
-            if (refSpeed.y < 0f)
+            if (_rigidbody.velocity.y < 0f)
             {
                 //JumpDelay
                 _varHelperJump.state = 2;
@@ -2527,31 +2518,31 @@ public class MainCharacter : MonoBehaviour
             // The jump type comes from the high-jump trigger zones: long inside one, short
             // elsewhere. A short jump becomes a flip half the time, which changes only the
             // animation.
-            _currentJumpJumpType = _currentTypeJump;
+            _currentJumpType = _zoneJumpType;
 
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_SHORT)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_SHORT)
             {
                 if (UnityEngine.Random.value < 0.5f)
                 {
-                    _currentJumpJumpType = enumTypeJump.TYPE_JUMP_FLIP;
+                    _currentJumpType = enumTypeJump.TYPE_JUMP_FLIP;
                 }
             }
 
-            float deltaPower = _currentJumpForce;
+            float jumpForce = _currentJumpForce;
             string animPlay = string.Empty;
 
-            switch (_currentJumpJumpType)
+            switch (_currentJumpType)
             {
                 case enumTypeJump.TYPE_JUMP_SHORT:
                     _currentForceGravityNow = _currentForceGravityShortJump;
-                    deltaPower = _currentJumpForceShortJump;
+                    jumpForce = _currentJumpForceShortJump;
                     _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirShortJumpSpeed;
 
                     animPlay = "JumpShortBegin";
                     break;
                 case enumTypeJump.TYPE_JUMP_FLIP:
                     _currentForceGravityNow = _currentForceGravityShortJump;
-                    deltaPower = _currentJumpForceShortJump;
+                    jumpForce = _currentJumpForceShortJump;
                     _currentMultiplyOnAirSpeedNow = _currentMultiplyOnAirShortJumpSpeed;
 
                     animPlay = "JumpFlipBegin";
@@ -2563,11 +2554,11 @@ public class MainCharacter : MonoBehaviour
                     break;
             }
 
-            _rigidbody.AddForce(JumpPoint * deltaPower);
+            _rigidbody.AddForce(JumpPoint * jumpForce);
             //animation
             _currentCharacterModel._animator.Play(animPlay, -1, 0f);
 
-            if (_currentJumpJumpType == enumTypeJump.TYPE_JUMP_LONG)
+            if (_currentJumpType == enumTypeJump.TYPE_JUMP_LONG)
             {
                 _currentAccelerationSpeedOnAirLeft = _currentAccelerationSpeedOnAir;
                 _currentAccelerationSpeedOnAirRight = _currentAccelerationSpeedOnAir;
@@ -2878,11 +2869,11 @@ public class MainCharacter : MonoBehaviour
         StringBuilder stringBuilder = new StringBuilder();
         // The trick-shot sheet rows are indexed by the enum value, so the enum order must match
         // the sheet.
-        string TextStrickshot = GameDesign.Instance._FileDesign._SheetTrickShot._propertyDetail[(int)type].text;
+        string textTrickShot = GameDesign.Instance._FileDesign._SheetTrickShot._propertyDetail[(int)type].text;
         // The bonus is scaled by the score multiplier in effect when the trick happens, not when
         // it is added.
         float scoreAdd = GameDesign.Instance._FileDesign._SheetTrickShot._propertyDetail[(int)type].point * SaveGame._this.GetCurrentMultiScore();
-        stringBuilder.AppendFormat("<size=32>+</size><size=32>{0}</size>\n{1}", scoreAdd, TextStrickshot);
+        stringBuilder.AppendFormat("<size=32>+</size><size=32>{0}</size>\n{1}", scoreAdd, textTrickShot);
         EffectTrickShot._this.PlayAnim(stringBuilder.ToString());
         yield return new WaitForSeconds(1f);
         AddScore(scoreAdd);
@@ -2939,14 +2930,14 @@ public class MainCharacter : MonoBehaviour
             if (SaveGame._this.dataSaveDetail.dailyQuest.QuestState == SaveGame.enumQuestState.Doing)
             {
                 // The remaining distance is clamped at 0 so the text never shows a negative value.
-                double requestDisctance = dailyQuest.GetCurrentMaxDistance() - _currentDistance;
-                if (requestDisctance < 0)
+                double remainingDistance = dailyQuest.GetCurrentMaxDistance() - _currentDistance;
+                if (remainingDistance < 0)
                 {
-                    requestDisctance = 0;
+                    remainingDistance = 0;
                 }
 
 
-                HudManager._this.DailyQuestGamePlayText.text = string.Format("run {0}m to unlock", requestDisctance);
+                HudManager._this.DailyQuestGamePlayText.text = string.Format("run {0}m to unlock", remainingDistance);
             }
         }
     }
@@ -3048,7 +3039,7 @@ public class MainCharacter : MonoBehaviour
 
 
         _currentCharacterModel._animator.enabled = true;
-        SetChildRigidBodiesKinimatic(true);
+        SetChildRigidBodiesKinematic(true);
 
         _varCheckCharacterStuck.State = 1;
         _varCheckCharacterStuck.LastPosition = _transform.position;
@@ -3058,7 +3049,7 @@ public class MainCharacter : MonoBehaviour
         SoundBackGroundManager._this.SetBackgroundMusicGamePlay();
     }
 
-    public bool CompleteCollecetTrophy()
+    public bool CompleteCollectTrophy()
     {
         // Returns false if any trophy-only character, meaning one with a negative coin price,
         // still has fewer trophies than it needs. Shop entries and sheet rows must share the same

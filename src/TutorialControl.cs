@@ -584,11 +584,11 @@ public class TutorialControl : MonoBehaviour {
 		return IsTutorial;
 	}
 	/// <summary>
-	/// The parameter is stored directly as the in-tutorial flag, whatever its name implies.
+	/// Sets whether the tutorial is running, as IsInTutorialState then reports.
 	/// </summary>
-	public void ConfigTutorialState(bool isComplete)
+	public void ConfigTutorialState(bool isInTutorial)
 	{
-		this.IsTutorial = isComplete;
+		this.IsTutorial = isInTutorial;
 	}
 
 	/// <summary>

@@ -150,16 +150,16 @@ public class SegmentManager : MonoBehaviour
 
         // Random X scaling is off in intro mode and until the tutorial is complete, so those roads
         // keep a fixed layout.
-        bool r = true;
+        bool isRandomScaleX = true;
         if (HudManager._this.IsIntroMode)
         {
-            r = false;
+            isRandomScaleX = false;
         }
         else if (SaveGame._this.dataSaveDetail.StateTutorial != SaveGame.StateTutorial.Complete)
         {
-            r = false;
+            isRandomScaleX = false;
         }
-        CheckAndSpawnRoad(_newRoadSpawn, _posToSpawnNextRoad, _lastRoadSpawn._endMarkerDesign.transform.eulerAngles, r);
+        CheckAndSpawnRoad(_newRoadSpawn, _posToSpawnNextRoad, _lastRoadSpawn._endMarkerDesign.transform.eulerAngles, isRandomScaleX);
         _currentIndexSpawn++;
     }
 

@@ -492,7 +492,7 @@ public class CameraControl : MonoBehaviour
                 _varEffectDie.targetEnd += _varEffectDie.MainCharDieForward * _varEffectDie.OffsetFromBeginRotate.z;
                 // Temporary start road placed under the camera's new view. The runner respawns on
                 // it, and sub-state 100 destroys it.
-                _varEffectDie.roadPointer = (RoadModel)Instantiate(roadModelBegin);
+                _varEffectDie.roadPointer = Instantiate(roadModelBegin);
                 _varEffectDie.roadPointer.transform.position = pos;
                 _varEffectDie.roadPointer.Init(false, false, 0, 0, 0, Vector3.zero);
                 _varEffectDie.roadPointer.transform.localScale = Vector3.one;
@@ -578,7 +578,7 @@ public class CameraControl : MonoBehaviour
                 _varEffectDie.targetEnd += _varEffectDie.MainCharDieRight * _varEffectDie.OffsetFromBeginRotate.x;
                 _varEffectDie.targetEnd += Vector3.up * _varEffectDie.OffsetFromBeginRotate.y;
                 _varEffectDie.targetEnd += _varEffectDie.MainCharDieForward * _varEffectDie.OffsetFromBeginRotate.z;
-                _varEffectDie.roadPointer = (RoadModel)Instantiate(roadModelBegin);
+                _varEffectDie.roadPointer = Instantiate(roadModelBegin);
                 _varEffectDie.roadPointer.transform.position = pos;
                 _varEffectDie.roadPointer.Init(false, false, 0, 0, 0, Vector3.zero);
                 _varEffectDie.roadPointer.transform.localScale = Vector3.one;

@@ -185,7 +185,7 @@ public class SegmentManager : MonoBehaviour
 
         if (_poolTake == null)
         {
-            RoadModel _clone = (RoadModel)Instantiate(roadToSpawn);
+            RoadModel _clone = Instantiate(roadToSpawn);
             _poolTake = new VarriableOfList();
             _poolTake.Type = roadToSpawn.gameObject.name;
             _poolTake._roadModel = _clone;

@@ -89,7 +89,7 @@ namespace Tile
                 // The list is created only by InitValue, so it must be called before this.
                 if (_tilePrefab == null)
                 {
-                    _tilePrefab = (GameObject)Instantiate(_fetchModel);
+                    _tilePrefab = Instantiate(_fetchModel);
 
                     VarDetailPathSpawn _var = new VarDetailPathSpawn();
                     _var.TypePath = _fetchModel.name;

@@ -415,7 +415,7 @@ public class CameraControl : MonoBehaviour
         directionRelative = to.InverseTransformDirection(directionRelative);
         return Mathf.Atan2(directionRelative.x, directionRelative.z) * Mathf.Rad2Deg;
     }
-    private float GetAngleYOfTwoTransfrom(Transform from, Transform to)
+    private float GetAngleYOfTwoTransform(Transform from, Transform to)
     {
         Vector3 directionRelative = to.position - from.position;
         directionRelative = to.InverseTransformDirection(directionRelative);

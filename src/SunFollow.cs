@@ -122,7 +122,7 @@ public class SunFollow : MonoBehaviour
     /// Blends every lighting value between the current and next preset, then advances the clock and
     /// steps to the next preset when the end time is reached.
     /// </summary>
-    private void UpdateEnviormentSetting()
+    private void UpdateEnvironmentSetting()
     {
         EnvironmentLighting _currentLight = listSetting[_varDayNightCycle.currentIndexSetting];
         EnvironmentLighting _nextLight = listSetting[_varDayNightCycle.nextIndexSetting];
@@ -458,7 +458,7 @@ public class SunFollow : MonoBehaviour
         MoonShadow.color = _colorSunShadow;
         MoonShadow.transform.LookAt(MoonShadow.transform.position + Camera.main.transform.rotation * Vector3.back, Camera.main.transform.rotation * Vector3.up);
 
-        UpdateEnviormentSetting();
+        UpdateEnvironmentSetting();
     }
 
     public void SetFollow(bool isFollow)

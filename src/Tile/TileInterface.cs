@@ -61,7 +61,7 @@ namespace Tile
         /// <summary>
         /// init prefab for segmnet
         /// </summary>
-        private GameObject InitPrefab(string className, Transform tranformParent)
+        private GameObject InitPrefab(string className, Transform transformParent)
         {
             // Reads from the shared instance, not this one, so Init must have run first; a class
             // name missing from the table throws KeyNotFoundException.
@@ -96,7 +96,7 @@ namespace Tile
                     _var.gameObjectPointer = _tilePrefab;
                     _listDetailPathSpawn.Add(_var);
                 }
-                _tilePrefab.transform.SetParent(tranformParent);
+                _tilePrefab.transform.SetParent(transformParent);
                 _tilePrefab.transform.localPosition = Vector3.zero;
                 _tilePrefab.transform.localScale = Vector3.one;
                 _tilePrefab.transform.localRotation = Quaternion.identity;

@@ -61,7 +61,7 @@ public class PathModelCurve : PathModel
         Vector3 point1 = startPoint.position;
         point1.y = _circleCenter.position.y;
 
-        _beginAngle = AngleSigned(point1, _position0, _circleCenter.position);
+        _beginAngle = AngleBetween(point1, _position0, _circleCenter.position);
         _distanceToCenter = Vector3.Distance(point1, _circleCenter.position);
         
         // First entry fixes the turn and the time it takes; later calls only work out how far
@@ -118,12 +118,11 @@ public class PathModelCurve : PathModel
     /// <summary>
     /// Returns an unsigned angle from 0 to 180 between a and b, measured around c.
     /// </summary>
-    public static float AngleSigned(Vector3 a, Vector3 b, Vector3 c) 
+    public static float AngleBetween(Vector3 a, Vector3 b, Vector3 c) 
     {
         Vector3 v1 = a - c;
         Vector3 v2 = b - c;
 
-        float ang = Vector3.Angle(v1, v2);
-        return ang;
+        return Vector3.Angle(v1, v2);
     }
 }

@@ -33,8 +33,7 @@ public class FollowCharacter : MonoBehaviour
             rot += Vector3.up * SpeedRotate * Time.deltaTime;
             ObjectFollow.localEulerAngles = rot;
 
-            Vector3 newPos = MainChar.position + _offsetFromMain;
-            transform.position = newPos;
+            transform.position = MainChar.position + _offsetFromMain;
         }
     }
 }

@@ -374,7 +374,7 @@ public class SunFollow : MonoBehaviour
         }
 
 
-        Color _colorSunShadow = SunShadow.color;
+        Color _colorShadow = SunShadow.color;
         if (Sun.activeSelf)
         {
             if (_deltaOffsetRight != 0)
@@ -384,14 +384,14 @@ public class SunFollow : MonoBehaviour
                 _alpha = Mathf.InverseLerp(DeltaXFor1Turn, 0, Mathf.Abs(_deltaOffsetRight));
                 _alpha = Mathf.Lerp(0.4f, 1, _alpha);
             }
-            _colorSunShadow.a = _alpha * SunShadowBaseAlpha;
+            _colorShadow.a = _alpha * SunShadowBaseAlpha;
         }
         else
         {
-            _colorSunShadow.a = 0;
+            _colorShadow.a = 0;
         }
 
-        SunShadow.color = _colorSunShadow;
+        SunShadow.color = _colorShadow;
         SunShadow.transform.LookAt(SunShadow.transform.position + Camera.main.transform.rotation * Vector3.back, Camera.main.transform.rotation * Vector3.up);
 
         Vector3 _posMon = this.transform.position;
@@ -438,7 +438,7 @@ public class SunFollow : MonoBehaviour
 
         }
 
-        _colorSunShadow = MoonShadow.color;
+        _colorShadow = MoonShadow.color;
         if (Moon.activeSelf)
         {
             if (_deltaOffsetRight != 0)
@@ -446,16 +446,15 @@ public class SunFollow : MonoBehaviour
                 _alpha = Mathf.InverseLerp(DeltaXFor1Turn, 0, Mathf.Abs(_deltaOffsetRight));
                 _alpha = Mathf.Lerp(0.4f, 1, _alpha);
             }
-            // The sun's colour variable is reused for the moon glow's own colour; only its alpha
-            // is set here.
-            _colorSunShadow.a = _alpha * MoonShadowBaseAlpha;
+            // The moon glow keeps its own colour; only its alpha is set here.
+            _colorShadow.a = _alpha * MoonShadowBaseAlpha;
         }
         else
         {
-            _colorSunShadow.a = 0;
+            _colorShadow.a = 0;
         }
 
-        MoonShadow.color = _colorSunShadow;
+        MoonShadow.color = _colorShadow;
         MoonShadow.transform.LookAt(MoonShadow.transform.position + Camera.main.transform.rotation * Vector3.back, Camera.main.transform.rotation * Vector3.up);
 
         UpdateEnvironmentSetting();

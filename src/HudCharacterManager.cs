@@ -69,7 +69,7 @@ public class HudCharacterManager : MonoBehaviour
     /// Starts at -1 so the cards are built only on the first Init; later calls only refresh avatar
     /// status.
     /// </summary>
-    private int fristInit = -1;
+    private int firstInit = -1;
 
     private void Awake()
     {
@@ -83,9 +83,9 @@ public class HudCharacterManager : MonoBehaviour
 
     public void Init()
     {
-        if (fristInit == -1)
+        if (firstInit == -1)
         {
-            // StartingScreen must be set before SetStarPost below reads it to index listCharacter.
+            // StartingScreen must be set before SetStartPos below reads it to index listCharacter.
             HorizontalScrollSnap.StartingScreen = SaveGame._this.GetCharacterShopChoosingIndex();
 
             if (listCharacter != null)
@@ -114,14 +114,14 @@ public class HudCharacterManager : MonoBehaviour
                 listCharacter[i].characterBody.SetNativeSize();
             }
 
-            // Runs after all cards exist because avatar setup and SetStarPost both index
+            // Runs after all cards exist because avatar setup and SetStartPos both index
             // listCharacter.
             HudAvatarManager._this.Init();
 
-            SetStarPost();
+            SetStartPos();
         }
 
-        fristInit++;
+        firstInit++;
 
         HudAvatarManager._this.UpdateStatusAvatar();
     }
@@ -279,7 +279,7 @@ public class HudCharacterManager : MonoBehaviour
     /// Resets the shop to the saved character and skin and pre-scales that card before the snap
     /// view is first laid out.
     /// </summary>
-    public void SetStarPost()
+    public void SetStartPos()
     {
         StateLoadModel = 0;
         TargetPage = -1;

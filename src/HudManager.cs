@@ -1116,7 +1116,7 @@ public class HudManager : MonoBehaviour
         if (!IsEffectDoing)
         {
             if (HudCharacterManager._this != null)
-                HudCharacterManager._this.SetStarPost();
+                HudCharacterManager._this.SetStartPos();
             CharacterModelCurrentChoosing = SaveGame._this.GetCharacterShopChoosingIndex();
             SkinCurrentChoosing = SaveGame._this.GetCharacterSkinShopChoosingIndex();
             SetAndroidBackScreenStatus(ScreenStatus.SCREEN_CHARACTER);

@@ -318,7 +318,7 @@ public class HudCharacterManager : MonoBehaviour
 
         if (HudSkinManager._this != null)
         {
-            HudSkinManager._this.SpamSkin(HorizontalScrollSnap.StartingScreen, true);
+            HudSkinManager._this.SpawnSkin(HorizontalScrollSnap.StartingScreen, true);
         }
     }
 
@@ -348,7 +348,7 @@ public class HudCharacterManager : MonoBehaviour
            HudAvatarManager._this.listAvatar[index].ButtonAvatar.image.sprite = HudAvatarManager._this.SetSpriteAvatar(index, skin,HudAvatarManager._this.SpriteAvatar);
         }
         //model
-        HudSkinManager._this.SpamSkin(index, true);
+        HudSkinManager._this.SpawnSkin(index, true);
 
         switch (skin)
         {

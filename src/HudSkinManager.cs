@@ -28,9 +28,9 @@ public class HudSkinManager : MonoBehaviour {
 
     /// <summary>
     /// Rebuilds the skin buttons for character index, destroying the previous character's buttons
-    /// first; forenow controls whether SkinGroup visibility is changed.
+    /// first; updateGroupVisibility controls whether SkinGroup visibility is changed.
     /// </summary>
-    public void SpamSkin(int index, bool forenow){
+    public void SpawnSkin(int index, bool updateGroupVisibility){
         currentChar = index;
 
         if (listSkin == null) {
@@ -49,13 +49,13 @@ public class HudSkinManager : MonoBehaviour {
 
         // A character with one skin or none gets no skin buttons.
         if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin.Count > 1) {
-            if (forenow) {
+            if (updateGroupVisibility) {
                 SkinGroup.gameObject.SetActive(true);
             }
 
             // Skin here
             for (int i = 0; i < SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin.Count; i++) {
-                HudSkinCharacter item = (HudSkinCharacter) Instantiate(Skin);
+                HudSkinCharacter item = Instantiate(Skin);
                 // false keeps the prefab's local layout rather than its world position.
                 item.transform.SetParent(transform, false);
                 item.transform.localScale = Vector3.one;
@@ -89,14 +89,14 @@ public class HudSkinManager : MonoBehaviour {
         }
 
         else {
-            if (forenow) {
+            if (updateGroupVisibility) {
                 SkinGroup.gameObject.SetActive(false);
             }
         }
     }
 
     public void UpdateAvatarSkin(int index) {
-        // Assumes listSkin was built by SpamSkin for this same index, else skin states and buttons
+        // Assumes listSkin was built by SpawnSkin for this same index, else skin states and buttons
         // are mismatched.
         for (int i = 0; i < listSkin.Count; i++) {
             if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.isLock) {

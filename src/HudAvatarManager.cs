@@ -63,11 +63,11 @@ public class HudAvatarManager : MonoBehaviour
             if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
 			{
 			
-                listAvatar[i].ButtonAvatar.image.sprite =  SetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatarGray);
+                listAvatar[i].ButtonAvatar.image.sprite =  GetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatarGray);
 			}
 			else
 			{
-                listAvatar[i].ButtonAvatar.image.sprite =  SetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatar);
+                listAvatar[i].ButtonAvatar.image.sprite =  GetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatar);
 			}
         }
         // This needs HudCharacterManager to be initialised already, because its current page
@@ -106,7 +106,7 @@ public class HudAvatarManager : MonoBehaviour
     /// <summary>
     /// Finds the sprite named M{char+1}_S{skin+1}; character 0 with skin 2 looks for "M1_S3".
     /// </summary>
-    public Sprite SetSpriteAvatar(int indexChar, int indexSkin,Sprite[] list)
+    public Sprite GetSpriteAvatar(int indexChar, int indexSkin,Sprite[] list)
     {
         for(int i = 0; i < list.Length; i++)
         {
@@ -147,11 +147,11 @@ public class HudAvatarManager : MonoBehaviour
             if (SaveGame._this.dataSaveDetail.listCharacterShop[i].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
             {
 
-                listAvatar[i].ButtonAvatar.image.sprite = SetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatarGray);
+                listAvatar[i].ButtonAvatar.image.sprite = GetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatarGray);
             }
             else
             {
-                listAvatar[i].ButtonAvatar.image.sprite = SetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatar);
+                listAvatar[i].ButtonAvatar.image.sprite = GetSpriteAvatar(i,SaveGame._this.GetCharacterSkinShopChoosingIndex(i), SpriteAvatar);
             }
         }
         

@@ -341,11 +341,11 @@ public class HudCharacterManager : MonoBehaviour
         
         if (SaveGame._this.dataSaveDetail.listCharacterShop[index].state == SaveGame.CharacterShop.enumCharacterShopState.notBough)
         {
-            HudAvatarManager._this.listAvatar[index].ButtonAvatar.image.sprite = HudAvatarManager._this.SetSpriteAvatar(index, skin,HudAvatarManager._this.SpriteAvatarGray);
+            HudAvatarManager._this.listAvatar[index].ButtonAvatar.image.sprite = HudAvatarManager._this.GetSpriteAvatar(index, skin,HudAvatarManager._this.SpriteAvatarGray);
         }
         else
         {
-           HudAvatarManager._this.listAvatar[index].ButtonAvatar.image.sprite = HudAvatarManager._this.SetSpriteAvatar(index, skin,HudAvatarManager._this.SpriteAvatar);
+           HudAvatarManager._this.listAvatar[index].ButtonAvatar.image.sprite = HudAvatarManager._this.GetSpriteAvatar(index, skin,HudAvatarManager._this.SpriteAvatar);
         }
         //model
         HudSkinManager._this.SpawnSkin(index, true);

@@ -77,12 +77,12 @@ public class HudSkinManager : MonoBehaviour {
 
                 // Change State of avatar
                 if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.isLock) {
-                    listSkin[i].Avatar.sprite = HudAvatarManager._this.SetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatarGray);
+                    listSkin[i].Avatar.sprite = HudAvatarManager._this.GetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatarGray);
                     listSkin[i].Trock.color = Color.black;
                 }
                         
                 else {
-                    listSkin[i].Avatar.sprite = HudAvatarManager._this.SetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatar);
+                    listSkin[i].Avatar.sprite = HudAvatarManager._this.GetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatar);
                     listSkin[i].Trock.color = Color.white;
                 }
             }
@@ -100,12 +100,12 @@ public class HudSkinManager : MonoBehaviour {
         // are mismatched.
         for (int i = 0; i < listSkin.Count; i++) {
             if (SaveGame._this.dataSaveDetail.listCharacterShop[index].ListSkin[i].state == SaveGame.SkinCharacter.enumSkinState.isLock) {
-                listSkin[i].Avatar.sprite = HudAvatarManager._this.SetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatarGray);
+                listSkin[i].Avatar.sprite = HudAvatarManager._this.GetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatarGray);
                 listSkin[i].Trock.color = Color.black;
             }
 
             else {
-                listSkin[i].Avatar.sprite = HudAvatarManager._this.SetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatar);
+                listSkin[i].Avatar.sprite = HudAvatarManager._this.GetSpriteAvatar(index, i, HudAvatarManager._this.SpriteAvatar);
                 listSkin[i].Trock.color = Color.white;
             }
         }

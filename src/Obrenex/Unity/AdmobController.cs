@@ -52,8 +52,7 @@ namespace Obrenex.Unity
 
         void LoadInterstitialAds(Action callback = null)
 		{
-			AdRequest _Request = new AdRequest.Builder().Build();
-			this._Interstitial.LoadAd(_Request);
+			this._Interstitial.LoadAd(new AdRequest.Builder().Build());
 
 			if (callback != null)
 				callback();

@@ -442,11 +442,11 @@ namespace UnityEngine
             {
                 return co.LastFrame != Time.frameCount;
             }
-            if (w is WaitForSeconds ws)
+            if (w is WaitForSeconds)
             {
                 return Time.time >= co.WaitUntil;
             }
-            if (w is WaitForSecondsRealtime wr)
+            if (w is WaitForSecondsRealtime)
             {
                 return Time.realtimeSinceStartup >= co.WaitUntil;
             }

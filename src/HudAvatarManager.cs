@@ -110,9 +110,9 @@ public class HudAvatarManager : MonoBehaviour
     {
         for(int i = 0; i < list.Length; i++)
         {
-            StringBuilder tempStr = new StringBuilder("");
-            tempStr.AppendFormat("M{0}_S{1}", indexChar + 1, indexSkin + 1);
-            if (list[i].name.Equals(tempStr.ToString()))
+            StringBuilder spriteName = new StringBuilder("");
+            spriteName.AppendFormat("M{0}_S{1}", indexChar + 1, indexSkin + 1);
+            if (list[i].name.Equals(spriteName.ToString()))
             {
                 return list[i];
             }

@@ -60,9 +60,9 @@ public class HudCharacterChooseManager : MonoBehaviour
             {
                 listCharacterChoose[i].BuyValue.fontSize = 25;
             }
-            StringBuilder tempStr = new StringBuilder();
-            tempStr.AppendFormat("{0}/{1}", SaveGame._this.dataSaveDetail.listCharacterShop[i].currentTrophy, proDetail.trophyBuy);
-            listCharacterChoose[i].TrophyPrice.text = tempStr.ToString();
+            StringBuilder trophyText = new StringBuilder();
+            trophyText.AppendFormat("{0}/{1}", SaveGame._this.dataSaveDetail.listCharacterShop[i].currentTrophy, proDetail.trophyBuy);
+            listCharacterChoose[i].TrophyPrice.text = trophyText.ToString();
             
             // Avatars are taken by array index here, unlike HudAvatarManager, which matches
             // sprites by name.

@@ -96,7 +96,6 @@ public class CharacterSoundPlay : MonoBehaviour {
 	/// clip has had time to finish.
 	/// </summary>
 	IEnumerator PlaySoundLongJumpLandEffect(){
-		float maxVolumn = ShortJumpLandVolumn;
 		ShortJumpLand.volume = 1;
 		ShortJumpLand.Play ();
 		yield return new WaitForSeconds (0.25f);
@@ -104,7 +103,7 @@ public class CharacterSoundPlay : MonoBehaviour {
 		// Waits for the long land clip's length so the volume is not restored while the sound
 		// still plays.
 		yield return new WaitForSeconds (LongJumpLand.clip.length);
-		ShortJumpLand.volume = maxVolumn;
+		ShortJumpLand.volume = ShortJumpLandVolumn;
 	}
 	public void PlaySoundShortJumpLand(){
 		ShortJumpLand.Play ();
